@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to EnemyStateMachine.
+/// </summary>
+public class EnemyWithJump : EnemyStateMachine
+{
+    
+
+}
