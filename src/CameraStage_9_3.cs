@@ -247,7 +247,7 @@ public class CameraStage_9_3 : CameraMoves
 			}
 			if (DoesPlayPhaseEnd ()) {
 				SwapToCinematicMode ();
-				ProgressiveText pt1 = new ProgressiveText (avatarsChatbox.sprites [modelP1 - 1], langRecords.GetLine (63));
+				ProgressiveText pt1 = new ProgressiveText (avatarsChatbox.sprites [modelP1 - 1], langRecords.GetLine (63), 0.06f, 0.5f);
 				showProgTxt.StartNewText (new ProgressiveText[]{pt1});
 				cinematicPlayer1.TargetPosition = new Vector2 (-1.5f, cinematicPlayer1.WrapperPosition.y);
 				if (nbJoueursActifs == 2) {

@@ -549,6 +549,9 @@ public abstract class Character : MonoBehaviour
         set { CharAnimator.SetBool("fallFromAir", value); }
     }
 
+    // Values of WeaponCarried; 0 means no weapon.
+    public enum Weapons { NONE = 0 }
+
     public int WeaponCarried
     {
         get { return CharAnimator.GetInteger("weaponCarried"); }
@@ -563,6 +566,9 @@ public abstract class Character : MonoBehaviour
 
 
     // Jump and Fall phases
+
+    // Values of JumpPhase; 1 is the rise.
+    public enum JumpPhases { GROUND = 0, DESCENTE = 2, RECOVER = 3 }
 
     public int JumpPhase
     {

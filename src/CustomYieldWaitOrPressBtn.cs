@@ -6,7 +6,7 @@ public class CustomYieldWaitOrPressBtn : CustomYieldInstruction
 	float sec;
 	PlayerAction[] keys;
 
-	public CustomYieldWaitOrPressBtn(float sec, PlayerAction[] keys)
+	public CustomYieldWaitOrPressBtn(float sec, params PlayerAction[] keys)
 	{
 		this.keys = keys;
 		this.sec = sec;

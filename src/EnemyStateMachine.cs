@@ -26,7 +26,7 @@ public class EnemyStateMachine : Character
     [HideInInspector] public bool dontStopMusic = false;
 
     // Énumération pour décrire les états de l'ai
-    public enum Etat { Wait, MoveForward, MoveBack, Attack, Shift, Dodge, PosInactif, Busy, TurnAroundPlayer, SpecialMove };
+    public enum Etat { Wait, MoveForward, MoveBack, Attack, Shift, Dodge, PosInactif, Busy, TurnAroundPlayer, SpecialMove, Idle, NotControllable, Control, Jump };
     /*
      * wait -> n'effectue pas de mouvement pendant un timer
      * moveForward -> se rapproche du joueur (pas trop), se dirige vers l'avant
