@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Reflection;
 using UnityEngine;
 
 namespace InControl
@@ -12,17 +11,13 @@ namespace InControl
     /// Ticks once per frame from EngineHost.BeforeUpdate (right after the snapshot): keeps the
     /// device list, the most recently used pad, and the actions listening for a binding.
     /// An engine reset (EngineHost.Reset clears the BeforeUpdate subscribers) is noticed at the
-    /// next use, and everything is then built anew.
+    /// next use by EngineHost.ResetCount, and everything is then built anew.
     /// </summary>
     public static class InputManager
     {
         private static readonly Action tick = Tick;
-        private static readonly FieldInfo beforeUpdateField = typeof(EngineHost).GetField(
-            "BeforeUpdate", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-
         private static bool started;
-        private static int tickFrame;
-        private static object checkedHandlers;   // the subscriber list last seen holding Tick
+        private static int resetCount;
         // slot -> device, detached ones included so that a pad plugged back in the same slot
         // under the same name gets its old object back.
         private static readonly Dictionary<int, InputDevice> bySlot = new Dictionary<int, InputDevice>();
@@ -83,11 +78,12 @@ namespace InControl
         // Starts afresh on first use and after an engine reset.
         private static void Sync()
         {
-            if (started && StillSubscribed())
+            if (started && resetCount == EngineHost.ResetCount)
             {
                 return;
             }
             started = true;
+            resetCount = EngineHost.ResetCount;
             bySlot.Clear();
             attached.Clear();
             devices = new List<InputDevice>().AsReadOnly();
@@ -96,27 +92,6 @@ namespace InControl
             EngineHost.BeforeUpdate -= tick;
             EngineHost.BeforeUpdate += tick;
             Refresh();
-        }
-
-        // Whether EngineHost.BeforeUpdate still holds Tick: a reset empties it. When the event's
-        // field can't be seen, the frame count tells instead: the last tick was not in this frame.
-        private static bool StillSubscribed()
-        {
-            if (beforeUpdateField == null)
-            {
-                return tickFrame == EngineHost.FrameCount;
-            }
-            object handlers = beforeUpdateField.GetValue(null);
-            if (handlers == null || !ReferenceEquals(handlers, checkedHandlers))
-            {
-                Delegate list = handlers as Delegate;
-                if (list == null || Array.IndexOf(list.GetInvocationList(), tick) < 0)
-                {
-                    return false;
-                }
-                checkedHandlers = handlers;
-            }
-            return true;
         }
 
         private static void Tick()
@@ -135,7 +110,6 @@ namespace InControl
         // Reads the snapshot: the connected pads, and the pad a control went down on.
         private static void Refresh()
         {
-            tickFrame = EngineHost.FrameCount;
             List<InputDevice> now = new List<InputDevice>();
             foreach (int slot in EngineHost.Pads)
             {

@@ -25,6 +25,9 @@ namespace UnityEngine
         internal static float delta;    // Time.deltaTime
 
         public static int FrameCount { get; private set; }
+        public static int ResetCount { get; private set; }
+        // What the game's code threw during frames (the engine logs and goes on, like Unity's console).
+        public static readonly List<Exception> Exceptions = new List<Exception>();
         public static bool QuitRequested { get; private set; }
         internal static void RequestQuit() => QuitRequested = true;
 
@@ -55,6 +58,8 @@ namespace UnityEngine
             now = 0;
             delta = 0f;
             FrameCount = 0;
+            ResetCount++;
+            Exceptions.Clear();
             QuitRequested = false;
             BeforeUpdate = null;
             SceneManager.ResetState();
@@ -231,7 +236,11 @@ namespace UnityEngine
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
         }
 
-        internal static void LogException(Exception e) => Console.Error.WriteLine(e);
+        internal static void LogException(Exception e)
+        {
+            Exceptions.Add(e);
+            Console.Error.WriteLine(e);
+        }
 
         static void RunStarts()
         {

@@ -29,5 +29,6 @@ public class SplashTests : EngineTest
         Assert.Equal(1f, fade.color.a);
         Assert.Equal("nbPlayers", SceneManager.GetActiveScene().name);
         Assert.True(music.isPlaying);
+        Assert.Empty(EngineHost.Exceptions);
     }
 }
