@@ -1,0 +1,190 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The option screens' scenes: the title's canvas and the pause panel, with the siblings the code
+// finds by index.
+public static class OptionsScene
+{
+    // The title: 0 HomeMainMenu, 1 gamepad page, 2 keyboard page, 3 key listener, 4 alert,
+    // 5 audio, 6 video.
+    public static GameObject Home()
+    {
+        GameObject canvas = new GameObject("Canvas");
+        Panel<HomeMainMenu>(canvas, true);
+        Panel<ControlSettingsGamepadHome>(canvas, false);
+        Panel<ControlSettingsKeyboardHome>(canvas, false);
+        Overlays(canvas);
+        Panel<AudioSettingsHome>(canvas, false);
+        Panel<VideoSettingsHome>(canvas, false);
+        return canvas;
+    }
+
+    // A panel whose GameObject fields each get a UI child: an Image for check boxes, focus frames
+    // and bars, a Text otherwise.
+    static T Panel<T>(GameObject parent, bool active) where T : MonoBehaviour
+    {
+        GameObject go = Child(parent, typeof(T).Name);
+        go.SetActive(false);
+        T panel = go.AddComponent<T>();
+        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (field.FieldType != typeof(GameObject))
+            {
+                continue;
+            }
+            GameObject ui = Child(go, field.Name);
+            if (field.Name.StartsWith("checkBox") || field.Name.StartsWith("cadre") || field.Name.Contains("Bar"))
+            {
+                ui.AddComponent<Image>();
+            }
+            else
+            {
+                ui.AddComponent<Text>();
+            }
+            field.SetValue(panel, ui);
+        }
+        go.SetActive(active);
+        return panel;
+    }
+
+    // 3: the key-listener prompt (child 1 "assign", child 2 the action); 4: the alert (child 1 the message).
+    static void Overlays(GameObject parent)
+    {
+        foreach (string name in new[] { "KeyListener", "Alert" })
+        {
+            GameObject overlay = Child(parent, name);
+            for (int i = 0; i < 3; i++)
+            {
+                Child(overlay, "text" + i).AddComponent<Text>();
+            }
+            overlay.SetActive(false);
+        }
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        go.transform.parent = parent.transform;
+        return go;
+    }
+}
+
+public class OptionsTests : EngineTest
+{
+    // Each press is held one frame, then 0.3 s passes: the menus' key lock and the listener's late frame.
+    static void Press(KeyCode key, int times = 1)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            EngineHost.SetKey(key, true);
+            EngineHost.Frame();
+            EngineHost.SetKey(key, false);
+            Run(0.3f);
+        }
+    }
+
+    static string TextOf(GameObject go)
+    {
+        return go.GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void TitleAudioStepsMutesAppliesThenBackLeavesAndTheNextStartRestoresIt()
+    {
+        FirstScene.LayOutGlobals();
+        GameObject canvas = OptionsScene.Home();
+        AudioSource music = GameObject.Find("SoundManager/Musique").GetComponent<AudioSource>();
+        AudioSource effects = GameObject.Find("SoundManager/SoundEffect").GetComponent<AudioSource>();
+        Run(0.1f);
+        Press(KeyCode.DownArrow, 4);
+        Press(KeyCode.RightArrow);
+        Press(KeyCode.Return);
+        AudioSettingsHome audio = canvas.transform.GetChild(5).GetComponent<AudioSettingsHome>();
+        Assert.True(audio.gameObject.activeSelf);
+
+        Press(KeyCode.LeftArrow);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.LeftArrow, 2);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Assert.Equal("95%", TextOf(audio.musicVolumePercentGO));
+        Assert.Equal("90%", TextOf(audio.effectVolumePercentGO));
+        Assert.True(audio.checkBoxOnGO.GetComponent<Image>().enabled);
+        Assert.Equal(1f, music.volume);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Assert.Equal(0.95f, PlayerPrefs.GetFloat("MusicVolume"), 3);
+        Assert.Equal(0.9f, PlayerPrefs.GetFloat("SoundEffectVolume"), 3);
+        Assert.Equal(1, PlayerPrefs.GetInt("SoundMuted"));
+        Assert.Equal(0.9f, effects.volume, 3);
+        Assert.True(music.mute && effects.mute);
+
+        // Apply wraps down to the music row; up from it reaches Apply, right reaches Back.
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.RightArrow);
+        Assert.Equal("100%", TextOf(audio.musicVolumePercentGO));
+        Press(KeyCode.UpArrow);
+        Press(KeyCode.RightArrow);
+        Press(KeyCode.Return);
+        Assert.False(audio.gameObject.activeSelf);
+        Assert.True(canvas.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal(0.95f, PlayerPrefs.GetFloat("MusicVolume"), 3);
+        Assert.Equal(0.95f, music.volume, 3);
+        Assert.Empty(EngineHost.Exceptions);
+
+        EngineHost.Reset();
+        FirstScene.LayOutGlobals();
+        music = GameObject.Find("SoundManager/Musique").GetComponent<AudioSource>();
+        effects = GameObject.Find("SoundManager/SoundEffect").GetComponent<AudioSource>();
+        Assert.Equal(0.95f, music.volume, 3);
+        Assert.Equal(0.9f, effects.volume, 3);
+        Assert.True(music.mute && effects.mute);
+    }
+
+    [Fact]
+    public void TitleVideoStepsResolutionGoesWindowedAndAFrenchApplyReloadsHomeInFrench()
+    {
+        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        GameObject canvas = OptionsScene.Home();
+        Run(0.1f);
+        Press(KeyCode.DownArrow, 4);
+        Press(KeyCode.Return);
+        VideoSettingsHome video = canvas.transform.GetChild(6).GetComponent<VideoSettingsHome>();
+        Assert.Equal("< ENGLISH >", TextOf(video.languageInputGO));
+        Assert.Equal("< 1920x1080 >", TextOf(video.resolutionInputGO));
+
+        Press(KeyCode.LeftArrow);
+        Assert.Equal("< FRENCH >", TextOf(video.languageInputGO));
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.RightArrow);
+        Assert.Equal("< 1280x720 >", TextOf(video.resolutionInputGO));
+        Press(KeyCode.RightArrow);
+        Assert.Equal("< 1600x900 >", TextOf(video.resolutionInputGO));
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Press(KeyCode.DownArrow);
+        Assert.True(Screen.fullScreen);
+        Press(KeyCode.Return);
+
+        Assert.Equal(1600, Screen.width);
+        Assert.Equal(900, Screen.height);
+        Assert.False(Screen.fullScreen);
+        Assert.Equal(1600, PlayerPrefs.GetInt("ScreenWidth"));
+        Assert.Equal(900, PlayerPrefs.GetInt("ScreenHeight"));
+        Assert.Equal(0, PlayerPrefs.GetInt("FullScreen"));
+        Assert.Equal((int)SystemLanguage.French, PlayerPrefs.GetInt("Language"));
+        Assert.Equal(SystemLanguage.French, global.langue);
+        Assert.Equal("home", SceneManager.GetActiveScene().name);
+        Assert.False(canvas);
+
+        HomeMainMenu menu = OptionsScene.Home().transform.GetChild(0).GetComponent<HomeMainMenu>();
+        Run(0.1f);
+        Assert.Equal("MODE ARCADE", TextOf(menu.arcadeModeTitle));
+        Assert.Equal("COMMANDES", TextOf(menu.optionsControls));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
