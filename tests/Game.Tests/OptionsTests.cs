@@ -1,4 +1,5 @@
 using System.Reflection;
+using InControl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -20,6 +21,20 @@ public static class OptionsScene
         Panel<AudioSettingsHome>(canvas, false);
         Panel<VideoSettingsHome>(canvas, false);
         return canvas;
+    }
+
+    // "PauseText" as CameraMoves opens it, the opener's set pushed into the menu and the pages:
+    // 0 MenuInGame, 1 gamepad page, 2 keyboard page, 3 key listener, 4 alert.
+    public static GameObject Pause(BeatemUpActionSet opener)
+    {
+        GameObject pause = new GameObject("PauseText");
+        pause.SetActive(false);
+        Panel<MenuInGame>(pause, true).currentActionSet = opener;
+        Panel<ControlSettingsGamepad>(pause, false).currentActionSet = opener;
+        Panel<ControlSettingsKeyboard>(pause, false).currentActionSet = opener;
+        Overlays(pause);
+        pause.SetActive(true);
+        return pause;
     }
 
     // A panel whose GameObject fields each get a UI child: an Image for check boxes, focus frames
@@ -83,6 +98,18 @@ public class OptionsTests : EngineTest
             EngineHost.SetKey(key, true);
             EngineHost.Frame();
             EngineHost.SetKey(key, false);
+            Run(0.3f);
+        }
+    }
+
+    // A button of the pad in slot 1 (player 2's).
+    static void Press(string control, int times = 1)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            EngineHost.SetPadControl(1, control, 1f);
+            EngineHost.Frame();
+            EngineHost.SetPadControl(1, control, 0f);
             Run(0.3f);
         }
     }
@@ -185,6 +212,99 @@ public class OptionsTests : EngineTest
         Run(0.1f);
         Assert.Equal("MODE ARCADE", TextOf(menu.arcadeModeTitle));
         Assert.Equal("COMMANDES", TextOf(menu.optionsControls));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void PauseGamepadPageOfPlayer2ListensRefusesADuplicateAndAppliesToPlayer2()
+    {
+        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        EngineHost.ConnectPad(0, "Pad A");
+        EngineHost.ConnectPad(1, "Pad B");
+        EngineHost.Frame();
+        global.player1Actions.Device = InputManager.Devices[0];
+        global.player2Actions.Device = InputManager.Devices[1];
+        // What CameraMoves opens the pause with when player 2's pad presses Start.
+        BeatemUpActionSet opener = new BeatemUpActionSet();
+        opener.Load(global.player2Actions.Save());
+        opener.Device = InputManager.Devices[1];
+        GameObject pause = OptionsScene.Pause(opener);
+        GameObject listener = pause.transform.GetChild(3).gameObject;
+        GameObject alert = pause.transform.GetChild(4).gameObject;
+        Run(0.1f);
+        Press("DPadDown");
+        Press("Action1");
+        ControlSettingsGamepad page = pause.transform.GetChild(1).GetComponent<ControlSettingsGamepad>();
+        Assert.True(page.gameObject.activeSelf);
+        Assert.Equal("Gamepad controls - Player 2", TextOf(page.titleGO));
+        Assert.Equal("Action3", TextOf(page.punchInputGO));
+
+        Press("Action1");
+        Assert.True(listener.activeSelf);
+        Press("LeftBumper");
+        Assert.False(listener.activeSelf);
+        Assert.Equal("LeftBumper", TextOf(page.punchInputGO));
+        Press("DPadDown", 5);
+        Press("Action1");
+        string saved = PlayerPrefs.GetString("player2Actions");
+        Assert.Contains("LeftBumper", saved);
+        Assert.False(PlayerPrefs.HasKey("player1Actions"));
+        EngineHost.SetPadControl(1, "LeftBumper", 1f);
+        EngineHost.Frame();
+        Assert.True(global.player2Actions.PA_Punch.WasPressed);
+        EngineHost.SetPadControl(1, "LeftBumper", 0f);
+        Run(0.3f);
+
+        // Apply wraps to punch; the kick row takes the same button.
+        Press("DPadDown", 2);
+        Press("Action1");
+        Press("LeftBumper");
+        Assert.Equal("LeftBumper", TextOf(page.kickInputGO));
+        Press("DPadDown", 4);
+        Press("Action1");
+        Assert.True(alert.activeSelf);
+        Assert.Equal("The same input is used twice.", TextOf(alert.transform.GetChild(1).gameObject));
+        Assert.Equal(saved, PlayerPrefs.GetString("player2Actions"));
+        Assert.Equal("Action4", global.player2Actions.PA_Kick.Bindings[0].Name);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TitleKeyboardPageRefusesPlayer2sKeyAndADuplicateThenAppliesANewPunchKey()
+    {
+        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        GameObject canvas = OptionsScene.Home();
+        Run(0.1f);
+        Press(KeyCode.DownArrow, 4);
+        Press(KeyCode.LeftArrow);
+        Press(KeyCode.Return);
+        ControlSettingsKeyboardHome page = canvas.transform.GetChild(2).GetComponent<ControlSettingsKeyboardHome>();
+        Assert.True(page.gameObject.activeSelf);
+        GameObject alert = canvas.transform.GetChild(4).gameObject;
+
+        // Rows: up, down, left, right, punch (4) ... enter (9), Apply (10).
+        Press(KeyCode.DownArrow, 4);
+        foreach (KeyCode key in new[] { KeyCode.G, KeyCode.S, KeyCode.Q })
+        {
+            Press(KeyCode.Return);
+            Press(key);
+            Assert.Equal(key.ToString(), TextOf(page.punchInputGO));
+            Press(KeyCode.DownArrow, 6);
+            Press(KeyCode.Return);
+            if (key != KeyCode.Q)
+            {
+                Assert.True(alert.activeSelf);
+                Assert.Equal(key == KeyCode.G ? "A key is already used by player 2." : "The same input is used twice.", TextOf(alert.transform.GetChild(1).gameObject));
+                Assert.False(PlayerPrefs.HasKey("player1ActionsKeyboard"));
+                Press(KeyCode.Return);
+                Press(KeyCode.UpArrow, 6);
+            }
+        }
+        Assert.False(alert.activeSelf);
+        Assert.Contains(":Q", PlayerPrefs.GetString("player1ActionsKeyboard"));
+        EngineHost.SetKey(KeyCode.Q, true);
+        EngineHost.Frame();
+        Assert.True(global.player1KeyPunchWasPressed());
         Assert.Empty(EngineHost.Exceptions);
     }
 }
