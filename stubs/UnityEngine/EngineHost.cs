@@ -259,12 +259,16 @@ namespace UnityEngine
             }
         }
 
+        // As in the engine, a pass calls only the behaviours enabled when it began: one enabled
+        // during the pass (a menu panel opened by another's Update) waits for the next frame.
         static void RunMessage(string message)
         {
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour mb && mb.started && mb.enabledFlag && !mb.destroyed && mb.owner.ActiveInHierarchy)
+            foreach (MonoBehaviour mb in components.OfType<MonoBehaviour>().Where(Runs).ToArray())
+                if (Runs(mb))
                     Send(mb, message);
         }
+
+        static bool Runs(MonoBehaviour mb) => mb.started && mb.enabledFlag && !mb.destroyed && mb.owner.ActiveInHierarchy;
 
         // ---- Invoke ----
 
