@@ -107,6 +107,26 @@ public static class ModesScene
         score.nextLevelName = nextLevelName;
         return score;
     }
+    // "endGameHiScore": the name entry (child 0), its InputField (1) and the table (2, inactive).
+    public static GameObject NameEntryScene()
+    {
+        Transform canvas = New("Canvas").transform;
+        GameObject entry = New("EnterYourNameUI", canvas, false);
+        entry.AddComponent<EnterYourNameUI>();
+        Ui<Text>("Title", entry.transform);
+        Ui<Text>("plz", entry.transform);
+        GameObject field = New("InputField", canvas);
+        Ui<Text>("Placeholder", field.transform);
+        GameObject text = Ui<Text>("Text", field.transform);
+        text.AddComponent<ForceUppercase>();
+        field.AddComponent<InputField>().textComponent = text.GetComponent<Text>();
+        field.AddComponent<InputFieldEnterName>();
+        GameObject table = New("HiScoresEndGameUI", canvas, false);
+        table.AddComponent<HiScoresEndGameUI>();
+        Rows(table.transform, table.name);
+        entry.SetActive(true);
+        return table;
+    }
 }
 
 public class ModesScoresTests : EngineTest
@@ -281,6 +301,109 @@ public class ModesScoresTests : EngineTest
         Assert.True(gdm.p1reachHiScores);
         Assert.Equal(5, gdm.modeChampionCurrentChapter);
         Assert.Equal(1, PlayerPrefs.GetInt("Xtrem6_Unlocked"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void HiScoreEntryTypesNameAddsItAtItsRankInChapterTableAndKeepsItForNextStart()
+    {
+        GlobalDataManager gdm = ModesScene.Globals();
+        gdm.currentSaveData = new SaveData("modeChampion", 1);
+        gdm.currentSaveData.SetModels(3);
+        gdm.currentSaveData.P1_score_max = 99999;
+        gdm.modeChampionCurrentChapter = 5;
+        gdm.p1reachHiScores = true;
+        GameObject table = ModesScene.NameEntryScene();
+        Run(0.1f);
+        LangRecords lang = gdm.GetComponent<LangRecords>();
+        Assert.Equal(lang.GetLine(74), GameObject.Find("EnterYourNameUI/plz").GetComponent<Text>().text);
+        Assert.False(gdm.p1reachHiScores);
+
+        Press(KeyCode.Z);
+        Press(KeyCode.O);
+        Press(KeyCode.E);
+        Assert.Equal("ZOE", GameObject.Find("InputField/Text").GetComponent<Text>().text);
+        Press(KeyCode.Return);
+
+        Assert.True(table.activeSelf);
+        Assert.False(GameObject.Find("EnterYourNameUI"));
+        Assert.Equal(new[] { "ZOE", "99999" }, ModesScene.Row(table.name, 1));
+        Assert.Equal(Color.red, GameObject.Find(table.name + "top (1)/name").GetComponent<Text>().color);
+        Assert.Contains("\"ZOE\"", PlayerPrefs.GetString("Chapter5HiScores_top1"));
+        Assert.False(PlayerPrefs.HasKey("CampaignHiScores_top1"));
+        Press(KeyCode.Return);                  // the table stays 2 s
+        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Run(2f);
+        Press(KeyCode.Return);
+        Assert.Equal("modeChampion", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, gdm.currentSaveData.P1_score_max);
+        Assert.Empty(EngineHost.Exceptions);
+
+        EngineHost.Reset();
+        HiScore first = ModesScene.Globals().chaptersHiScores[4].hiScoresTab[0];
+        Assert.Equal(new object[] { "ZOE", 3, 99999 }, new object[] { first.playerName, first.avatarModel, first.score });
+    }
+
+    [Fact]
+    public void LeaderboardsShowCampaignAndChapterTablesPageThroughThemAndGoBackHome()
+    {
+        GlobalDataManager gdm = ModesScene.Globals();
+        HiScoreScreen screen = ModesScene.New("HiScoreScreen").AddComponent<HiScoreScreen>();
+        foreach (string f in new[] { "cadreHiScoreGO", "cadreBtnGO", "leftArrowGO", "rightArrowGO", "hiScoresGO" }) ModesScene.Field<RectTransform>(screen, f);
+        Transform tables = screen.hiScoresGO.transform;
+        ModesScene.Rows(ModesScene.New("Campaign", tables).transform, "Campaign");
+        ModesScene.Rows(ModesScene.New("Chapter3", tables).transform, "Chapter3");
+        tables.GetChild(0).gameObject.AddComponent<HiScoresCampaign>();
+        tables.GetChild(1).gameObject.AddComponent<HiScoresChapter>().currentChapter = 3;
+        Run(0.1f);
+
+        for (int i = 0; i < 15; i++)
+        {
+            HiScore campaign = gdm.campaignHiScores.hiScoresTab[i], chapter = gdm.chaptersHiScores[2].hiScoresTab[i];
+            Assert.Equal(new[] { campaign.playerName, campaign.score.ToString() }, ModesScene.Row("Campaign", i + 1));
+            Assert.Equal(new[] { chapter.playerName, chapter.score.ToString() }, ModesScene.Row("Chapter3", i + 1));
+        }
+        Assert.False(screen.leftArrowGO.activeSelf);
+        Press(KeyCode.RightArrow);
+        Run(0.5f);
+        Assert.Equal(-260f, tables.localPosition.x);
+        Assert.True(screen.leftArrowGO.activeSelf);
+        Press(KeyCode.RightArrow);
+        Run(0.5f);
+        Press(KeyCode.LeftArrow);
+        Run(0.5f);
+        Assert.Equal(-260f, tables.localPosition.x);
+
+        Press(KeyCode.DownArrow);
+        Assert.True(screen.cadreBtnGO.activeSelf);
+        Assert.False(screen.cadreHiScoreGO.activeSelf);
+        Press(KeyCode.Return);
+        Assert.Equal("home", SceneManager.GetActiveScene().name);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void GameOverWaitsThenConfirmDeletesCampaignSaveForgetsGameAndQuits()
+    {
+        GlobalDataManager gdm = ModesScene.Globals();
+        gdm.currentSaveData = new SaveData("Campagne1Player", 1);
+        gdm.currentSaveData.SaveCurrentState();
+        gdm.shouldSaveData = true;
+        GameOver gameOver = ModesScene.New("GameOver").AddComponent<GameOver>();
+        gameOver.music = new AudioClip { name = "gameOver" };
+        Run(0.1f);
+        Assert.Same(gameOver.music, GameObject.Find("SoundManager/Musique").GetComponent<AudioSource>().clip);
+
+        Press(KeyCode.Return);                  // refused for 2.5 s
+        Assert.False(EngineHost.QuitRequested);
+        Assert.True(PlayerPrefs.HasKey("Campagne1Player"));
+        Run(2.5f);
+        Press(KeyCode.Return);
+
+        Assert.False(PlayerPrefs.HasKey("Campagne1Player"));
+        Assert.Null(gdm.currentSaveData);
+        Assert.False(gdm.shouldSaveData);
+        Assert.True(EngineHost.QuitRequested);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
