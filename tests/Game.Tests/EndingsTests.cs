@@ -1,0 +1,187 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The ending scenes: a main camera, a character prefab (kept under an inactive holder, as an asset
+// would be), the HUD objects CameraMoves finds and the "epilogue" overlay.
+public static class EndingScene
+{
+    static GameObject New(string name, Transform parent = null) => ModesScene.New(name, parent);
+
+    public static GlobalDataManager Globals(string saveName, int players, int modelP1, int modelP2, int scoreP1)
+    {
+        GlobalDataManager gdm = ModesScene.Globals();
+        gdm.currentSaveData = new SaveData(saveName, players);
+        gdm.currentSaveData.SetModels(modelP1, modelP2);
+        gdm.currentSaveData.P1_score_max = scoreP1;
+        gdm.modeRelaxCurrentChapter = 9;
+        return gdm;
+    }
+
+    public static GameObject MainCamera()
+    {
+        GameObject cam = New("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        return cam;
+    }
+
+    // A character: wrapper with its triggers and shadow, "animator" holding the scripts given.
+    public static GameObject Character(string name, Transform holder, System.Action<GameObject> scripts)
+    {
+        GameObject wrapper = New(name, holder);
+        wrapper.AddComponent<Rigidbody2D>();
+        wrapper.AddComponent<BoxCollider2D>();
+        New("shadow", wrapper.transform).AddComponent<SpriteRenderer>();
+        foreach (string t in new[] { "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger", "kickTrigger", "punchTrigger", "groundTrigger" })
+            New(t, wrapper.transform).AddComponent<BoxCollider2D>();
+        GameObject animator = New("animator", wrapper.transform);
+        animator.AddComponent<Animator>();
+        animator.AddComponent<SpriteRenderer>();
+        animator.AddComponent<BoxCollider2D>();
+        animator.AddComponent<Rigidbody2D>();
+        scripts(animator);
+        return wrapper;
+    }
+
+    // A hero in a cutscene: its PlayableChar (off unless the camera's player) and CinematicChar.
+    public static void Hero(GameObject a, bool playable)
+    {
+        a.AddComponent<PlayableChar>().enabled = playable;
+        a.AddComponent<CinematicChar>();
+    }
+
+    // Lays out an ending around camera script T (added inactive; setFields runs before Awake).
+    public static T Ending<T>(System.Action<T> setFields) where T : CameraMoves
+    {
+        Transform holder = New("prefabs").transform;
+        holder.gameObject.SetActive(false);
+        GameObject player = Character("player", holder, a => Hero(a, true));
+        Transform ui = New("UI").transform;    // child 1: player 2's HUD
+        New("P1", ui);
+        New("P2", ui);
+        ModesScene.Ui<Image>("goImg");
+        GameObject fade = New("FadeBG", New("UI_fade").transform);
+        fade.AddComponent<Image>().color = Color.black;
+        fade.AddComponent<FadeBG>();
+        GameObject epilogue = New("epilogue");
+        epilogue.AddComponent<Image>().color = Color.black;
+        epilogue.AddComponent<FadeBG>().enabled = false;
+        ModesScene.Ui<Text>("text", epilogue.transform);
+
+        GameObject cam = MainCamera();
+        cam.SetActive(false);
+        cam.AddComponent<AudioSource>();
+        T ending = cam.AddComponent<T>();
+        ending.sauvageonneObj = ending.vikingObj = ending.perso3Obj = player;
+        typeof(T).GetField("epilogue").SetValue(ending, epilogue);
+        setFields(ending);
+        cam.SetActive(true);
+        return ending;
+    }
+}
+
+public class EndingsTests : EngineTest
+{
+    [Fact]
+    public void EpilogueUnlocksChapter10AndOpensPlayer1HeroEnding()
+    {
+        EndingScene.Globals("Campagne1Player", 1, 2, 0, 0);
+        AudioSource music = GameObject.Find("SoundManager/Musique").GetComponent<AudioSource>();
+        music.clip = new AudioClip { name = "level9_3" };
+        music.Play();
+        EndingScene.MainCamera();
+        GameObject epilogue = ModesScene.New("Epilogue");
+        epilogue.AddComponent<Epilogue>();
+        GameObject fade = ModesScene.New("FadeBG", epilogue.transform);
+        fade.AddComponent<Image>().color = Color.black;
+        fade.AddComponent<FadeBG>();
+        Run(1.5f);
+
+        Assert.Equal(1, PlayerPrefs.GetInt("Chapter10_Unlocked"));
+        Assert.False(music.isPlaying);
+        Assert.Equal(0f, fade.GetComponent<Image>().color.a);
+        ModesScene.Press(KeyCode.Return);
+        Run(2f);
+        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Run(1f);
+        Assert.Equal("cutSceneEndGameStaekar", SceneManager.GetActiveScene().name);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FenraroEndingPlaysThenRelaxHiScoreLeadsToNameEntry()
+    {
+        GlobalDataManager gdm = EndingScene.Globals("modeRelax", 1, 2, 0, 500000);
+        CameraEndGame_Fenraro ending = EndingScene.Ending<CameraEndGame_Fenraro>(e => e.staekarsWrapperGO = ModesScene.New("staekars"));
+        Run(1f);
+        Assert.Equal("endGameHiScore", ending.nextLevelName);
+        Assert.False(GameObject.Find("UI"));
+        Run(30f);
+        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Run(4f);
+        Assert.Equal("endGameHiScore", SceneManager.GetActiveScene().name);
+        Assert.True(gdm.p1reachHiScores);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EndingsRouteToPartnerEndingHiddenEndingOrModeMenu()
+    {
+        EndingScene.Globals("modeRelax", 2, 2, 3, 0);
+        var fenraro = EndingScene.Ending<CameraEndGame_Fenraro>(e => e.staekarsWrapperGO = ModesScene.New("staekars"));
+        Run(0.2f);
+        Assert.Equal("cutSceneEndGameTalteria", fenraro.nextLevelName);
+        Assert.Empty(EngineHost.Exceptions);
+
+        EngineHost.Reset();
+        EndingScene.Globals("Campagne1Player", 1, 1, 0, 500000);
+        var allevik = EndingScene.Ending<CameraEndGame_Allevik>(e => e.rastasGO = new GameObject[0]);
+        Run(0.2f);
+        Assert.Equal("cutSceneHiddenEnding", allevik.nextLevelName);
+        Assert.Empty(EngineHost.Exceptions);
+
+        EngineHost.Reset();
+        GlobalDataManager gdm = EndingScene.Globals("modeChampion", 1, 3, 0, 10);
+        var talteria = EndingScene.Ending<CameraEndGame_Talteria>(e => { });
+        talteria.talteriaGO = EndingScene.Character("talteria", null, a => EndingScene.Hero(a, false));
+        talteria.gardienGO = EndingScene.Character("gardien", null, a =>
+        {
+            a.AddComponent<EnemyStateMachine>().enabled = false;   // its fighting AI sleeps in the cutscene
+            a.AddComponent<EnemyCinematic>();
+        });
+        GameObject flicker = ModesScene.New("FlickerLight", ModesScene.New("lights_endGameTalteria").transform);
+        flicker.AddComponent<Light>();
+        flicker.AddComponent<FlickerLightCutSceneTalteria>().enabled = false;
+        Run(0.2f);
+        Assert.Equal("modeChampion", talteria.nextLevelName);
+        Assert.False(gdm.p1reachHiScores);
+        Assert.True(talteria.gardienGO.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("gard_crossedArms"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void HiddenEndingPlaysThenTheEndWhenNoScoreQualifies()
+    {
+        GlobalDataManager gdm = EndingScene.Globals("Campagne1Player", 1, 1, 0, 10);
+        CameraHiddenEnding ending = EndingScene.Ending<CameraHiddenEnding>(e =>
+        {
+            e.redEyesGO = ModesScene.New("redEyes");
+            e.redEyesGO.AddComponent<SpriteRenderer>().enabled = false;
+            e.dramaClip = new AudioClip { name = "drama" };
+        });
+        ModesScene.New("Directional light").AddComponent<Light>();
+        Run(1f);
+        Assert.Equal("theEnd", ending.nextLevelName);
+        Run(51f);                               // the light dims, the camera pans down then right
+        Assert.True(ending.redEyesGO.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(gdm.GetComponent<LangRecords>().GetLine(121).ToUpper(), GameObject.Find("epilogue/text").GetComponent<Text>().text);
+        Assert.Equal(new Vector3(5.47f, -11.7f, 0f), Camera.main.transform.position);
+        Assert.False(GameObject.Find("SoundManager/Musique").GetComponent<AudioSource>().isPlaying);
+        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Run(3f);
+        Assert.Equal("theEnd", SceneManager.GetActiveScene().name);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
