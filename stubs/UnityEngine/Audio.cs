@@ -9,7 +9,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
-        public bool loop { get; set; }
 
         // True from Play (or PlayDelayed) until Stop or Pause.
         public bool isPlaying { get; private set; }
@@ -21,7 +20,6 @@ namespace UnityEngine
         public void PlayDelayed(float delay) => isPlaying = true;
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = true;
 
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots.Add(clip);

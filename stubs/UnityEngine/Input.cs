@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public static bool GetKey(KeyCode key) => EngineHost.KeyNow(key);
         public static bool GetKeyDown(KeyCode key) => EngineHost.KeyNow(key) && !EngineHost.KeyBefore(key);
-        public static bool GetKeyUp(KeyCode key) => !EngineHost.KeyNow(key) && EngineHost.KeyBefore(key);
     }
 
     public enum KeyCode

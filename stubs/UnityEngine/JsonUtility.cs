@@ -18,13 +18,11 @@ namespace UnityEngine
     {
         const int MaxDepth = 10;
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             using var stream = new MemoryStream();
-            using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions { Indented = prettyPrint }))
+            using (var w = new Utf8JsonWriter(stream, new JsonWriterOptions()))
                 WriteObject(w, obj, 0);
             return Encoding.UTF8.GetString(stream.ToArray());
         }
@@ -39,7 +37,7 @@ namespace UnityEngine
             return obj;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (string.IsNullOrEmpty(json)) return;
             if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));

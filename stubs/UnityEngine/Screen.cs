@@ -5,25 +5,19 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
-
-        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
     public static class Screen
     {
         static readonly Resolution[] modes =
         {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+            new Resolution { width = 1280, height = 720 },
+            new Resolution { width = 1600, height = 900 },
+            new Resolution { width = 1920, height = 1080 },
         };
 
         // Ascending, the largest last (a fresh copy each call, as in the engine).
         public static Resolution[] resolutions => (Resolution[])modes.Clone();
-
-        // The monitor's own mode.
-        public static Resolution currentResolution => modes[modes.Length - 1];
 
         public static int width { get; private set; }
         public static int height { get; private set; }
