@@ -438,13 +438,12 @@ public class CameraMoves : MonoBehaviour
         Camera.main.GetComponent<EnemiesToPlayersLinker>().PauseAll();
         EnemiesToPlayersLinker.GamePaused = true;
 
+        // Shown first: GetComponentInChildren finds nothing under an inactive object.
+        pauseText.SetActive(true);
         pauseText.GetComponentInChildren<MenuInGame>().currentActionSet = actionSet;
         pauseText.transform.GetChild(1).GetComponent<ControlSettingsGamepad>().currentActionSet = actionSet;
         pauseText.transform.GetChild(2).GetComponent<ControlSettingsKeyboard>().currentActionSet = actionSet;
         pauseText.transform.GetChild(8).GetComponent<ControllerAssignment>().currentActionSet = actionSet;
-
-        if(pauseText != null)
-            pauseText.SetActive(true);
 
         // The fade background dims the game to half opacity behind the menu.
         GameObject.Find("UI_fade/FadeBG").GetComponent<Image>().color = new Color(0, 0, 0, 0.5f);

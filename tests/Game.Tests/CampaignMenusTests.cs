@@ -38,6 +38,46 @@ public class CampaignMenusTests : EngineTest
         Assert.Equal("level3_1", SceneManager.GetActiveScene().name);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void PauseStopsEveryCharacterResumeGoesOnQuitAsksSavesAndQuits()
+    {
+        CampaignScene.Stage();
+        Run(2f);
+        CameraMoves stage = Camera.main.GetComponent<CameraMoves>();
+        Assert.True(stage.player1.enabled);
+        GameObject pause = CampaignScene.Find("PauseText");
+        Image dim = GameObject.Find("UI_fade/FadeBG").GetComponent<Image>();
+
+        CampaignScene.Tap(KeyCode.Return);
+        Assert.True(EnemiesToPlayersLinker.GamePaused);
+        Assert.True(stage.player1.IsPaused && stage.player2.IsPaused);
+        Assert.True(pause.activeSelf);
+        Assert.Equal(0.5f, dim.color.a);
+        Assert.Equal(CampaignScene.Line(102), CampaignScene.Find("PauseText/Menu/Return").GetComponent<Text>().text);
+
+        CampaignScene.Tap(KeyCode.Return);
+        Assert.False(EnemiesToPlayersLinker.GamePaused);
+        Assert.False(stage.player1.IsPaused || stage.player2.IsPaused);
+        Assert.False(pause.activeSelf);
+        Assert.Equal(0f, dim.color.a);
+
+        CampaignScene.Tap(KeyCode.Return);
+        CampaignScene.Tap(KeyCode.UpArrow);
+        CampaignScene.Tap(KeyCode.Return);
+        GameObject alert = pause.transform.GetChild(7).gameObject;
+        Assert.True(alert.activeSelf);
+        Assert.Equal(CampaignScene.Line(157), CampaignScene.Find("PauseText/Alert/Title").GetComponent<Text>().text);
+        Assert.False(EngineHost.QuitRequested);
+
+        CampaignScene.Tap(KeyCode.RightArrow);
+        CampaignScene.Tap(KeyCode.Return);
+        Assert.True(EngineHost.QuitRequested);
+        SaveData saved = JsonUtility.FromJson<SaveData>(PlayerPrefs.GetString("Campagne2Player"));
+        Assert.Equal("level7_2", saved.CurrentSceneName);
+        Assert.Equal(3, saved.P2_lifes);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
 
 // The objects the campaign menus find, laid out with the game's classes.
@@ -56,5 +96,191 @@ static class CampaignScene
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
         return go.AddComponent<T>();
+    }
+
+    // Active or not, by path from a root object laid out here.
+    public static GameObject Find(string path)
+    {
+        string[] parts = path.Split('/');
+        Transform t = Roots.Find(r => r.name == parts[0]);
+        for (int i = 1; i < parts.Length; i++)
+        {
+            int c = 0;
+            while (t.GetChild(c).name != parts[i]) c++;
+            t = t.GetChild(c);
+        }
+        return t.gameObject;
+    }
+
+    static readonly System.Collections.Generic.List<Transform> Roots = new System.Collections.Generic.List<Transform>();
+
+    public static string Line(int n)
+    {
+        return GameObject.Find("GlobalDataManager").GetComponent<LangRecords>().GetLine(n);
+    }
+
+    // One frame with the key down, then up and the menus' key lock over.
+    public static void Tap(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.Frame();
+        EngineHost.SetKey(key, false);
+        for (int i = 0; i < 20; i++) EngineHost.Frame();
+    }
+
+    public static void TapPad(string control)
+    {
+        EngineHost.SetPadControl(0, control, 1f);
+        EngineHost.Frame();
+        EngineHost.SetPadControl(0, control, 0f);
+        for (int i = 0; i < 20; i++) EngineHost.Frame();
+    }
+
+    // The globals, with a running 2-player campaign in German, in the active scene given.
+    public static GlobalDataManager Globals(string sceneName)
+    {
+        PlayerPrefs.SetInt("Language", (int)SystemLanguage.German);
+        EnemiesToPlayersLinker.GamePaused = false;
+        PlayableChar.FuryLaunched = null;
+        Roots.Clear();
+        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        SceneManager.LoadScene(sceneName);
+        EngineHost.Frame();
+        global.currentSaveData = new SaveData("Campagne2Player", 2);
+        global.currentSaveData.SetLifesAndContinues(3, 2);
+        global.shouldSaveData = true;
+        return global;
+    }
+
+    // A hero as the code finds it: the wrapper with its body and collider, "animator" with the
+    // playable and cinematic scripts, the shadow and the triggers.
+    public static GameObject Hero(string name, Transform parent)
+    {
+        GameObject wrapper = new GameObject(name);
+        wrapper.SetActive(false);
+        wrapper.AddComponent<Rigidbody2D>();
+        wrapper.AddComponent<BoxCollider2D>();
+        Animator animator = Child<Animator>(wrapper, "animator");
+        animator.gameObject.AddComponent<SpriteRenderer>();
+        animator.gameObject.AddComponent<Rigidbody2D>();
+        animator.gameObject.AddComponent<BoxCollider2D>();
+        animator.gameObject.AddComponent<PlayableChar>();
+        animator.gameObject.AddComponent<CinematicChar>().enabled = false;
+        Bodyparts(wrapper);
+        if (parent != null) wrapper.transform.parent = parent;
+        wrapper.SetActive(true);
+        return wrapper;
+    }
+
+    static void Bodyparts(GameObject wrapper)
+    {
+        Child<SpriteRenderer>(wrapper, "shadow");
+        foreach (string trigger in new[] { "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger", "kickTrigger", "punchTrigger", "groundTrigger" })
+            Child<BoxCollider2D>(wrapper, trigger);
+    }
+
+    // Prefabs are kept under an inactive holder, out of the scene's lookups.
+    public static CameraMoves StageCamera<T>(GameObject camera) where T : CameraMoves
+    {
+        GameObject prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        camera.SetActive(false);
+        T stage = camera.AddComponent<T>();
+        stage.sauvageonneObj = Hero("allevik", prefabs.transform);
+        stage.vikingObj = Hero("fenraro", prefabs.transform);
+        stage.perso3Obj = Hero("talteria", prefabs.transform);
+        stage.nextLevelName = "next";
+        camera.AddComponent<EnemiesToPlayersLinker>();
+        return stage;
+    }
+
+    static Text Label(GameObject parent, string name)
+    {
+        Text text = new GameObject(name).AddComponent<RectTransform>().gameObject.AddComponent<Text>();
+        text.transform.parent = parent.transform;
+        return text;
+    }
+
+    static Image Picture(GameObject parent, string name)
+    {
+        Image image = new GameObject(name).AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+        image.transform.parent = parent.transform;
+        return image;
+    }
+
+    // A level (CameraStage_7_2: walk-in, then play) with its HUD, fade and pause panel.
+    public static void Stage()
+    {
+        Globals("level7_2");
+        GameObject camera = MainCamera();
+        camera.AddComponent<AudioSource>();
+        CameraMoves stage = StageCamera<CameraStage_7_2>(camera);
+        stage.player1pos = new Vector2(-1.5f, -0.8f);
+        stage.player2pos = new Vector2(-2f, -1.3f);
+
+        GameObject ui = new GameObject("UI");
+        new GameObject("P1").transform.parent = ui.transform;
+        new GameObject("P2").transform.parent = ui.transform;
+        new GameObject("goImg").AddComponent<Image>();
+        Image fade = Child<Image>(new GameObject("UI_fade"), "FadeBG");
+        fade.color = Color.black;
+        fade.gameObject.AddComponent<FadeBG>();
+        PausePanel();
+        camera.SetActive(true);
+    }
+
+    // "PauseText": 0 menu, 1 gamepad controls, 2 keyboard controls, 3-6 other panels, 7 quit alert,
+    // 8 controller assignment.
+    static void PausePanel()
+    {
+        GameObject pause = new GameObject("PauseText");
+        Roots.Add(pause.transform);
+        GameObject menuGO = new GameObject("Menu");
+        menuGO.SetActive(false);
+        menuGO.transform.parent = pause.transform;
+        MenuInGame menu = menuGO.AddComponent<MenuInGame>();
+        PanelMenuInGame labels = menuGO.AddComponent<PanelMenuInGame>();
+        menu.arrowGO = Label(menuGO, "Arrow").gameObject;
+        menu.returnGO = labels.returnGO = Label(menuGO, "Return").gameObject;
+        menu.ctrlSettingsGO = labels.controlSettingsGO = Label(menuGO, "Controls").gameObject;
+        menu.audioSettingsGO = labels.audioSettingsGO = Label(menuGO, "Audio").gameObject;
+        menu.videoSettingsGO = labels.videoSettingsGO = Label(menuGO, "Video").gameObject;
+        menu.mainMenuGO = labels.mainMenuGO = Label(menuGO, "MainMenu").gameObject;
+        menu.desktopGO = labels.exitGO = Label(menuGO, "Quit").gameObject;
+        menuGO.SetActive(true);
+
+        Panel(pause, "Gamepad").AddComponent<ControlSettingsGamepad>();
+        Panel(pause, "Keyboard").AddComponent<ControlSettingsKeyboard>();
+        for (int i = 3; i <= 6; i++) Panel(pause, "Panel" + i);
+
+        GameObject alertGO = Panel(pause, "Alert");
+        AlertInGameUI alert = alertGO.AddComponent<AlertInGameUI>();
+        alert.titleGO = Label(alertGO, "Title").gameObject;
+        alert.txtGO = Label(alertGO, "Text").gameObject;
+        alert.yesGO = Label(alertGO, "Yes").gameObject;
+        alert.noGO = Label(alertGO, "No").gameObject;
+        alert.cadreBtn = Picture(alertGO, "Frame").gameObject;
+
+        GameObject assignGO = Panel(pause, "Assignment");
+        ControllerAssignment assign = assignGO.AddComponent<ControllerAssignment>();
+        assign.titleGO = Label(assignGO, "Title").gameObject;
+        assign.assignGO = Label(assignGO, "Assign").gameObject;
+        assign.returnGO = Label(assignGO, "Back").gameObject;
+        assign.controllerGO = Picture(assignGO, "Controller").gameObject;
+        assign.controllerNameGO = Label(assign.controllerGO, "Name").gameObject;
+        assign.controllerBG_GO = Picture(assignGO, "ControllerBG").gameObject;
+        assign.cadreBtnGO = Picture(assignGO, "Frame").gameObject;
+        assign.leftArrowGO = Label(assignGO, "Left").gameObject;
+        assign.rightArrowGO = Label(assignGO, "Right").gameObject;
+        assign.keyboardP1GO = Picture(assignGO, "P1").gameObject;
+        assign.keyboardP2GO = Picture(assignGO, "P2").gameObject;
+    }
+
+    static GameObject Panel(GameObject pause, string name)
+    {
+        GameObject panel = new GameObject(name);
+        panel.SetActive(false);
+        panel.transform.parent = pause.transform;
+        return panel;
     }
 }
