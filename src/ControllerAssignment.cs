@@ -211,13 +211,14 @@ public class ControllerAssignment : MonoBehaviour {
 		rightArrowTxt.enabled = true;
 		controllerPos = 1;
 		// The device is bound to player one before its saved bindings are loaded. With no saved
-		// bindings, currentActionSet is replaced with new defaults, so later input is read from
-		// that new object.
+		// bindings, currentActionSet is replaced with new defaults on the same device, so later
+		// input is read from that new object.
 		globalDataManager.player1Actions.Device = currentActionSet.Device;
 		if (PlayerPrefs.HasKey ("player1Actions")) {
 			currentActionSet.Load (PlayerPrefs.GetString ("player1Actions"));
 		} else {
 			currentActionSet = GlobalDataManager.InitiateDefaultGamepadActionSet ();
+			currentActionSet.Device = currentDevice;
 		}
 	}
 
@@ -236,6 +237,7 @@ public class ControllerAssignment : MonoBehaviour {
 			currentActionSet.Load (PlayerPrefs.GetString ("player2Actions"));
 		} else {
 			currentActionSet = GlobalDataManager.InitiateDefaultGamepadActionSet ();
+			currentActionSet.Device = currentDevice;
 		}
 	}
 

@@ -78,6 +78,48 @@ public class CampaignMenusTests : EngineTest
         Assert.Equal(3, saved.P2_lifes);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void ControllerAssignmentMovesAPadBetweenPlayersAndRefusesAssignWithoutAPlayer()
+    {
+        CampaignScene.Stage();
+        Run(2f);
+        EngineHost.ConnectPad(0, "Pad");
+        EngineHost.Frame();
+        InControl.InputDevice pad = InControl.InputManager.Devices[0];
+        GlobalDataManager global = GameObject.Find("GlobalDataManager").GetComponent<GlobalDataManager>();
+        CameraMoves stage = Camera.main.GetComponent<CameraMoves>();
+        GameObject assignment = CampaignScene.Find("PauseText/Assignment");
+
+        CampaignScene.TapPad("Command");
+        Assert.True(EnemiesToPlayersLinker.GamePaused);
+        CampaignScene.TapPad("DPadDown");
+        CampaignScene.TapPad("Action1");
+        Assert.True(assignment.activeSelf);
+        Assert.Equal("PAD", CampaignScene.Find("PauseText/Assignment/Controller/Name").GetComponent<Text>().text);
+
+        CampaignScene.TapPad("DPadDown");
+        CampaignScene.TapPad("Action1");
+        Assert.True(assignment.activeSelf);
+        Assert.False(CampaignScene.Find("PauseText/Gamepad").activeSelf);
+        CampaignScene.TapPad("DPadUp");
+
+        CampaignScene.TapPad("DPadLeft");
+        Assert.Same(pad, global.player1Actions.Device);
+        CampaignScene.TapPad("DPadRight");
+        Assert.Null(global.player1Actions.Device);
+        Assert.Null(stage.player1.playerActionSet.Device);
+        CampaignScene.TapPad("DPadRight");
+        Assert.Same(pad, global.player2Actions.Device);
+        Assert.Null(global.player1Actions.Device);
+
+        CampaignScene.TapPad("DPadDown");
+        CampaignScene.TapPad("DPadRight");
+        CampaignScene.TapPad("Action1");
+        Assert.False(assignment.activeSelf);
+        Assert.True(CampaignScene.Find("PauseText/Menu").activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
 
 // The objects the campaign menus find, laid out with the game's classes.
