@@ -40,25 +40,64 @@ public class CampaignMenusTests : EngineTest
     }
 
     [Fact]
+    public void CharacterSelectTakesPlayer1ThenPlayer2PickNeverTheSameAndGoesToTheNextScene()
+    {
+        MenuCharacSelect menu = CampaignScene.CharSelect();
+        GlobalDataManager global = GameObject.Find("GlobalDataManager").GetComponent<GlobalDataManager>();
+        CampaignScene.Talk(() => menu.gameObject.activeSelf);
+        EngineHost.Frame();
+        Text prompt = menu.chooseCharGO.GetComponent<Text>();
+        Assert.Equal(CampaignScene.Line(98), prompt.text);
+        Assert.True(menu.cadreAllevikGO.activeSelf);
+        Assert.Equal(CampaignScene.Line(159), menu.cadreAllevikGO.transform.GetChild(0).GetComponent<Text>().text);
+
+        CampaignScene.Tap(KeyCode.RightArrow);
+        Assert.True(menu.cadreFenraroGO.activeSelf);
+        CampaignScene.Tap(KeyCode.Return);
+        Assert.True(menu.door2GO.GetComponent<Animator>().GetBool("open"));
+        Run(1.5f);
+        Assert.Equal(2, global.currentSaveData.P1_model);
+        Assert.Equal(CampaignScene.Line(99), prompt.text);
+        Assert.True(menu.cadreAllevikGO.activeSelf);
+
+        CampaignScene.Tap(KeyCode.RightArrow);
+        Assert.True(menu.cadreAllevikGO.activeSelf);
+        CampaignScene.Tap(KeyCode.L);
+        Assert.True(menu.cadrePerso3GO.activeSelf);
+        CampaignScene.Tap(KeyCode.J);
+        Assert.True(menu.cadreAllevikGO.activeSelf);
+        CampaignScene.Tap(KeyCode.G);
+        Run(1.5f);
+        Assert.Equal(1, global.currentSaveData.P2_model);
+        Assert.False(menu.gameObject.activeSelf);
+
+        Run(15f);
+        Assert.Equal("chapter1", SceneManager.GetActiveScene().name);
+        Assert.Equal(2, global.currentSaveData.P1_model);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void PauseStopsEveryCharacterResumeGoesOnQuitAsksSavesAndQuits()
     {
         CampaignScene.Stage();
         Run(2f);
         CameraMoves stage = Camera.main.GetComponent<CameraMoves>();
         Assert.True(stage.player1.enabled);
-        GameObject pause = CampaignScene.Find("PauseText");
+        GameObject pause = CampaignScene.PauseText;
         Image dim = GameObject.Find("UI_fade/FadeBG").GetComponent<Image>();
 
         CampaignScene.Tap(KeyCode.Return);
         Assert.True(EnemiesToPlayersLinker.GamePaused);
-        Assert.True(stage.player1.IsPaused && stage.player2.IsPaused);
+        EnemyCinematic guard = GameObject.Find("gard1_wrapper/animator").GetComponent<EnemyCinematic>();
+        Assert.True(stage.player1.IsPaused && stage.player2.IsPaused && guard.IsPaused);
         Assert.True(pause.activeSelf);
         Assert.Equal(0.5f, dim.color.a);
-        Assert.Equal(CampaignScene.Line(102), CampaignScene.Find("PauseText/Menu/Return").GetComponent<Text>().text);
+        Assert.Equal(CampaignScene.Line(102), CampaignScene.Pause("Menu/Return").GetComponent<Text>().text);
 
         CampaignScene.Tap(KeyCode.Return);
         Assert.False(EnemiesToPlayersLinker.GamePaused);
-        Assert.False(stage.player1.IsPaused || stage.player2.IsPaused);
+        Assert.False(stage.player1.IsPaused || stage.player2.IsPaused || guard.IsPaused);
         Assert.False(pause.activeSelf);
         Assert.Equal(0f, dim.color.a);
 
@@ -67,7 +106,7 @@ public class CampaignMenusTests : EngineTest
         CampaignScene.Tap(KeyCode.Return);
         GameObject alert = pause.transform.GetChild(7).gameObject;
         Assert.True(alert.activeSelf);
-        Assert.Equal(CampaignScene.Line(157), CampaignScene.Find("PauseText/Alert/Title").GetComponent<Text>().text);
+        Assert.Equal(CampaignScene.Line(157), CampaignScene.Pause("Alert/Title").GetComponent<Text>().text);
         Assert.False(EngineHost.QuitRequested);
 
         CampaignScene.Tap(KeyCode.RightArrow);
@@ -89,19 +128,19 @@ public class CampaignMenusTests : EngineTest
         InControl.InputDevice pad = InControl.InputManager.Devices[0];
         GlobalDataManager global = GameObject.Find("GlobalDataManager").GetComponent<GlobalDataManager>();
         CameraMoves stage = Camera.main.GetComponent<CameraMoves>();
-        GameObject assignment = CampaignScene.Find("PauseText/Assignment");
+        GameObject assignment = CampaignScene.Pause("Assignment");
 
         CampaignScene.TapPad("Command");
         Assert.True(EnemiesToPlayersLinker.GamePaused);
         CampaignScene.TapPad("DPadDown");
         CampaignScene.TapPad("Action1");
         Assert.True(assignment.activeSelf);
-        Assert.Equal("PAD", CampaignScene.Find("PauseText/Assignment/Controller/Name").GetComponent<Text>().text);
+        Assert.Equal("PAD", CampaignScene.Pause("Assignment/Controller/Name").GetComponent<Text>().text);
 
         CampaignScene.TapPad("DPadDown");
         CampaignScene.TapPad("Action1");
         Assert.True(assignment.activeSelf);
-        Assert.False(CampaignScene.Find("PauseText/Gamepad").activeSelf);
+        Assert.False(CampaignScene.Pause("Gamepad").activeSelf);
         CampaignScene.TapPad("DPadUp");
 
         CampaignScene.TapPad("DPadLeft");
@@ -117,7 +156,7 @@ public class CampaignMenusTests : EngineTest
         CampaignScene.TapPad("DPadRight");
         CampaignScene.TapPad("Action1");
         Assert.False(assignment.activeSelf);
-        Assert.True(CampaignScene.Find("PauseText/Menu").activeSelf);
+        Assert.True(CampaignScene.Pause("Menu").activeSelf);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
@@ -140,21 +179,20 @@ static class CampaignScene
         return go.AddComponent<T>();
     }
 
-    // Active or not, by path from a root object laid out here.
-    public static GameObject Find(string path)
+    public static GameObject PauseText;
+
+    // A part of the pause panel, shown or not, by its path under "PauseText".
+    public static GameObject Pause(string path)
     {
-        string[] parts = path.Split('/');
-        Transform t = Roots.Find(r => r.name == parts[0]);
-        for (int i = 1; i < parts.Length; i++)
+        Transform t = PauseText.transform;
+        foreach (string part in path.Split('/'))
         {
             int c = 0;
-            while (t.GetChild(c).name != parts[i]) c++;
+            while (t.GetChild(c).name != part) c++;
             t = t.GetChild(c);
         }
         return t.gameObject;
     }
-
-    static readonly System.Collections.Generic.List<Transform> Roots = new System.Collections.Generic.List<Transform>();
 
     public static string Line(int n)
     {
@@ -184,7 +222,6 @@ static class CampaignScene
         PlayerPrefs.SetInt("Language", (int)SystemLanguage.German);
         EnemiesToPlayersLinker.GamePaused = false;
         PlayableChar.FuryLaunched = null;
-        Roots.Clear();
         GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
         SceneManager.LoadScene(sceneName);
         EngineHost.Frame();
@@ -231,7 +268,6 @@ static class CampaignScene
         stage.sauvageonneObj = Hero("allevik", prefabs.transform);
         stage.vikingObj = Hero("fenraro", prefabs.transform);
         stage.perso3Obj = Hero("talteria", prefabs.transform);
-        stage.nextLevelName = "next";
         camera.AddComponent<EnemiesToPlayersLinker>();
         return stage;
     }
@@ -250,13 +286,120 @@ static class CampaignScene
         return image;
     }
 
-    // A level (CameraStage_7_2: walk-in, then play) with its HUD, fade and pause panel.
+    // Presses confirm through the dialogue until the condition holds.
+    public static void Talk(System.Func<bool> done)
+    {
+        for (int i = 0; i < 6000 && !done(); i++)
+        {
+            EngineHost.SetKey(KeyCode.Return, i % 6 == 0);
+            EngineHost.Frame();
+        }
+        EngineHost.SetKey(KeyCode.Return, false);
+    }
+
+    static GameObject Enemy(string name, Vector2 position)
+    {
+        GameObject wrapper = new GameObject(name);
+        wrapper.SetActive(false);
+        wrapper.transform.position = position;
+        wrapper.AddComponent<Rigidbody2D>();
+        wrapper.AddComponent<BoxCollider2D>();
+        Animator animator = Child<Animator>(wrapper, "animator");
+        animator.gameObject.AddComponent<SpriteRenderer>();
+        animator.gameObject.AddComponent<Rigidbody2D>();
+        animator.gameObject.AddComponent<BoxCollider2D>();
+        animator.gameObject.AddComponent<EnemyStateMachine>().enabled = false;
+        animator.gameObject.AddComponent<EnemyCinematic>();
+        Bodyparts(wrapper);
+        wrapper.SetActive(true);
+        return wrapper;
+    }
+
+    static GameObject Card(GameObject menu, string name, int hero)
+    {
+        GameObject card = new GameObject(name);
+        card.SetActive(false);
+        card.transform.parent = menu.transform;
+        CadreSelect select = card.AddComponent<CadreSelect>();
+        select.persoNum = hero;
+        select.persoDescription = Label(card, "Description").gameObject;
+        select.selectGO = Label(card, "Select").gameObject;
+        select.statsGO = Label(card, "Stats").gameObject;
+        select.speedGO = Label(card, "Speed").gameObject;
+        select.strengthGO = Label(card, "Strength").gameObject;
+        select.jumpGO = Label(card, "Jump").gameObject;
+        return card;
+    }
+
+    // The prison cell: the General and two guards, the third hero, the doors, lights, overlay,
+    // dialogue box and the selection menu (CameraCharSelectScreen, MenuCharacSelect).
+    public static MenuCharacSelect CharSelect()
+    {
+        Globals("charSelect");
+        GameObject camera = MainCamera();
+        GameObject directional = new GameObject("DirectionalLight");
+        directional.AddComponent<Light>();
+        GameObject cell = new GameObject("CellLight");
+        cell.AddComponent<Light>();
+        GameObject doors = new GameObject("doors");
+        GameObject[] door = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            door[i] = Child<SpriteRenderer>(doors, "door" + (i + 1)).gameObject;
+            door[i].AddComponent<Animator>();
+        }
+        Child<SpriteRenderer>(new GameObject("overlay"), "dark");
+
+        new GameObject("AvatarsChatbox").AddComponent<AvatarSpritesChatbox>().sprites = new[] { new Sprite(), new Sprite(), new Sprite() };
+        GameObject chat = new GameObject("ChatText");
+        chat.AddComponent<RectTransform>();
+        chat.AddComponent<Text>();
+        chat.AddComponent<TextShake>();
+        chat.AddComponent<ShowProgressiveText>();
+        new GameObject("TextPanel").AddComponent<Image>();
+        new GameObject("TextPanelShadow").AddComponent<Image>();
+        new GameObject("ChatAvatarLeft").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+        new GameObject("ChatAvatarRight").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+        new GameObject("goImg").AddComponent<Image>();
+        Image fade = Child<Image>(new GameObject("UI_fade"), "FadeBG");
+        fade.color = Color.black;
+        fade.gameObject.AddComponent<FadeBG>();
+
+        Hero("player3_wrapper", null).transform.position = new Vector3(1.35f, -0.6f, 0f);
+        Enemy("bossGeneral_wrapper", new Vector2(-1.02f, 0f));
+        Enemy("gard1_wrapper", new Vector2(0.68f, -0.45f));
+        Enemy("gard2_wrapper", new Vector2(0.9f, -0.75f));
+
+        GameObject menuGO = new GameObject("MenuCharacSelect");
+        MenuCharacSelect menu = menuGO.AddComponent<MenuCharacSelect>();
+        menu.chooseCharGO = Label(menuGO, "Choose").gameObject;
+        menu.arrowGO = Label(menuGO, "Arrow").gameObject;
+        menu.cadreAllevikGO = Card(menuGO, "Allevik", 1);
+        menu.cadreFenraroGO = Card(menuGO, "Fenraro", 2);
+        menu.cadrePerso3GO = Card(menuGO, "Talteria", 3);
+        menu.CellLightGO = cell;
+        menu.directionalLightGO = directional;
+        menu.door1GO = door[0];
+        menu.door2GO = door[1];
+        menu.door3GO = door[2];
+
+        CameraMoves select = StageCamera<CameraCharSelectScreen>(camera);
+        select.nextLevelName = "chapter1";
+        select.player1pos = new Vector2(-1f, -0.6f);
+        select.player2pos = new Vector2(0.35f, -0.6f);
+        camera.SetActive(true);
+        return menu;
+    }
+
+    // A level (CameraStage_7_2: walk-in, then play) with a guard, its HUD, fade and pause panel.
     public static void Stage()
     {
         Globals("level7_2");
         GameObject camera = MainCamera();
         camera.AddComponent<AudioSource>();
+        Enemy("gard1_wrapper", new Vector2(1f, -0.8f)).transform.GetChild(0).gameObject.tag = "enemy";
         CameraMoves stage = StageCamera<CameraStage_7_2>(camera);
+        stage.nextLevelName = "level7_3";
         stage.player1pos = new Vector2(-1.5f, -0.8f);
         stage.player2pos = new Vector2(-2f, -1.3f);
 
@@ -275,8 +418,7 @@ static class CampaignScene
     // 8 controller assignment.
     static void PausePanel()
     {
-        GameObject pause = new GameObject("PauseText");
-        Roots.Add(pause.transform);
+        GameObject pause = PauseText = new GameObject("PauseText");
         GameObject menuGO = new GameObject("Menu");
         menuGO.SetActive(false);
         menuGO.transform.parent = pause.transform;
