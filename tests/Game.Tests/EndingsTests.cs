@@ -52,6 +52,57 @@ public static class EndingScene
         a.AddComponent<CinematicChar>();
     }
 
+    // An enemy in a cutscene: its fighting AI asleep, an EnemyCinematic.
+    public static GameObject Extra(string name) => Character(name, null, a =>
+    {
+        a.AddComponent<EnemyStateMachine>().enabled = false;
+        a.AddComponent<EnemyCinematic>();
+    });
+
+    // A rasta whose controller goes back to idle (EnemyIdle) when a jump or a stand-up ends.
+    public static GameObject Rasta(int i)
+    {
+        GameObject rasta = Extra("rasta" + i);
+        Animator animator = rasta.GetComponentInChildren<Animator>();
+        animator.AddStateBehaviour("idle", new EnemyIdle());
+        animator.AddStateBehaviour("rasta_jumpPray", new BackToIdle());
+        animator.AddStateBehaviour("standUp", new BackToIdle());
+        return rasta;
+    }
+
+    class BackToIdle : StateMachineBehaviour
+    {
+        public override void OnStateUpdate(Animator animator, AnimatorStateInfo info, int layer)
+        {
+            if (info.normalizedTime >= 1f) animator.Play("idle");
+        }
+    }
+
+    // The dialogue box (ShowProgressiveText on "ChatText") and the avatar sprites 0-3.
+    public static Text Chat()
+    {
+        ModesScene.New("AvatarsChatbox").AddComponent<AvatarSpritesChatbox>().sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        GameObject chat = ModesScene.Ui<Text>("ChatText");
+        chat.AddComponent<TextShake>();
+        chat.AddComponent<ShowProgressiveText>();
+        ModesScene.New("TextPanel").AddComponent<Image>();
+        ModesScene.New("TextPanelShadow").AddComponent<Image>();
+        ModesScene.Ui<Image>("ChatAvatarLeft");
+        ModesScene.Ui<Image>("ChatAvatarRight");
+        return chat.GetComponent<Text>();
+    }
+
+    // Waits for Lang line n to be typed; a punch press shows it whole, a second one goes on.
+    public static void Say(Text chat, int n)
+    {
+        string line = GameObject.Find("GlobalDataManager").GetComponent<LangRecords>().GetLine(n);
+        for (int i = 0; i < 1200 && !(chat.enabled && chat.text.Length > 0 && line.StartsWith(chat.text)); i++)
+            EngineHost.Frame();
+        ModesScene.Press(KeyCode.A);
+        Assert.Equal(line, chat.text);
+        ModesScene.Press(KeyCode.A);
+    }
+
     // Lays out an ending around camera script T (added inactive; setFields runs before Awake).
     public static T Ending<T>(System.Action<T> setFields) where T : CameraMoves
     {
@@ -127,37 +178,61 @@ public class EndingsTests : EngineTest
     }
 
     [Fact]
-    public void EndingsRouteToPartnerEndingHiddenEndingOrModeMenu()
+    public void FenraroEndingInTwoPlayerGameLeadsToPartnerEnding()
     {
         EndingScene.Globals("modeRelax", 2, 2, 3, 0);
         var fenraro = EndingScene.Ending<CameraEndGame_Fenraro>(e => e.staekarsWrapperGO = ModesScene.New("staekars"));
         Run(0.2f);
         Assert.Equal("cutSceneEndGameTalteria", fenraro.nextLevelName);
         Assert.Empty(EngineHost.Exceptions);
+    }
 
-        EngineHost.Reset();
+    [Fact]
+    public void AllevikEndingDialogueSkippedByPressesThenHiddenEndingForCampaign()
+    {
         EndingScene.Globals("Campagne1Player", 1, 1, 0, 500000);
-        var allevik = EndingScene.Ending<CameraEndGame_Allevik>(e => e.rastasGO = new GameObject[0]);
+        Text chat = EndingScene.Chat();
+        var ending = EndingScene.Ending<CameraEndGame_Allevik>(e => { });
+        GameObject[] rastas = ending.rastasGO = new GameObject[4];   // characters need the camera
+        for (int i = 0; i < 4; i++) rastas[i] = EndingScene.Rasta(i);
         Run(0.2f);
-        Assert.Equal("cutSceneHiddenEnding", allevik.nextLevelName);
+        Assert.Equal("cutSceneHiddenEnding", ending.nextLevelName);
+        for (int n = 138; n <= 146; n++) EndingScene.Say(chat, n);   // the rastas jump between the batches
+        Assert.False(chat.enabled);
+        Run(1f);                                // they slide out of the scene
+        Assert.Equal(-1.8f, rastas[0].transform.position.x, 1);
+        Run(12f);
+        Assert.Equal("cutSceneHiddenEnding", SceneManager.GetActiveScene().name);
         Assert.Empty(EngineHost.Exceptions);
+    }
 
-        EngineHost.Reset();
+    [Fact]
+    public void TalteriaEndingDialogueSkippedByPressesThenChampionMenu()
+    {
         GlobalDataManager gdm = EndingScene.Globals("modeChampion", 1, 3, 0, 10);
-        var talteria = EndingScene.Ending<CameraEndGame_Talteria>(e => { });
-        talteria.talteriaGO = EndingScene.Character("talteria", null, a => EndingScene.Hero(a, false));
-        talteria.gardienGO = EndingScene.Character("gardien", null, a =>
-        {
-            a.AddComponent<EnemyStateMachine>().enabled = false;   // its fighting AI sleeps in the cutscene
-            a.AddComponent<EnemyCinematic>();
-        });
-        GameObject flicker = ModesScene.New("FlickerLight", ModesScene.New("lights_endGameTalteria").transform);
-        flicker.AddComponent<Light>();
-        flicker.AddComponent<FlickerLightCutSceneTalteria>().enabled = false;
+        Text chat = EndingScene.Chat();
+        Light light = ModesScene.New("FlickerLight", ModesScene.New("lights_endGameTalteria").transform).AddComponent<Light>();
+        light.gameObject.AddComponent<FlickerLightCutSceneTalteria>().enabled = false;
+        var ending = EndingScene.Ending<CameraEndGame_Talteria>(e => { });
+        ending.talteriaGO = EndingScene.Character("talteria", null, a => EndingScene.Hero(a, false));
+        CinematicChar talteria = ending.talteriaGO.GetComponentInChildren<CinematicChar>();
+        talteria.CharAnimator.AddStateBehaviour("doctor_talteria_walk", new DoctorTalteriaWalk());
+        talteria.PositionRight = true;          // she starts facing right
+        GameObject gardien = ending.gardienGO = EndingScene.Extra("gardien");
         Run(0.2f);
-        Assert.Equal("modeChampion", talteria.nextLevelName);
+        Assert.Equal("modeChampion", ending.nextLevelName);
         Assert.False(gdm.p1reachHiScores);
-        Assert.True(talteria.gardienGO.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("gard_crossedArms"));
+        EndingScene.Say(chat, 116);
+        Assert.Equal(0f, talteria.WrapperPosition.x, 1);   // she walked right, then back
+        Assert.True(talteria.PositionRight);
+        for (int n = 117; n <= 120; n++) EndingScene.Say(chat, n);   // she walks and writes between them
+        Animator guard = gardien.GetComponentInChildren<Animator>();
+        Assert.Equal(0.05f, guard.GetFloat("punchSpeedMultiplier"));
+        Assert.True(guard.GetCurrentAnimatorStateInfo(0).IsName("gard_crossedArms"));
+        Assert.False(light.GetComponent<FlickerLightCutSceneTalteria>().enabled);
+        Assert.Equal(1f, light.intensity);
+        Run(7f);
+        Assert.Equal("modeChampion", SceneManager.GetActiveScene().name);
         Assert.Empty(EngineHost.Exceptions);
     }
 
