@@ -220,8 +220,6 @@ static class CampaignScene
     public static GlobalDataManager Globals(string sceneName)
     {
         PlayerPrefs.SetInt("Language", (int)SystemLanguage.German);
-        EnemiesToPlayersLinker.GamePaused = false;
-        PlayableChar.FuryLaunched = null;
         GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
         SceneManager.LoadScene(sceneName);
         EngineHost.Frame();

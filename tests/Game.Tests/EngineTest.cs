@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Base of every test: a reset engine and a PlayerPrefs file of its own.
+// Base of every test: a reset engine and game, and a PlayerPrefs file of its own.
 public abstract class EngineTest : IDisposable
 {
     readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".prefs");
@@ -14,6 +14,9 @@ public abstract class EngineTest : IDisposable
     {
         PlayerPrefs.FilePath = prefsFile;
         EngineHost.Reset();
+        // The game's own static state, as a fresh start has it.
+        EnemiesToPlayersLinker.GamePaused = false;
+        PlayableChar.FuryLaunched = null;
     }
 
     // Runs frames of 1/60 s of game time.
