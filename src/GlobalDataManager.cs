@@ -122,24 +122,13 @@ public class GlobalDataManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The default set, with the bindings saved under key in place of the defaults. An action
-	/// that the saved text leaves without a binding gets its defaults back, so every action stays
-	/// bound (the settings screens show Bindings[0]).
+	/// The default set, with the bindings saved under key in place of the defaults.
 	/// </summary>
 	private static BeatemUpActionSet LoadActionSet (string key, System.Func<BeatemUpActionSet> makeDefault) {
 		BeatemUpActionSet actionSet = makeDefault ();
 
 		if (PlayerPrefs.HasKey (key)) {
 			actionSet.Load (PlayerPrefs.GetString (key));
-
-			BeatemUpActionSet defaults = makeDefault ();
-			for (int i = 0; i < actionSet.Actions.Count; i++) {
-				if (actionSet.Actions [i].Bindings.Count == 0) {
-					foreach (BindingSource binding in defaults.Actions [i].Bindings) {
-						actionSet.Actions [i].AddDefaultBinding (binding);
-					}
-				}
-			}
 		}
 
 		return actionSet;

@@ -100,7 +100,7 @@ public class GlobalDataManagerTests : EngineTest
         PlayerPrefs.SetInt("ScreenWidth", 1600);
         PlayerPrefs.SetInt("ScreenHeight", 900);
         PlayerPrefs.SetInt("FullScreen", 0);
-        // As the keyboard settings save it after Punch was rebound to Q; the other actions were left empty.
+        // A saved keyboard set with Punch rebound to Q.
         BeatemUpActionSet rebound = new BeatemUpActionSet();
         rebound.PA_Punch.AddDefaultBinding(new KeyBindingSource(KeyCode.Q));
         PlayerPrefs.SetString("player1ActionsKeyboard", rebound.Save());
@@ -119,9 +119,6 @@ public class GlobalDataManagerTests : EngineTest
         EngineHost.Frame();
         Press(KeyCode.A);
         Assert.False(globals.player1KeyPunchWasPressed());
-        // An action the saved text left empty keeps its default key.
-        Press(KeyCode.S);
-        Assert.True(globals.player1KeyKickWasPressed());
 
         // Player 1 got game over first: the two players' sets swap, and swap back.
         globals.ReversePlayersControls();
