@@ -1,0 +1,267 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// A level scene as the stage scenes hold it (shared/notes/jobs.md J9, J23 and §4): the globals, the
+// save, the hero and guard prefabs (kept under an inactive holder, as assets are outside the
+// scene), the stage's UI and the Main Camera with the stage script. Animator controllers are
+// assets: the hero's and the guard's state behaviours are attached to the states their code plays,
+// and tests call Play where the controller's transitions would.
+public static class StageScene
+{
+    public const string NextLevel = "level1_3";
+
+    public static GlobalDataManager Global { get; private set; }
+    public static GameObject Guard { get; private set; }
+    public static GameObject Impact { get; private set; }
+
+    // The stage: T on the Main Camera with its inspector values; the heroes spawn from the save.
+    public static T LayOut<T>(SaveData save, Vector2 player1pos, float limitRight) where T : CameraMoves
+    {
+        // Statics of the game that a fresh run starts with (CameraHome resets the pause flag).
+        EnemiesToPlayersLinker.GamePaused = false;
+        PlayableChar.FuryLaunched = null;
+
+        Global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        Global.currentSaveData = save;
+
+        new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>().audioSwishes = new[] { new AudioClip { name = "swish" } };
+        Transform prefabs = new GameObject("prefabs").transform;
+        prefabs.gameObject.SetActive(false);
+        Impact = Sprite("impact", prefabs);
+        Guard = GuardPrefab(prefabs);
+        EnemiesModel model = Global.GetComponent<EnemiesModel>();
+        model.guardians1star = model.prisonniers1star = new[] { Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard };
+        model.cuisiniers1star = new[] { Guard, Guard };
+
+        GameObject ui = new GameObject("UI");
+        UIObject<Text>("KOText", Child("P1", ui.transform).transform).gameObject.AddComponent<KOText>().playerName = "player1";
+        Child("P2", ui.transform);
+        Image fade = UIObject<Image>("FadeBG", Child("UI_fade", null).transform);
+        fade.color = Color.black;
+        fade.gameObject.AddComponent<FadeBG>();
+        UIObject<Image>("goImg", null).enabled = false;
+        foreach (string name in new[] { "TextPanel", "TextPanelShadow", "ChatAvatarLeft", "ChatAvatarRight" })
+            UIObject<Image>(name, null).enabled = false;
+        Text chat = UIObject<Text>("ChatText", null);
+        chat.enabled = false;
+        chat.gameObject.AddComponent<TextShake>();
+        chat.gameObject.AddComponent<ShowProgressiveText>();
+        new GameObject("AvatarsChatbox").AddComponent<AvatarSpritesChatbox>().sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        new GameObject("Directional light").AddComponent<Light>();
+        new GameObject("weaponsGround");
+        GameObject models = new GameObject("weaponsModels");
+        Weapon(models.transform, 1).gameObject.SetActive(false);
+
+        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
+        cam.SetActive(false);
+        cam.transform.position = new Vector3(0f, -0.5f, -10f);
+        cam.AddComponent<Camera>().orthographicSize = 1.57f;
+        T stage = cam.AddComponent<T>();
+        stage.nextLevelName = NextLevel;
+        stage.LimitCameraLeft = 0f;
+        stage.LimitCameraRight = limitRight;
+        stage.sauvageonneObj = Hero("sauvageonne", prefabs);
+        stage.vikingObj = Hero("viking", prefabs);
+        stage.perso3Obj = Hero("perso3", prefabs);
+        stage.player1pos = player1pos;
+        stage.player2pos = player1pos + new Vector2(-0.5f, -0.3f);
+        stage.musique = new AudioClip { name = "stage" };
+        cam.AddComponent<EnemiesToPlayersLinker>();
+        cam.AddComponent<CameraEffects>();
+        cam.SetActive(true);
+        return stage;
+    }
+
+    public static SaveData Save(int model, int life, float fury, int score, int lives, int continues)
+    {
+        var save = new SaveData("Campagne1Player", 1) { P1_HP = life, P1_fury = fury, P1_score = score };
+        save.SetLifesAndContinues(lives, continues);
+        save.SetModels(model);
+        return save;
+    }
+
+    public static PlayableChar Player(int n) => GameObject.Find("player" + n + "_wrapper/animator").GetComponent<PlayableChar>();
+
+    // Plays a state (as the controller would) and runs the frame that enters it.
+    public static void Play(Character character, string state)
+    {
+        character.CharAnimator.Play(state);
+        EngineHost.Frame();
+    }
+
+    // A press and release of a key, one frame each.
+    public static void Tap(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.Frame();
+        EngineHost.SetKey(key, false);
+        EngineHost.Frame();
+    }
+
+    // A guard spawned by the stage's own InstantiateEnemy, placed at x, entering its idle state.
+    public static EnemyStateMachine SpawnGuard(CameraMoves stage, float x, float y)
+    {
+        GameObject enemy = stage.InstantiateEnemy(Guard, y);
+        enemy.transform.position = new Vector3(x, y, y);
+        EnemyStateMachine guard = enemy.GetComponentInChildren<EnemyStateMachine>();
+        Play(guard, "idle");
+        return guard;
+    }
+
+    // A weapon as "weaponsModels" holds them: root tagged "weapon", child 0 the sprite and its
+    // pickup box, child 1 the ground box, child 2 the box switched on at landing.
+    public static WeaponOnTheGround Weapon(Transform parent, int type)
+    {
+        GameObject root = Box(Child("naginata", parent), Vector2.zero, new Vector2(0.6f, 0.1f), true).gameObject;
+        root.tag = "weapon";
+        GameObject sprite = Child("sprite", root.transform);
+        sprite.AddComponent<SpriteRenderer>();
+        Box(sprite, Vector2.zero, new Vector2(0.6f, 0.1f), true);
+        Box(Child("groundTrigger", root.transform), Vector2.zero, new Vector2(0.6f, 0.1f), true);
+        Box(Child("hitGround", root.transform), Vector2.zero, new Vector2(0.6f, 0.1f), true);
+        WeaponOnTheGround weapon = root.AddComponent<WeaponOnTheGround>();
+        weapon.WeaponType = type;
+        weapon.WeaponLife = 3;
+        return weapon;
+    }
+
+    // The hero prefab: wrapper (body, feet box, PlayableWrapper) and the children Character finds.
+    static GameObject Hero(string name, Transform holder)
+    {
+        GameObject wrapper = Child(name, holder);
+        wrapper.layer = 12;
+        wrapper.AddComponent<Rigidbody2D>();
+        Box(wrapper, Vector2.zero, new Vector2(0.3f, 0.1f), false);
+        wrapper.AddComponent<PlayableWrapper>();
+        GameObject anim = Body(wrapper, 1f, "Untagged");
+        Child("light", wrapper.transform).AddComponent<Light>().enabled = false;
+        GameObject weapon = Child("weapon", anim.transform);
+        weapon.AddComponent<Weapon>();
+        weapon.AddComponent<SpriteRenderer>();
+        Box(weapon, new Vector2(0.4f, 0.4f), new Vector2(0.85f, 0.11f), true).enabled = false;
+
+        Animator animator = anim.GetComponent<Animator>();
+        animator.SetInteger("attack", 5);   // the controller's default attack
+        anim.GetComponent<SpriteRenderer>().sprite = new Sprite { name = name };
+        PlayableChar hero = anim.AddComponent<PlayableChar>();
+        hero.eclairFX = Sprite("eclair", holder);
+        anim.AddComponent<CinematicChar>().enabled = false;
+        SpriteColorChange blink = anim.AddComponent<SpriteColorChange>();
+        blink.colors = new[] { Color.white, Color.red };
+        blink.duration = 0.2f;
+        blink.enabled = false;
+
+        State(animator, "idle", new Idle(), new PlayableStand());
+        State(animator, "weapon_idle", new Idle());
+        State(animator, "walk", new Walk());
+        State(animator, "run", new Run());
+        State(animator, "punchStart", new PunchStart());
+        State(animator, "punch", new Punch());
+        State(animator, "punchRecover", new PunchRecover(), new PlayableAttackRecover { hitNum = 0 });
+        State(animator, "kickStart", new KickStart());
+        State(animator, "kickActive", new KickActive());
+        State(animator, "kickRecover", new KickRecover(), new PlayableAttackRecover { hitNum = 1 });
+        State(animator, "chargeOn", new PlayableChargeOn());
+        State(animator, "chargedKick", new PlayableChargedKick());
+        State(animator, "jumpStartup", new JumpStartup());
+        State(animator, "jump", new Jump());
+        State(animator, "jump_recover", new JumpRecover());
+        State(animator, "hit", new Hit());
+        State(animator, "fallFromAir", new FallFromAir());
+        State(animator, "die", new PlayableDie());
+        State(animator, "dead", new PlayableDead());
+        State(animator, "respawn", new PlayableRespawn());
+        State(animator, "fury", new Fury { furyEffects = new[] { Impact, Impact, Impact } });
+        State(animator, "pickUpWeapon", new PickUpWeapon());
+        State(animator, "pickUpPowerUp", new PickUpPowerUp());
+        State(animator, "weaponActive", new WeaponActive());
+        return wrapper;
+    }
+
+    // The regular guard (EnemiesModel.guardians1star): one punch combo, a one-hit knock-down life.
+    static GameObject GuardPrefab(Transform holder)
+    {
+        GameObject wrapper = Child("guard", holder);
+        wrapper.tag = "enemyWrapper";
+        wrapper.layer = 11;
+        wrapper.AddComponent<Rigidbody2D>();
+        Box(wrapper, Vector2.zero, new Vector2(0.3f, 0.1f), false);
+        wrapper.AddComponent<EnemyWrapper>();
+        GameObject anim = Body(wrapper, -1f, "enemyHit");
+        anim.tag = "enemy";
+        Box(Child("detectionTrigger", wrapper.transform), new Vector2(0f, 0.4f), new Vector2(1f, 0.8f), true);
+        EnemyStateMachine guard = anim.AddComponent<EnemyStateMachine>();
+        guard._life = 4;
+        guard._furyGiven = 20;
+        anim.AddComponent<EnemyTriggerHandler>().impactFall = Impact;
+        anim.AddComponent<AbstractAudio>().soundFxManager = GameObject.Find("GuardianSoundFXManager")?.GetComponent<SoundFXManager>();
+
+        Animator animator = anim.GetComponent<Animator>();
+        State(animator, "idle", new EnemyIdle());
+        State(animator, "hit", new EnemyHit());
+        State(animator, "punch", new EnemyPunch());
+        State(animator, "fall", new Fall(), new EnemyFall());
+        State(animator, "stand", new EnemyStand());
+        State(animator, "die", new EnemyDie());
+        return wrapper;
+    }
+
+    // The "animator" child (Animator, sprite, body, hurt box) and the wrapper's trigger children;
+    // the punch and kick boxes sit in front (front = +x for a hero, -x for an enemy unflipped),
+    // off until an attack state turns them on.
+    static GameObject Body(GameObject wrapper, float front, string attackTag)
+    {
+        GameObject anim = Child("animator", wrapper.transform);
+        anim.AddComponent<Animator>();
+        anim.AddComponent<SpriteRenderer>();
+        anim.AddComponent<Rigidbody2D>();
+        Box(anim, new Vector2(0f, 0.4f), new Vector2(0.3f, 0.8f), true);
+        Child("shadow", wrapper.transform).AddComponent<SpriteRenderer>();
+        foreach (string name in new[] { "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger" })
+            Box(Child(name, wrapper.transform), Vector2.zero, new Vector2(0.3f, 0.1f), true);
+        foreach (string name in new[] { "kickTrigger", "punchTrigger" })
+        {
+            GameObject attack = Child(name, wrapper.transform);
+            attack.tag = attackTag;
+            Box(attack, new Vector2(0.35f * front, 0.45f), new Vector2(0.35f, 0.2f), true).enabled = false;
+        }
+        Box(Child("groundTrigger", wrapper.transform), Vector2.zero, new Vector2(0.4f, 0.12f), true);
+        return anim;
+    }
+
+    static void State(Animator animator, string name, params StateMachineBehaviour[] behaviours)
+    {
+        foreach (StateMachineBehaviour behaviour in behaviours)
+            animator.AddStateBehaviour(name, behaviour);
+    }
+
+    static GameObject Sprite(string name, Transform parent)
+    {
+        GameObject go = Child(name, parent);
+        go.AddComponent<SpriteRenderer>();
+        return go;
+    }
+
+    static T UIObject<T>(string name, Transform parent) where T : Component
+    {
+        GameObject go = Child(name, parent);
+        go.AddComponent<RectTransform>();
+        return go.AddComponent<T>();
+    }
+
+    public static GameObject Child(string name, Transform parent)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent;
+        return go;
+    }
+
+    public static BoxCollider2D Box(GameObject go, Vector2 offset, Vector2 size, bool trigger)
+    {
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.offset = offset;
+        box.size = size;
+        box.isTrigger = trigger;
+        return box;
+    }
+}

@@ -1,0 +1,74 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Item 3 and 6 of issue 11: a hero playing a CameraMoves stage, and a whole stage's progression.
+public class StageTests : EngineTest
+{
+    const KeyCode Left = KeyCode.LeftArrow, Right = KeyCode.RightArrow, Up = KeyCode.UpArrow, Down = KeyCode.DownArrow;
+
+    static int Sign(float v) => v > 0.1f ? 1 : v < -0.1f ? -1 : 0;
+
+    [Fact]
+    public void HeroFromTheSaveWalksEightWaysJumpsAndDashes()
+    {
+        CameraMoves stage = StageScene.LayOut<CameraMoves>(StageScene.Save(2, 150, 80f, 1200, 4, 2), new Vector2(-1f, -0.7f), 6f);
+        Run(1f);
+        PlayableChar hero = StageScene.Player(1);
+        Assert.Equal("viking", hero.CharRenderer.sprite.name);
+        Assert.Equal((150, 80f, 1200, 4, 2), (hero.Life, hero.FuryPoints, hero.Score, hero.Lifes, hero.Continues));
+        StageScene.Play(hero, "idle");
+
+        foreach ((int dx, int dy, KeyCode[] keys) in new[] { (1, 0, new[] { Right }), (-1, 0, new[] { Left }), (0, 1, new[] { Up }),
+            (0, -1, new[] { Down }), (1, 1, new[] { Right, Up }), (-1, 1, new[] { Left, Up }), (1, -1, new[] { Right, Down }), (-1, -1, new[] { Left, Down }) })
+        {
+            Vector3 start = hero.WrapperPosition;
+            foreach (KeyCode key in keys) EngineHost.SetKey(key, true);
+            EngineHost.Frame();
+            Assert.True(hero.IsWalking);
+            StageScene.Play(hero, "walk");
+            Run(0.25f);
+            foreach (KeyCode key in keys) EngineHost.SetKey(key, false);
+            EngineHost.Frame();
+            StageScene.Play(hero, "idle");
+            Vector3 moved = hero.WrapperPosition - start;
+            Assert.Equal((dx, dy), (Sign(moved.x), Sign(moved.y)));
+        }
+
+        // Jump: up and back down through the jump states, landing on the ground phase again.
+        StageScene.Tap(KeyCode.D);
+        Assert.Equal(1, hero.JumpPhase);
+        StageScene.Play(hero, "jumpStartup");
+        StageScene.Play(hero, "jump");
+        float top = 0f;
+        for (int i = 0; i < 120 && hero.JumpPhase != 3; i++)
+        {
+            EngineHost.Frame();
+            top = Mathf.Max(top, hero.Hauteur);
+        }
+        Assert.InRange(top, 1f, 1.2f);
+        EngineHost.Frame();
+        Assert.True(hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("jump_recover"));
+        StageScene.Play(hero, "idle");
+        Assert.Equal(0, hero.JumpPhase);
+
+        // Dash: a double tap of right within 0.3 s, then right held: three times the walk speed.
+        StageScene.Tap(Right);
+        Assert.Equal(0, hero.DashState);
+        EngineHost.SetKey(Right, true);
+        EngineHost.Frame();
+        Assert.Equal((int)DashStateEnum.clickingRight, hero.DashState);
+        StageScene.Play(hero, "run");
+        float x = hero.WrapperPosition.x;
+        Run(1f);
+        Assert.InRange(hero.WrapperPosition.x - x, 3.4f, 3.7f);
+        // The camera follows the leading player forward, its left limit with it (no going back).
+        Assert.InRange(Camera.main.transform.position.x, 1f, 2f);
+        Assert.Equal(Camera.main.transform.position.x, stage.LimitCameraLeft);
+        EngineHost.SetKey(Right, false);
+        EngineHost.Frame();
+        Assert.Equal(0, hero.DashState);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
