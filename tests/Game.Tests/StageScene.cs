@@ -141,7 +141,8 @@ public static class StageScene
         Box(weapon, new Vector2(0.4f, 0.4f), new Vector2(0.85f, 0.11f), true).enabled = false;
 
         Animator animator = anim.GetComponent<Animator>();
-        animator.SetInteger("attack", 5);   // the controller's default attack
+        animator.SetInteger("attack", 5);   // the controller's defaults: attack 5, facing right
+        animator.SetBool("PositionRight", true);
         anim.GetComponent<SpriteRenderer>().sprite = new Sprite { name = name };
         PlayableChar hero = anim.AddComponent<PlayableChar>();
         hero.eclairFX = Sprite("eclair", holder);
@@ -196,7 +197,11 @@ public static class StageScene
         anim.AddComponent<EnemyTriggerHandler>().impactFall = Impact;
         anim.AddComponent<AbstractAudio>().soundFxManager = GameObject.Find("GuardianSoundFXManager")?.GetComponent<SoundFXManager>();
 
+        // The controller's defaults, which InstantiateEnemy scales before Start copies the fields.
         Animator animator = anim.GetComponent<Animator>();
+        animator.SetInteger("life", guard._life);
+        animator.SetInteger("attack", guard._attack);
+        animator.SetFloat("vitessePos", guard._vitessePos);
         State(animator, "idle", new EnemyIdle());
         State(animator, "hit", new EnemyHit());
         State(animator, "punch", new EnemyPunch());
@@ -225,7 +230,7 @@ public static class StageScene
             attack.tag = attackTag;
             Box(attack, new Vector2(0.35f * front, 0.45f), new Vector2(0.35f, 0.2f), true).enabled = false;
         }
-        Box(Child("groundTrigger", wrapper.transform), Vector2.zero, new Vector2(0.4f, 0.12f), true);
+        Box(Child("groundTrigger", wrapper.transform), Vector2.zero, new Vector2(0.8f, 0.12f), true);
         return anim;
     }
 

@@ -71,4 +71,47 @@ public class StageTests : EngineTest
         Assert.Equal(0, hero.DashState);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void PunchThenKickOnAGuardLowerItsLifeAddScoreAndComboAndTheKillGivesFury()
+    {
+        CameraMoves stage = StageScene.LayOut<CameraMoves>(StageScene.Save(1, 200, 0f, 100, 3, 1), new Vector2(-1f, -0.7f), 6f);
+        Run(1f);
+        PlayableChar hero = StageScene.Player(1);
+        StageScene.Play(hero, "idle");
+        EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
+        Assert.Equal((4, 12, 1), (guard.Life, guard.Attack, stage.linker.RemainingEnemies()));
+
+        StageScene.Tap(KeyCode.A);
+        Assert.True(hero.IsPunching);
+        StageScene.Play(hero, "punchStart");
+        StageScene.Play(hero, "punch");
+        EngineHost.Frame();
+        Assert.Equal((1, 105, 1), (guard.Life, hero.Score, hero.Combo));
+        Assert.True(guard.IsHit);
+
+        // A kick pressed during the punch chains the combo: recover, then the kick.
+        StageScene.Tap(KeyCode.S);
+        Assert.True(hero.CharAnimator.GetBool("kick"));
+        Assert.Equal((0, 1), (hero.CharAnimator.GetInteger("hitNum0"), hero.CharAnimator.GetInteger("hitNum1")));
+        StageScene.Play(hero, "punchRecover");
+        StageScene.Play(hero, "kickStart");
+        StageScene.Play(hero, "kickActive");
+        EngineHost.Frame();
+        Assert.Equal((-3, 110, 2), (guard.Life, hero.Score, hero.Combo));
+        Run(0.2f);
+        Assert.True(guard.IsFalling);
+        StageScene.Play(hero, "kickRecover");
+        StageScene.Play(hero, "idle");
+
+        // Knocked down with no life left, the guard dies: the kill gives fury and leaves the wave.
+        StageScene.Play(guard, "fall");
+        Run(1.5f);
+        Assert.True(guard.IsDying);
+        StageScene.Play(guard, "die");
+        Assert.Equal((20f, 1, 0), (hero.FuryPoints, hero.KillingSerie, stage.linker.RemainingEnemies()));
+        StageScene.Play(guard, "idle");
+        Assert.True(guard == null);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
