@@ -114,4 +114,62 @@ public class StageTests : EngineTest
         Assert.True(guard == null);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void HeldKickChargesAndFuryNeedsItsPointsThenHitsEveryEnemy()
+    {
+        CameraMoves stage = StageScene.LayOut<CameraMoves>(StageScene.Save(3, 200, 190f, 0, 3, 1), new Vector2(-1f, -0.7f), 6f);
+        Run(1f);
+        PlayableChar hero = StageScene.Player(1);
+        StageScene.Play(hero, "idle");
+        EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
+
+        // Fury with fewer than 200 points: the press is ignored.
+        StageScene.Tap(KeyCode.F);
+        Assert.False(hero.Fury);
+        Assert.Null(PlayableChar.FuryLaunched);
+        Assert.Equal(190f, hero.FuryPoints);
+
+        // A held kick charges two levels (0.7 s each, a spark at each); the release kicks at 3.4x.
+        EngineHost.SetKey(KeyCode.S, true);
+        EngineHost.Frame();
+        Assert.True(hero.ChargeOn);
+        StageScene.Play(hero, "chargeOn");
+        Run(0.8f);
+        Assert.Equal((1, 10), (hero.ChargeLevel, hero.Attack));
+        Run(0.8f);
+        Assert.Equal((2, 17), (hero.ChargeLevel, hero.Attack));
+        Assert.NotNull(GameObject.Find("eclair(Clone)"));
+        EngineHost.SetKey(KeyCode.S, false);
+        EngineHost.Frame();
+        Assert.False(hero.ChargeOn);
+        StageScene.Play(hero, "chargedKick");
+        EngineHost.Frame();
+        Assert.Equal(4 - 17, guard.Life);
+        StageScene.Play(hero, "idle");
+        Assert.Equal(0, hero.ChargeLevel);
+        Run(0.2f);
+        StageScene.Play(guard, "fall");
+        Run(1.5f);
+        StageScene.Play(guard, "die");
+        Assert.Equal(200f, hero.FuryPoints);
+
+        // With 200 points fury launches (costs 60), and at its end every enemy takes 10.
+        EnemyStateMachine other = StageScene.SpawnGuard(stage, 1f, -0.9f);
+        StageScene.Tap(KeyCode.F);
+        Assert.Same(hero, PlayableChar.FuryLaunched);
+        Assert.Equal(140f, hero.FuryPoints);
+        StageScene.Play(hero, "fury");
+        Assert.True(hero.FuryActivated);
+        Run(3f);
+        Assert.True(other.IsPaused);
+        StageScene.Play(hero, "idle");
+        Assert.Null(PlayableChar.FuryLaunched);
+        Assert.Equal(4 - 10, other.Life);
+        Assert.True(other.IsFalling);
+        Assert.True(hero.Invincible);
+        Run(1f);
+        Assert.InRange(hero.FuryPoints, 120f, 130f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
