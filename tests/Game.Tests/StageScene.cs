@@ -11,6 +11,7 @@ public static class StageScene
     public const string NextLevel = "level1_3";
 
     public static GlobalDataManager Global { get; private set; }
+    public static Transform Prefabs { get; private set; }
     public static GameObject Guard { get; private set; }
     public static GameObject Impact { get; private set; }
 
@@ -25,7 +26,7 @@ public static class StageScene
         Global.currentSaveData = save;
 
         new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>().audioSwishes = new[] { new AudioClip { name = "swish" } };
-        Transform prefabs = new GameObject("prefabs").transform;
+        Transform prefabs = Prefabs = new GameObject("prefabs").transform;
         prefabs.gameObject.SetActive(false);
         Impact = Sprite("impact", prefabs);
         Guard = GuardPrefab(prefabs);
@@ -136,9 +137,10 @@ public static class StageScene
         GameObject anim = Body(wrapper, 1f, "Untagged");
         Child("light", wrapper.transform).AddComponent<Light>().enabled = false;
         GameObject weapon = Child("weapon", anim.transform);
+        weapon.transform.localPosition = new Vector3(0.3f, 0.4f, 0f);
         weapon.AddComponent<Weapon>();
         weapon.AddComponent<SpriteRenderer>();
-        Box(weapon, new Vector2(0.4f, 0.4f), new Vector2(0.85f, 0.11f), true).enabled = false;
+        Box(weapon, Vector2.zero, new Vector2(0.85f, 0.11f), true).enabled = false;
 
         Animator animator = anim.GetComponent<Animator>();
         animator.SetInteger("attack", 5);   // the controller's defaults: attack 5, facing right

@@ -172,4 +172,90 @@ public class StageTests : EngineTest
         Assert.InRange(hero.FuryPoints, 120f, 130f);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void PickedUpWeaponHitsHarderWearsAndAPickUpWhileArmedThrowsIt()
+    {
+        CameraMoves stage = StageScene.LayOut<CameraMoves>(StageScene.Save(1, 200, 0f, 0, 3, 1), new Vector2(-1f, -0.7f), 6f);
+        Run(1f);
+        PlayableChar hero = StageScene.Player(1);
+        StageScene.Play(hero, "idle");
+        WeaponOnTheGround naginata = StageScene.Weapon(GameObject.Find("weaponsGround").transform, 1);
+        naginata.transform.position = hero.WrapperPosition;
+        EngineHost.Frame();
+
+        StageScene.Tap(KeyCode.E);
+        Assert.Equal((1, 3), (hero.WeaponCarried, hero.WeaponLife));
+        Assert.True(hero.IsPickingUpWeapon);
+        Assert.True(naginata == null);
+        StageScene.Play(hero, "pickUpWeapon");
+        StageScene.Play(hero, "weapon_idle");
+        Assert.False(hero.IsPickingUpWeapon);
+
+        // The armed attack: naginata damage 7 plus the weapon bonus 5, and the weapon wears.
+        EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
+        StageScene.Tap(KeyCode.A);
+        StageScene.Play(hero, "weaponActive");
+        EngineHost.Frame();
+        Assert.Equal((4 - 12, 2, 5), (guard.Life, hero.WeaponLife, hero.Score));
+
+        // PickUp with nothing underfoot while armed starts the throw.
+        StageScene.Play(hero, "weapon_idle");
+        StageScene.Tap(KeyCode.E);
+        Assert.True(hero.IsThrowingWeapon);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ABrokenCrateDropsALifePowerUpThatThePickUpTakes()
+    {
+        StageScene.LayOut<CameraMoves>(StageScene.Save(1, 100, 0f, 0, 3, 1), new Vector2(-1f, -0.7f), 6f);
+        GameObject life = StageScene.Box(StageScene.Child("lifeItem", StageScene.Prefabs), Vector2.zero, new Vector2(0.2f, 0.2f), true).gameObject;
+        life.tag = "powerUpLife";
+        life.AddComponent<SpriteRenderer>();
+        life.GetComponent<BoxCollider2D>().enabled = false;
+        life.AddComponent<PowerUpLife>().LifeModifier = 50;
+        GameObject crate = new GameObject("caisse_wrapper");
+        crate.SetActive(false);
+        StageScene.Box(crate, new Vector2(0f, 0.25f), new Vector2(0.4f, 0.5f), true);
+        StageScene.Box(StageScene.Child("groundTrigger", crate.transform), Vector2.zero, new Vector2(0.5f, 0.12f), true);
+        crate.transform.position = new Vector3(-0.5f, -0.7f, -0.7f);
+        Animator animator = crate.AddComponent<Animator>();
+        CaissePowerUp caisse = crate.AddComponent<CaissePowerUp>();
+        caisse.item = life;
+        crate.SetActive(true);
+        Run(1f);
+        PlayableChar hero = StageScene.Player(1);
+        StageScene.Play(hero, "idle");
+
+        StageScene.Tap(KeyCode.A);
+        StageScene.Play(hero, "punchStart");
+        StageScene.Play(hero, "punch");
+        EngineHost.Frame();
+        Assert.True(animator.GetBool("destruct"));
+        StageScene.Play(hero, "punchRecover");
+        StageScene.Play(hero, "idle");
+
+        // The crate's destruct animation lets the item go (an animated field of PowerUp).
+        caisse.itemDrop = true;
+        Run(0.5f);
+        GameObject item = GameObject.Find("lifeItem(Clone)");
+        Assert.True(item.GetComponent<BoxCollider2D>().enabled);
+
+        EngineHost.SetKey(KeyCode.RightArrow, true);
+        EngineHost.Frame();
+        StageScene.Play(hero, "walk");
+        Run(0.4f);
+        EngineHost.SetKey(KeyCode.RightArrow, false);
+        EngineHost.Frame();
+        StageScene.Play(hero, "idle");
+        StageScene.Tap(KeyCode.E);
+        Assert.Equal(150, hero.Life);
+        Assert.True(hero.IsPickingUpPowerUp);
+        Assert.True(item == null);
+        StageScene.Play(hero, "pickUpPowerUp");
+        StageScene.Play(hero, "idle");
+        Assert.False(hero.IsPickingUpPowerUp);
+        Assert.Empty(EngineHost.Exceptions);
+    }
 }
