@@ -192,7 +192,9 @@ public static class StageScene
         wrapper.AddComponent<EnemyWrapper>();
         GameObject anim = Body(wrapper, -1f, "enemyHit");
         anim.tag = "enemy";
-        Box(Child("detectionTrigger", wrapper.transform), new Vector2(0f, 0.4f), new Vector2(1f, 0.8f), true);
+        GameObject detection = Child("detectionTrigger", wrapper.transform);
+        Box(detection, new Vector2(0f, 0.4f), new Vector2(1f, 0.8f), true);
+        detection.AddComponent<EnemyDetectionHandler>();
         EnemyStateMachine guard = anim.AddComponent<EnemyStateMachine>();
         guard._life = 4;
         guard._furyGiven = 20;
@@ -204,6 +206,7 @@ public static class StageScene
         animator.SetInteger("life", guard._life);
         animator.SetInteger("attack", guard._attack);
         animator.SetFloat("vitessePos", guard._vitessePos);
+        animator.SetBool("controllable", true);
         State(animator, "idle", new EnemyIdle());
         State(animator, "hit", new EnemyHit());
         State(animator, "punch", new EnemyPunch());

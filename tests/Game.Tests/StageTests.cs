@@ -258,4 +258,53 @@ public class StageTests : EngineTest
         Assert.False(hero.IsPickingUpPowerUp);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void AtLifeZeroTheKOTextShowsAPressRespawnsWithALifeLessAndWithNoneLeftTheGameIsOver()
+    {
+        PlayableChar hero = KnockedOutByAGuard(StageScene.Save(1, 10, 0f, 0, 2, 0));
+        Text ko = GameObject.Find("UI/P1/KOText").GetComponent<Text>();
+        Run(0.1f);
+        Assert.Equal(StageScene.Global.GetComponent<LangRecords>().GetLine(91), ko.text);
+        StageScene.Tap(KeyCode.A);
+        Assert.True(hero.IsRespawning);
+        StageScene.Play(hero, "respawn");
+        Assert.Equal((1, 200, 200f), (hero.Lifes, hero.Life, hero.FuryPoints));
+        StageScene.Play(hero, "idle");
+        Assert.False(ko.enabled);
+        Assert.True(hero.Invincible);
+        Assert.Empty(EngineHost.Exceptions);
+
+        EngineHost.Reset();
+        hero = KnockedOutByAGuard(StageScene.Save(1, 10, 0f, 0, 0, 0));
+        EngineHost.Frame();
+        Assert.True(hero == null);
+        Assert.Equal("gameOver", SceneManager.GetActiveScene().name);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // The guard, in reach, attacks by itself; its punch floors the hero (no constitution bonus in
+    // this level), and at life 0 the fall ends in the die and dead states.
+    static PlayableChar KnockedOutByAGuard(SaveData save)
+    {
+        CameraMoves stage = StageScene.LayOut<CameraMoves>(save, new Vector2(-1f, -0.7f), 6f);
+        Run(1f);
+        PlayableChar hero = StageScene.Player(1);
+        StageScene.Play(hero, "idle");
+        EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
+        for (int i = 0; i < 120 && !guard.CharAnimator.GetBool("punch"); i++)
+            EngineHost.Frame();
+        Assert.Equal(EnemyStateMachine.Etat.Attack, guard.currentState);
+        StageScene.Play(guard, "punch");
+        EngineHost.Frame();
+        Assert.True(hero.IsFallingFromAir);
+        Assert.Equal(10 - 12, hero.Life);
+        StageScene.Play(hero, "fallFromAir");
+        for (int i = 0; i < 300 && !hero.IsDying; i++)
+            EngineHost.Frame();
+        StageScene.Play(hero, "die");
+        Assert.True(hero.IsDead);
+        StageScene.Play(hero, "dead");
+        return hero;
+    }
 }
