@@ -307,4 +307,129 @@ public class StageTests : EngineTest
         StageScene.Play(hero, "dead");
         return hero;
     }
+
+    [Fact]
+    public void Stage1_2WalksInTalksSpawnsWavesAsTheCameraAdvancesThenExitsFadesSavesAndLoadsTheNextLevel()
+    {
+        SceneManager.LoadScene("level1_2");
+        EngineHost.Frame();
+        CameraStage_1_2 stage = StageScene.LayOut<CameraStage_1_2>(StageScene.Save(1, 200, 0f, 0, 3, 1), new Vector2(-2.5f, -0.7f), 2.5f);
+        StageScene.Global.shouldSaveData = true;
+        GameObject wallLeft = new GameObject("murGauche");
+        wallLeft.transform.position = new Vector3(-3f, 0f, -3f);
+        new GameObject("murDroite");
+        PlayableChar hero = StageScene.Player(1);
+
+        // The fade from black holds phase -1; then the hero walks in under cinematic control.
+        Run(0.5f);
+        Assert.Equal(-1, stage.playPhase);
+        Run(0.5f);
+        Assert.Equal(0, stage.playPhase);
+        Assert.False(hero.enabled);
+        for (int i = 0; i < 60 * 5 && stage.playPhase == 0; i++)
+            EngineHost.Frame();
+        Assert.Equal(1, stage.playPhase);
+        Assert.Equal((0.5f, -0.7f), (hero.WrapperPosition.x, hero.WrapperPosition.y));
+        Assert.Equal(0f, wallLeft.transform.localPosition.z);
+
+        // The dialogue line shows letter by letter; a press shows it whole, the next closes it.
+        Text chat = GameObject.Find("ChatText").GetComponent<Text>();
+        string line = StageScene.Global.GetComponent<LangRecords>().GetLine(6);
+        Run(0.2f);
+        Assert.InRange(chat.text.Length, 1, line.Length - 1);
+        Assert.StartsWith(chat.text, line);
+        StageScene.Tap(KeyCode.A);
+        Assert.Equal(line, chat.text);
+        StageScene.Tap(KeyCode.A);
+        EngineHost.Frame();
+        Assert.False(chat.enabled);
+        Assert.Equal(101, stage.playPhase);
+        Assert.True(hero.enabled);
+        StageScene.Play(hero, "idle");
+
+        // The first wave comes when the camera's left limit reaches 2; beaten, the next part opens.
+        Fight(stage, hero, () => stage.playPhase == 2);
+        Assert.InRange(stage.LimitCameraLeft, 1.95f, 2.1f);
+        Assert.Equal(2, stage.linker.RemainingEnemies());
+        Assert.NotNull(GameObject.Find("enemy2/animator").GetComponent<EnemyStateMachine>());
+        Fight(stage, hero, () => stage.playPhase == 3);
+        Assert.Equal(6.5f, stage.LimitCameraRight);
+        Fight(stage, hero, () => stage.playPhase == 27);
+        Assert.Equal(30, stage.enemyNumber);
+        Assert.False(hero.enabled);
+        int score = hero.Score;
+        Assert.True(score >= 30 * 10);
+
+        // The exit walk, the fade to black, the save, and the next level's scene.
+        for (int i = 0; i < 60 * 15 && stage.playPhase < 30; i++)
+            EngineHost.Frame();
+        Assert.Equal(43f, hero.WrapperPosition.x);
+        Image fade = GameObject.Find("UI_fade/FadeBG").GetComponent<Image>();
+        Assert.True(fade.color.a < 1f);
+        for (int i = 0; i < 60 * 3 && SceneManager.GetActiveScene().name == "level1_2"; i++)
+            EngineHost.Frame();
+        Assert.Equal(StageScene.NextLevel, SceneManager.GetActiveScene().name);
+        SaveData saved = JsonUtility.FromJson<SaveData>(PlayerPrefs.GetString("Campagne1Player"));
+        Assert.Equal((score, 3, 1), (saved.P1_score, saved.P1_lifes, saved.P1_continues));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // A player beating the enemies on screen (walking to the nearest, facing it, punch then kick),
+    // or walking on when there are none, until done; the guards' states follow their parameters.
+    static void Fight(CameraMoves stage, PlayableChar hero, System.Func<bool> done)
+    {
+        for (int frame = 0; frame < 60 * 300 && !done(); frame++)
+        {
+            EnemyStateMachine target = null;
+            foreach (GameObject go in GameObject.FindGameObjectsWithTag("enemy"))
+            {
+                EnemyStateMachine e = go.GetComponent<EnemyStateMachine>();
+                AnimatorStateInfo state = e.CharAnimator.GetCurrentAnimatorStateInfo(0);
+                if (state.IsName("die")) e.CharAnimator.Play("idle");
+                else if (e.IsDying) e.CharAnimator.Play("die");
+                else if (e.IsFalling && !state.IsName("fall")) e.CharAnimator.Play("fall");
+                else if (e.Life > 0 && !e.IsFalling && (target == null || Distance(e, hero) < Distance(target, hero))) target = e;
+            }
+            float dx = target == null ? 1f : target.WrapperPosition.x - hero.WrapperPosition.x;
+            float dy = target == null ? 0f : target.WrapperPosition.y - hero.WrapperPosition.y;
+            if (target != null && Overlap(hero.PunchTrigger.bounds, target.HurtBoxTrigger.bounds) && Overlap(hero.GroundTrigger.bounds, target.GroundTrigger.bounds))
+            {
+                Hold(hero, false, false, false, false);
+                StageScene.Tap(KeyCode.A);
+                StageScene.Play(hero, "punchStart");
+                StageScene.Play(hero, "punch");
+                EngineHost.Frame();
+                StageScene.Tap(KeyCode.S);
+                StageScene.Play(hero, "punchRecover");
+                StageScene.Play(hero, "kickStart");
+                StageScene.Play(hero, "kickActive");
+                EngineHost.Frame();
+                StageScene.Play(hero, "kickRecover");
+                StageScene.Play(hero, "idle");
+                continue;
+            }
+            bool far = Mathf.Abs(dx) > 0.5f || Mathf.Abs(dy) < 0.05f;
+            Hold(hero, dx < 0 && far, dx > 0 && far, dy > 0.05f, dy < -0.05f);
+        }
+        Hold(hero, false, false, false, false);
+        Assert.True(done());
+    }
+
+    // Holds the given arrows for a frame, the hero in the walk state while walking.
+    static void Hold(PlayableChar hero, bool left, bool right, bool up, bool down)
+    {
+        EngineHost.SetKey(Left, left);
+        EngineHost.SetKey(Right, right);
+        EngineHost.SetKey(Up, up);
+        EngineHost.SetKey(Down, down);
+        bool walk = hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("walk");
+        if (hero.IsWalking != walk && hero.enabled)
+            hero.CharAnimator.Play(walk ? "idle" : "walk");
+        EngineHost.Frame();
+    }
+
+    static float Distance(Character a, Character b) => Vector2.Distance(a.WrapperPosition2D, b.WrapperPosition2D);
+
+    static bool Overlap(Bounds a, Bounds b) =>
+        a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y;
 }
