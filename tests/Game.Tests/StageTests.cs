@@ -11,13 +11,17 @@ public class StageTests : EngineTest
     static int Sign(float v) => v > 0.1f ? 1 : v < -0.1f ? -1 : 0;
 
     [Fact]
-    public void HeroFromTheSaveWalksEightWaysJumpsAndDashes()
+    public void HeroesFromTheSaveSpawnAndOneWalksEightWaysJumpsAndDashes()
     {
-        CameraMoves stage = StageScene.LayOut<CameraMoves>(StageScene.Save(2, 150, 80f, 1200, 4, 2), new Vector2(-1f, -0.7f), 6f);
+        var save = new SaveData("Campagne2Player", 2) { P1_HP = 150, P1_fury = 80f, P1_score = 1200, P2_HP = 120, P2_score = 300 };
+        save.SetLifesAndContinues(4, 2);
+        save.SetModels(2, 3);
+        CameraMoves stage = StageScene.LayOut<CameraMoves>(save, new Vector2(-1f, -0.7f), 6f);
         Run(1f);
-        PlayableChar hero = StageScene.Player(1);
-        Assert.Equal("viking", hero.CharRenderer.sprite.name);
+        PlayableChar hero = StageScene.Player(1), second = StageScene.Player(2);
+        Assert.Equal(("viking", "perso3"), (hero.CharRenderer.sprite.name, second.CharRenderer.sprite.name));
         Assert.Equal((150, 80f, 1200, 4, 2), (hero.Life, hero.FuryPoints, hero.Score, hero.Lifes, hero.Continues));
+        Assert.Equal((120, 300, 4, 2), (second.Life, second.Score, second.Lifes, second.Continues));
         StageScene.Play(hero, "idle");
 
         foreach ((int dx, int dy, KeyCode[] keys) in new[] { (1, 0, new[] { Right }), (-1, 0, new[] { Left }), (0, 1, new[] { Up }),
