@@ -21,6 +21,7 @@ public static class StageScene
         // Statics of the game that a fresh run starts with (CameraHome resets the pause flag).
         EnemiesToPlayersLinker.GamePaused = false;
         PlayableChar.FuryLaunched = null;
+        EnemyStateMachine.AnEnemyTurningAround = EnemyStateMachine.unEnemyTraverse = false;
 
         Global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
         Global.currentSaveData = save;
@@ -29,7 +30,7 @@ public static class StageScene
         Transform prefabs = Prefabs = new GameObject("prefabs").transform;
         prefabs.gameObject.SetActive(false);
         Impact = Sprite("impact", prefabs);
-        Guard = GuardPrefab(prefabs);
+        Guard = Enemy<EnemyStateMachine>("guard", 4);
         EnemiesModel model = Global.GetComponent<EnemiesModel>();
         model.guardians1star = model.prisonniers1star = new[] { Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard };
         model.cuisiniers1star = new[] { Guard, Guard };
@@ -61,9 +62,9 @@ public static class StageScene
         stage.nextLevelName = NextLevel;
         stage.LimitCameraLeft = 0f;
         stage.LimitCameraRight = limitRight;
-        stage.sauvageonneObj = Hero("sauvageonne", prefabs);
-        stage.vikingObj = Hero("viking", prefabs);
-        stage.perso3Obj = Hero("perso3", prefabs);
+        stage.sauvageonneObj = Hero("sauvageonne");
+        stage.vikingObj = Hero("viking");
+        stage.perso3Obj = Hero("perso3");
         stage.player1pos = player1pos;
         stage.player2pos = player1pos + new Vector2(-0.5f, -0.3f);
         stage.musique = new AudioClip { name = "stage" };
@@ -127,9 +128,9 @@ public static class StageScene
     }
 
     // The hero prefab: wrapper (body, feet box, PlayableWrapper) and the children Character finds.
-    static GameObject Hero(string name, Transform holder)
+    static GameObject Hero(string name)
     {
-        GameObject wrapper = Child(name, holder);
+        GameObject wrapper = Child(name, Prefabs);
         wrapper.layer = 12;
         wrapper.AddComponent<Rigidbody2D>();
         Box(wrapper, Vector2.zero, new Vector2(0.3f, 0.1f), false);
@@ -147,7 +148,7 @@ public static class StageScene
         animator.SetBool("PositionRight", true);
         anim.GetComponent<SpriteRenderer>().sprite = new Sprite { name = name };
         PlayableChar hero = anim.AddComponent<PlayableChar>();
-        hero.eclairFX = Sprite("eclair", holder);
+        hero.eclairFX = Sprite("eclair", Prefabs);
         anim.AddComponent<CinematicChar>().enabled = false;
         SpriteColorChange blink = anim.AddComponent<SpriteColorChange>();
         blink.colors = new[] { Color.white, Color.red };
@@ -181,10 +182,11 @@ public static class StageScene
         return wrapper;
     }
 
-    // The regular guard (EnemiesModel.guardians1star): one punch combo, a one-hit knock-down life.
-    static GameObject GuardPrefab(Transform holder)
+    // An enemy prefab (T on "animator", with its trigger and detection handlers): it attacks with
+    // its punch combo, and its life is given (the guard's is one punch and a kick).
+    public static GameObject Enemy<T>(string name, int life) where T : EnemyStateMachine
     {
-        GameObject wrapper = Child("guard", holder);
+        GameObject wrapper = Child(name, Prefabs);
         wrapper.tag = "enemyWrapper";
         wrapper.layer = 11;
         wrapper.AddComponent<Rigidbody2D>();
@@ -195,11 +197,11 @@ public static class StageScene
         GameObject detection = Child("detectionTrigger", wrapper.transform);
         Box(detection, new Vector2(0f, 0.4f), new Vector2(1f, 0.8f), true);
         detection.AddComponent<EnemyDetectionHandler>();
-        EnemyStateMachine guard = anim.AddComponent<EnemyStateMachine>();
-        guard._life = 4;
+        T guard = anim.AddComponent<T>();
+        guard._life = life;
         guard._furyGiven = 20;
         anim.AddComponent<EnemyTriggerHandler>().impactFall = Impact;
-        anim.AddComponent<AbstractAudio>().soundFxManager = GameObject.Find("GuardianSoundFXManager")?.GetComponent<SoundFXManager>();
+        anim.AddComponent<AbstractAudio>().soundFxManager = GameObject.Find("GuardianSoundFXManager").GetComponent<SoundFXManager>();
 
         // The controller's defaults, which InstantiateEnemy scales before Start copies the fields.
         Animator animator = anim.GetComponent<Animator>();

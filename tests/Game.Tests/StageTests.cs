@@ -349,6 +349,7 @@ public class StageTests : EngineTest
         Assert.False(chat.enabled);
         Assert.Equal(101, stage.playPhase);
         Assert.True(hero.enabled);
+        Assert.True(GameObject.Find("goImg").GetComponent<Image>().enabled);
         StageScene.Play(hero, "idle");
 
         // The first wave comes when the camera's left limit reaches 2; beaten, the next part opens.
