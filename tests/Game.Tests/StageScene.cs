@@ -1,11 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// A level scene as the stage scenes hold it (shared/notes/jobs.md J9, J23 and section 4): the globals, the
-// save, the hero and guard prefabs (kept under an inactive holder, as assets are outside the
-// scene), the stage's UI and the Main Camera with the stage script. Animator controllers are
-// assets: the hero's and the guard's state behaviours are attached to the states their code plays,
-// and tests call Play where the controller's transitions would.
+// A level scene as the stage scenes hold it (shared/notes/jobs.md J9, J23 and section 4): the
+// globals, the save, the hero and enemy prefabs (kept under an inactive holder, as assets are
+// outside the scene), the stage's UI and the Main Camera with the stage script. Animator
+// controllers are assets: the hero's and the guard's state behaviours are attached to the states
+// their code plays, with the controllers' default parameters, and tests call Play where the
+// controller's transitions would.
 public static class StageScene
 {
     public const string NextLevel = "level1_3";
@@ -27,9 +28,9 @@ public static class StageScene
         Global.currentSaveData = save;
 
         new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>().audioSwishes = new[] { new AudioClip { name = "swish" } };
-        Transform prefabs = Prefabs = new GameObject("prefabs").transform;
-        prefabs.gameObject.SetActive(false);
-        Impact = Sprite("impact", prefabs);
+        Prefabs = new GameObject("prefabs").transform;
+        Prefabs.gameObject.SetActive(false);
+        Impact = Sprite("impact", Prefabs);
         Guard = Enemy<EnemyStateMachine>("guard", 4);
         EnemiesModel model = Global.GetComponent<EnemiesModel>();
         model.guardians1star = model.prisonniers1star = new[] { Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard, Guard };
