@@ -714,16 +714,15 @@ public class CameraStage_5_1 : CameraMoves
                 playPhase = 37;
                 break;
             // discussions
-            case 37:
-                {
-                    var PT2 = new ProgressiveText(avatarsChatbox.sprites[3], langRecords.GetLine(45), 0.06f, 0.5f, true, 0);
-                    var PT3 = new ProgressiveText(avatarsChatbox.sprites[3], langRecords.GetLine(46), 0.06f, 0.5f, true, 0);
-                    var PT4 = new ProgressiveText(avatarsChatbox.sprites[3], langRecords.GetLine(47), 0.06f, 0.5f, true, 0);
-                    
-                    showProgTxt.StartNewText(new ProgressiveText[] { PT2, PT3, PT4 }, false);
-                    playPhase = 38;
-                    break;
-                }
+            case 37: {
+                var PT2 = new ProgressiveText(avatarsChatbox.sprites[3], langRecords.GetLine(45), 0.06f, 0.5f, true, 0);
+                var PT3 = new ProgressiveText(avatarsChatbox.sprites[3], langRecords.GetLine(46), 0.06f, 0.5f, true, 0);
+                var PT4 = new ProgressiveText(avatarsChatbox.sprites[3], langRecords.GetLine(47), 0.06f, 0.5f, true, 0);
+                
+                showProgTxt.StartNewText(new ProgressiveText[] { PT2, PT3, PT4 }, false);
+                playPhase = 38;
+                break;
+            }
                 
             case 38:
                 if (showProgTxt.CoroutineEnded)
