@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+// A fight scene for the enemy and boss tests: the globals, a one-player campaign save, the stage
+// objects the camera finds, the main camera (CameraMoves + EnemiesToPlayersLinker) that brings in
+// a minimal hero from its prefab, and enemies laid out as their prefabs.
+public static class EnemyScene
+{
+    // Globals, save, "UI", "goImg", "GuardianSoundFXManager", then the camera, which instantiates
+    // the hero at heroPosition. The hero faces right, idle and controllable, driven by pad 0.
+    public static PlayableChar LayOutStage(Vector2 heroPosition)
+    {
+        EnemiesToPlayersLinker.GamePaused = false;
+        PlayableChar.FuryLaunched = null;
+        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        global.currentSaveData = new SaveData("Campagne1Player", 1);
+        global.currentSaveData.SetModels(1);
+        global.currentSaveData.SetLifesAndContinues(3, 3);
+        global.currentSaveData.P1_HP = 100;
+
+        GameObject ui = new GameObject("UI");
+        Child(ui, "P1");
+        Child(ui, "P2");
+        new GameObject("goImg").AddComponent<Image>();
+        SoundFXManager swishes = new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>();
+        swishes.audioSwishes = new[] { new AudioClip { name = "swish" } };
+        swishes.audioNormalHurts = swishes.audioSwishes;
+
+        GameObject prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        GameObject hero = Body("hero", 12, "playerHit", 1f, out GameObject heroAnimator);
+        hero.transform.parent = prefabs.transform;
+        BoxCollider2D fist = hero.transform.GetChild(5).GetComponent<BoxCollider2D>(); // "punchTrigger": a longer reach than the enemies
+        fist.offset = new Vector2(0.6f, 0.9f);
+        fist.size = new Vector2(0.5f, 0.1f);
+        hero.SetActive(true);
+        heroAnimator.AddComponent<PlayableChar>();
+        heroAnimator.AddComponent<CinematicChar>().enabled = false;
+        Animator heroParameters = heroAnimator.GetComponent<Animator>();
+        heroParameters.SetBool("PositionRight", true);
+        heroParameters.SetBool("controllable", true);
+
+        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.SetActive(false);
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.AddComponent<Camera>();
+        CameraMoves moves = camera.AddComponent<CameraMoves>();
+        moves.sauvageonneObj = hero;
+        moves.player1pos = heroPosition;
+        moves.nextLevelName = "";
+        moves.constitutionBonusForLevel = 10;
+        camera.AddComponent<EnemiesToPlayersLinker>();
+        EngineHost.ConnectPad(0, "Pad");
+        camera.SetActive(true);
+
+        PlayableChar player = moves.player1;
+        new Transitions(player.CharAnimator, "idle")
+            .State("idle", new Idle())
+            .State("punch", new PunchStart(), new Punch())
+            .State("hit", new Hit())
+            .State("fall", new Fall())
+            .State("fallFromAir", new FallFromAir())
+            .State("standUp", new Stand())
+            .On(null, "fall", a => a.GetBool("fall"))
+            .On(null, "fallFromAir", a => a.GetBool("fallFromAir"))
+            .On(null, "hit", a => a.GetBool("hit"))
+            .On("idle", "punch", a => a.GetBool("punch"))
+            .On("punch", "punch", a => a.GetBool("punch") && Transitions.Time(a) > 0.3f)
+            .On("punch", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("hit", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("standUp", "idle", a => Transitions.Time(a) > 0.3f)
+            .On(null, "standUp", a => a.GetBool("standUp"));
+        return player;
+    }
+
+    public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
+
+    // One punch of the hero once he can act, as a pad press, then the punch plays out.
+    public static void Punch(PlayableChar hero)
+    {
+        for (int i = 0; i < 300 && !(hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle") && hero.IsControllable && !hero.IsHit); i++)
+            EngineHost.Frame();
+        EngineHost.SetPadControl(0, "Action3", 1f);
+        EngineHost.Frame();
+        EngineHost.SetPadControl(0, "Action3", 0f);
+        for (int i = 0; i < 24; i++) EngineHost.Frame();
+    }
+
+    // The hero punches until the enemy is gone (or maxPunches). Returns how many punches it took.
+    public static int PunchUntilGone(PlayableChar hero, Character enemy, int maxPunches = 60)
+    {
+        int n = 0;
+        for (; n < maxPunches && enemy; n++) Punch(hero);
+        for (int i = 0; i < 180 && enemy; i++) EngineHost.Frame();
+        return n;
+    }
+
+    // An enemy as its prefab: wrapper (body, feet collider, EnemyWrapper, tag "enemyWrapper",
+    // layer 11) with the triggers Character and the state machine find ("detectionTrigger" with
+    // the detection handler D, and one "<move>Trigger" per extra move), "audio" children, and the
+    // "animator" child (tag "enemy") with the state machine T, the trigger handler H and its sounds.
+    public static T LayOutEnemy<T, H, D>(string name, Vector2 position, Action<T> inspector = null, params string[] moveTriggers)
+        where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
+    {
+        GameObject wrapper = Body(name, 11, "enemyHit", -1f, out GameObject animatorGO);
+        wrapper.tag = "enemyWrapper";
+        Box(wrapper, "detectionTrigger", new Vector2(0f, 0.6f), new Vector2(1f, 1.2f)).gameObject.AddComponent<D>();
+        foreach (string move in moveTriggers)
+            Box(wrapper, move + "Trigger", new Vector2(-0.45f, 0.6f), new Vector2(0.3f, 0.3f), false, "enemyHit");
+        GameObject audio = Child(wrapper, "audio");
+        foreach (string sound in new[] { "fall", "hurt2", "dieScream", "groundHit" })
+            Child(audio, sound).AddComponent<AudioSource>();
+        wrapper.AddComponent<EnemyWrapper>();
+
+        animatorGO.tag = "enemy";
+        SoundFXManager sounds = animatorGO.AddComponent<SoundFXManager>();
+        sounds.audioSwishes = new[] { new AudioClip { name = "swish" } };
+        animatorGO.AddComponent<AbstractAudio>().soundFxManager = sounds;
+        animatorGO.GetComponent<Animator>().SetBool("controllable", true);
+        T machine = animatorGO.AddComponent<T>();
+        animatorGO.AddComponent<H>();
+        inspector?.Invoke(machine);
+        wrapper.transform.position = position;
+        wrapper.SetActive(true);
+        return machine;
+    }
+
+    // The regular enemies' controller: idle, punch combo, hit, falls, stand-up and death.
+    public static Transitions Regular(EnemyStateMachine enemy, string entry = "idle") =>
+        new Transitions(enemy.CharAnimator, entry)
+            .State("idle", new EnemyIdle())
+            .State("punch", new EnemyPunch())
+            .State("hit", new EnemyHit())
+            .State("fall", new Fall(), new EnemyFall())
+            .State("fallFromAir", new FallFromAir(), new EnemyFall())
+            .State("standUp", new Stand(), new EnemyStand())
+            .State("die", new EnemyDie())
+            .On("die", "gone", a => Transitions.Time(a) > 0.5f)
+            .On(null, "die", a => a.GetBool("die") && !a.GetCurrentAnimatorStateInfo(0).IsName("gone"))
+            .On("hit", "fall", a => a.GetInteger("life") <= 0)
+            .On(null, "fall", a => a.GetBool("fall") && !a.GetBool("die"))
+            .On(null, "fallFromAir", a => a.GetBool("fallFromAir") && !a.GetBool("die"))
+            .On("fall", "standUp", a => a.GetBool("standUp"))
+            .On("fallFromAir", "standUp", a => a.GetBool("standUp"))
+            .On("standUp", "idle", a => Transitions.Time(a) > 0.3f)
+            .On(null, "hit", a => a.GetBool("hit"))
+            .On("hit", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("idle", "punch", a => a.GetBool("punch"))
+            .On("punch", "punch", a => a.GetBool("punch") && Transitions.Time(a) > 0.3f)
+            .On("punch", "idle", a => Transitions.Time(a) > 0.3f);
+
+    // A character's body: the wrapper (Rigidbody2D, feet BoxCollider2D), "shadow", the ground and
+    // body triggers, "kickTrigger" and "punchTrigger" (off, tagged hitTag, on the side the art faces:
+    // 1 right for heroes, -1 left for enemies), "groundTrigger" (the depth lane, wide), and the
+    // "animator" child (Animator, SpriteRenderer, Rigidbody2D, hurt box). Built inactive at the origin.
+    static GameObject Body(string name, int layer, string hitTag, float facing, out GameObject animator)
+    {
+        GameObject wrapper = new GameObject(name) { layer = layer };
+        wrapper.SetActive(false);
+        wrapper.AddComponent<Rigidbody2D>();
+        wrapper.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.1f);
+        Child(wrapper, "shadow").AddComponent<SpriteRenderer>();
+        Box(wrapper, "smallGroundTrigger", Vector2.zero, new Vector2(0.3f, 0.05f));
+        Box(wrapper, "fullGroundTrigger", Vector2.zero, new Vector2(0.4f, 0.1f));
+        Box(wrapper, "smallBodyTrigger", new Vector2(0f, 0.6f), new Vector2(0.3f, 0.8f));
+        Box(wrapper, "kickTrigger", new Vector2(0.45f * facing, 0.5f), new Vector2(0.3f, 0.1f), false, hitTag);
+        Box(wrapper, "punchTrigger", new Vector2(0.45f * facing, 0.9f), new Vector2(0.3f, 0.1f), false, hitTag);
+        Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(1.6f, 0.1f));
+        animator = Child(wrapper, "animator");
+        animator.AddComponent<Animator>();
+        animator.AddComponent<SpriteRenderer>();
+        animator.AddComponent<Rigidbody2D>();
+        BoxCollider2D hurt = animator.AddComponent<BoxCollider2D>();
+        hurt.offset = new Vector2(0f, 0.6f);
+        hurt.size = new Vector2(0.4f, 1.2f);
+        hurt.isTrigger = true;
+        return wrapper;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = Vector3.zero;
+        return child;
+    }
+
+    public static BoxCollider2D Box(GameObject parent, string name, Vector2 offset, Vector2 size, bool enabled = true, string tag = null)
+    {
+        GameObject go = Child(parent, name);
+        if (tag != null) go.tag = tag;
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.offset = offset;
+        box.size = size;
+        box.isTrigger = true;
+        box.enabled = enabled;
+        return box;
+    }
+}
+
+// The part of an animator controller (an engine asset) that a test plays: the game's behaviours
+// attached to states, and transitions on the parameters the code sets, taken at each frame's start.
+public sealed class Transitions
+{
+    readonly Animator animator;
+    readonly List<(string from, string to, Func<Animator, bool> when)> rules = new List<(string, string, Func<Animator, bool>)>();
+
+    public Transitions(Animator animator, string entry)
+    {
+        this.animator = animator;
+        animator.Play(entry);
+        EngineHost.BeforeUpdate += Step;
+    }
+
+    public Transitions State(string name, params StateMachineBehaviour[] behaviours)
+    {
+        foreach (StateMachineBehaviour behaviour in behaviours) animator.AddStateBehaviour(name, behaviour);
+        return this;
+    }
+
+    // from null: from any state but to. The first rule that holds is taken.
+    public Transitions On(string from, string to, Func<Animator, bool> when)
+    {
+        rules.Add((from, to, when));
+        return this;
+    }
+
+    public static float Time(Animator animator) => animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+
+    void Step()
+    {
+        if (!animator) return;
+        AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+        foreach ((string from, string to, Func<Animator, bool> when) in rules)
+            if ((from == null ? !state.IsName(to) : state.IsName(from)) && when(animator))
+            {
+                animator.Play(to, 0, 0f);
+                return;
+            }
+    }
+}
