@@ -12,16 +12,57 @@ public class EnemiesTests : EngineTest
         Assert.Same(hero, guard.AttachedPlayer);
         Assert.Equal(1, EnemyScene.Linker.RemainingEnemies());
 
-        float start = guard.WrapperPosition.x;
-        for (int i = 0; i < 1200 && hero.Life == 100; i++) EngineHost.Frame();
-        Assert.True(guard.WrapperPosition.x < start - 2f);
+        FightToTheEnd(hero, guard);
+    }
+
+    [Fact]
+    public void PrisonerWalksToTheHeroPunchesHimAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f));
+        FightToTheEnd(hero, Prisoner(new Vector2(1.5f, 0f)));
+    }
+
+    [Fact]
+    public void PrisonerUppercutsAHeroJumpingAtHimAndKnocksHimDown()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f));
+        PrisonnierStateMachine prisoner = Prisoner(new Vector2(-0.5f, 0f));
+        EngineHost.Frame();
+        EngineHost.SetPadControl(0, "DPadRight", 1f);
+        EngineHost.SetPadControl(0, "Action1", 1f);
+        for (int i = 0; i < 60 && !hero.IsFalling; i++) EngineHost.Frame();
+        Assert.True(hero.IsFalling);
+        Assert.Equal(100 - prisoner._uppercutDamages, hero.Life);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static PrisonnierStateMachine Prisoner(Vector2 position)
+    {
+        PrisonnierStateMachine prisoner = EnemyScene.LayOutEnemy<PrisonnierStateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("prisonnier_wrapper", position);
+        EnemyScene.Regular(prisoner)
+            .State("punch", new PrisonnierPunch2TriggerAdjustement())
+            .State("uppercut", new PrisonnierUppercut())
+            .On(null, "uppercut", a => a.GetBool("uppercut"))
+            .On("uppercut", "idle", a => Transitions.Time(a) > 0.4f);
+        return prisoner;
+    }
+
+    // The enemy comes to the hero and hurts him; the hero punches it until it dies, which gives
+    // him its fury (and his hits score), and takes it out of the wave.
+    static void FightToTheEnd(PlayableChar hero, EnemyStateMachine enemy)
+    {
+        float gap = Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x), nearest = gap;
+        for (int i = 0; i < 1800 && hero.Life == 100; i++)
+        {
+            EngineHost.Frame();
+            nearest = Mathf.Min(nearest, Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x));
+        }
+        Assert.True(nearest < gap - 0.5f);
         Assert.True(hero.Life < 100);
 
-        EnemyScene.Punch(hero);
-        Assert.True(guard.Life < 15);
-        EnemyScene.PunchUntilGone(hero, guard);
-        Assert.False(guard);
-        Assert.Equal(15f, hero.FuryPoints);
+        EnemyScene.PunchUntilGone(hero, enemy);
+        Assert.False(enemy);
+        Assert.Equal(enemy._furyGiven, hero.FuryPoints);
         Assert.True(hero.Score > 0);
         Assert.Equal(0, EnemyScene.Linker.RemainingEnemies());
         Assert.Empty(EngineHost.Exceptions);

@@ -63,12 +63,16 @@ public static class EnemyScene
             .State("fall", new Fall())
             .State("fallFromAir", new FallFromAir())
             .State("standUp", new Stand())
+            .State("jump", new JumpStartup(), new Jump())
+            .State("jump_recover", new JumpRecover())
             .On(null, "fall", a => a.GetBool("fall"))
             .On(null, "fallFromAir", a => a.GetBool("fallFromAir"))
             .On(null, "hit", a => a.GetBool("hit"))
             .On("idle", "punch", a => a.GetBool("punch"))
+            .On("idle", "jump", a => a.GetInteger("jumpPhase") == 1)
             .On("punch", "punch", a => a.GetBool("punch") && Transitions.Time(a) > 0.3f)
             .On("punch", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("jump_recover", "idle", a => Transitions.Time(a) > 0.2f)
             .On("hit", "idle", a => Transitions.Time(a) > 0.3f)
             .On("standUp", "idle", a => Transitions.Time(a) > 0.3f)
             .On(null, "standUp", a => a.GetBool("standUp"));
@@ -106,7 +110,7 @@ public static class EnemyScene
     {
         GameObject wrapper = Body(name, 11, "enemyHit", -1f, out GameObject animatorGO);
         wrapper.tag = "enemyWrapper";
-        Box(wrapper, "detectionTrigger", new Vector2(0f, 0.6f), new Vector2(1f, 1.2f)).gameObject.AddComponent<D>();
+        Box(wrapper, "detectionTrigger", new Vector2(0f, 0.7f), new Vector2(1f, 1f)).gameObject.AddComponent<D>();
         foreach (string move in moveTriggers)
             Box(wrapper, move + "Trigger", new Vector2(-0.45f, 0.6f), new Vector2(0.3f, 0.3f), false, "enemyHit");
         GameObject audio = Child(wrapper, "audio");
