@@ -36,6 +36,19 @@ public class EnemiesTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void CookChargesTheHeroDownWithHisLariatAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f));
+        CuisinierStateMachine cook = EnemyScene.LayOutEnemy<CuisinierStateMachine, CuisinierTriggerHandler, EnemyDetectionHandler>(
+            "cuisinier_wrapper", new Vector2(1.5f, 0f), c => c._vitessePos = 1f);
+        EnemyScene.Regular(cook)
+            .State("lariat", new CuisinierLariatTriggerAdjustement())
+            .On(null, "lariat", a => a.GetBool("lariat"))
+            .On("lariat", "idle", a => !a.GetBool("lariat"));
+        FightToTheEnd(hero, cook, () => cook.IsPerformingLariat && hero.IsFalling);
+    }
+
     static PrisonnierStateMachine Prisoner(Vector2 position)
     {
         PrisonnierStateMachine prisoner = EnemyScene.LayOutEnemy<PrisonnierStateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("prisonnier_wrapper", position);
@@ -49,21 +62,25 @@ public class EnemiesTests : EngineTest
 
     // The enemy comes to the hero and hurts him; the hero punches it until it dies, which gives
     // him its fury (and his hits score), and takes it out of the wave.
-    static void FightToTheEnd(PlayableChar hero, EnemyStateMachine enemy)
+    // ownMove, when given, tells that the enemy's own move is what hurt him.
+    static void FightToTheEnd(PlayableChar hero, EnemyStateMachine enemy, System.Func<bool> ownMove = null)
     {
         float gap = Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x), nearest = gap;
-        for (int i = 0; i < 1800 && hero.Life == 100; i++)
+        bool moveHurt = ownMove == null;
+        for (int i = 0; i < 1800 && !(hero.Life < 100 && moveHurt); i++)
         {
             EngineHost.Frame();
             nearest = Mathf.Min(nearest, Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x));
+            if (!moveHurt) moveHurt = hero.Life < 100 && ownMove();
         }
         Assert.True(nearest < gap - 0.5f);
-        Assert.True(hero.Life < 100);
+        Assert.True(hero.Life < 100 && moveHurt);
 
         EnemyScene.PunchUntilGone(hero, enemy);
         Assert.False(enemy);
         Assert.Equal(enemy._furyGiven, hero.FuryPoints);
-        Assert.True(hero.Score > 0);
+        Assert.Equal(1, hero.KillingSerie);
+        Assert.True(hero.Score >= 250);
         Assert.Equal(0, EnemyScene.Linker.RemainingEnemies());
         Assert.Empty(EngineHost.Exceptions);
     }

@@ -8,7 +8,8 @@ using UnityEngine.UI;
 // a minimal hero from its prefab, and enemies laid out as their prefabs.
 public static class EnemyScene
 {
-    // Globals, save, "UI", "goImg", "GuardianSoundFXManager", then the camera, which instantiates
+    // Globals, save, "UI" (with the kill-streak message that scores kills), "goImg",
+    // "GuardianSoundFXManager", then the camera, which instantiates
     // the hero at heroPosition. The hero faces right, idle and controllable, driven by pad 0.
     public static PlayableChar LayOutStage(Vector2 heroPosition)
     {
@@ -21,7 +22,10 @@ public static class EnemyScene
         global.currentSaveData.P1_HP = 100;
 
         GameObject ui = new GameObject("UI");
-        Child(ui, "P1");
+        GameObject killStreak = Child(Child(ui, "P1"), "awesomeMessage");
+        killStreak.AddComponent<Text>();
+        killStreak.AddComponent<Animator>();
+        killStreak.AddComponent<AwesomeMessage2>();
         Child(ui, "P2");
         new GameObject("goImg").AddComponent<Image>();
         SoundFXManager swishes = new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>();
@@ -171,7 +175,7 @@ public static class EnemyScene
         Box(wrapper, "smallBodyTrigger", new Vector2(0f, 0.6f), new Vector2(0.3f, 0.8f));
         Box(wrapper, "kickTrigger", new Vector2(0.45f * facing, 0.5f), new Vector2(0.3f, 0.1f), false, hitTag);
         Box(wrapper, "punchTrigger", new Vector2(0.45f * facing, 0.9f), new Vector2(0.3f, 0.1f), false, hitTag);
-        Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(1.6f, 0.1f));
+        Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(6f, 0.1f));
         animator = Child(wrapper, "animator");
         animator.AddComponent<Animator>();
         animator.AddComponent<SpriteRenderer>();
