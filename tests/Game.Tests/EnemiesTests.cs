@@ -49,6 +49,30 @@ public class EnemiesTests : EngineTest
         FightToTheEnd(hero, cook, () => cook.IsPerformingLariat && hero.IsFalling);
     }
 
+    [Fact]
+    public void BrigandDiveKicksTheHeroDownAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f));
+        BrigandStateMachine brigand = EnemyScene.LayOutEnemy<BrigandStateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("brigand_wrapper", new Vector2(1f, 0f));
+        EnemyScene.Regular(brigand)
+            .State("diveKick", new BrigandDiveKick())
+            .State("jump_recover", new BrigandJumpRecover(), new EnemyStartJump(), new EnemyEndJump())
+            .On(null, "diveKick", a => a.GetBool("diveKick") && !a.GetCurrentAnimatorStateInfo(0).IsName("jump_recover"))
+            .On("jump_recover", "idle", a => Transitions.Time(a) > 0.2f);
+        FightToTheEnd(hero, brigand, () => brigand.diveKickCD > 0 && hero.IsFallingFromAir);
+    }
+
+    [Fact]
+    public void RastaSlidesTheHeroDownAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f));
+        RastaStateMachine rasta = EnemyScene.LayOutEnemy<RastaStateMachine, RastaTriggerHandler, EnemyDetectionHandler>("rasta_wrapper", new Vector2(1.5f, 0f));
+        EnemyScene.Regular(rasta)
+            .State("glissade", new RastaGlissadeTriggerAdjustement())
+            .On(null, "glissade", a => a.GetBool("glissade"));
+        FightToTheEnd(hero, rasta, () => rasta.IsPerformingGlissade && hero.IsFalling);
+    }
+
     static PrisonnierStateMachine Prisoner(Vector2 position)
     {
         PrisonnierStateMachine prisoner = EnemyScene.LayOutEnemy<PrisonnierStateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("prisonnier_wrapper", position);
@@ -67,7 +91,7 @@ public class EnemiesTests : EngineTest
     {
         float gap = Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x), nearest = gap;
         bool moveHurt = ownMove == null;
-        for (int i = 0; i < 1800 && !(hero.Life < 100 && moveHurt); i++)
+        for (int i = 0; i < 1800 && !(hero.Life < 100 && moveHurt && nearest < gap - 0.5f); i++)
         {
             EngineHost.Frame();
             nearest = Mathf.Min(nearest, Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x));

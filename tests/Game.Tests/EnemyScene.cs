@@ -172,7 +172,7 @@ public static class EnemyScene
         Child(wrapper, "shadow").AddComponent<SpriteRenderer>();
         Box(wrapper, "smallGroundTrigger", Vector2.zero, new Vector2(0.3f, 0.05f));
         Box(wrapper, "fullGroundTrigger", Vector2.zero, new Vector2(0.4f, 0.1f));
-        Box(wrapper, "smallBodyTrigger", new Vector2(0f, 0.6f), new Vector2(0.3f, 0.8f));
+        Box(wrapper, "smallBodyTrigger", new Vector2(0f, 0.6f), new Vector2(0.1f, 0.8f));
         Box(wrapper, "kickTrigger", new Vector2(0.45f * facing, 0.5f), new Vector2(0.3f, 0.1f), false, hitTag);
         Box(wrapper, "punchTrigger", new Vector2(0.45f * facing, 0.9f), new Vector2(0.3f, 0.1f), false, hitTag);
         Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(6f, 0.1f));
@@ -182,9 +182,17 @@ public static class EnemyScene
         animator.AddComponent<Rigidbody2D>();
         BoxCollider2D hurt = animator.AddComponent<BoxCollider2D>();
         hurt.offset = new Vector2(0f, 0.6f);
-        hurt.size = new Vector2(0.4f, 1.2f);
+        hurt.size = new Vector2(0.2f, 1.2f);
         hurt.isTrigger = true;
         return wrapper;
+    }
+
+    // A prefab the code instantiates: an object kept under an inactive holder, so only copies run.
+    public static GameObject Prefab(string name)
+    {
+        GameObject holder = new GameObject(name + "_prefab");
+        holder.SetActive(false);
+        return Child(holder, name);
     }
 
     public static GameObject Child(GameObject parent, string name)
@@ -206,6 +214,22 @@ public static class EnemyScene
         box.enabled = enabled;
         return box;
     }
+}
+
+// What an animation clip keys while its state plays (clips are assets): values set on entering
+// the state and on leaving it.
+public sealed class Clip : StateMachineBehaviour
+{
+    readonly Action<Animator> enter, exit;
+
+    public Clip(Action<Animator> enter, Action<Animator> exit = null)
+    {
+        this.enter = enter;
+        this.exit = exit;
+    }
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => enter?.Invoke(animator);
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => exit?.Invoke(animator);
 }
 
 // The part of an animator controller (an engine asset) that a test plays: the game's behaviours
