@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 
 // A fight scene for the enemy and boss tests: the globals, a one-player campaign save, the stage
 // objects the camera finds, the main camera (CameraMoves + EnemiesToPlayersLinker) that brings in
@@ -11,7 +12,7 @@ public static class EnemyScene
     // Globals, save, "UI" (with the kill-streak message that scores kills), "goImg",
     // "GuardianSoundFXManager", then the camera, which instantiates
     // the hero at heroPosition. The hero faces right, idle and controllable, driven by pad 0.
-    public static PlayableChar LayOutStage(Vector2 heroPosition)
+    public static PlayableChar LayOutStage(Vector2 heroPosition, int punchDamages = 3)
     {
         EnemiesToPlayersLinker.GamePaused = false;
         PlayableChar.FuryLaunched = null;
@@ -40,7 +41,7 @@ public static class EnemyScene
         fist.offset = new Vector2(0.6f, 0.9f);
         fist.size = new Vector2(0.5f, 0.1f);
         hero.SetActive(true);
-        heroAnimator.AddComponent<PlayableChar>();
+        heroAnimator.AddComponent<PlayableChar>().punchDamages = punchDamages;
         heroAnimator.AddComponent<CinematicChar>().enabled = false;
         Animator heroParameters = heroAnimator.GetComponent<Animator>();
         heroParameters.SetBool("PositionRight", true);
@@ -105,6 +106,38 @@ public static class EnemyScene
         return n;
     }
 
+    // The enemy comes to the hero and hurts him; the hero punches it until it dies, which gives
+    // him its fury (and his hits score), and takes it out of the wave.
+    // ownMove, when given, tells that the enemy's own move is what hurt him; a boss's life bar
+    // follows its life.
+    public static void FightToTheEnd(PlayableChar hero, EnemyStateMachine enemy, Func<bool> ownMove = null, Image lifeBar = null)
+    {
+        float gap = Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x), nearest = gap;
+        bool moveHurt = ownMove == null;
+        for (int i = 0; i < 1800 && !(hero.Life < 100 && moveHurt && nearest < gap - 0.5f); i++)
+        {
+            EngineHost.Frame();
+            nearest = Mathf.Min(nearest, Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x));
+            if (!moveHurt) moveHurt = hero.Life < 100 && ownMove();
+        }
+        Assert.True(nearest < gap - 0.5f);
+        Assert.True(hero.Life < 100 && moveHurt);
+
+        int full = enemy.Life;
+        for (int i = 0; i < 60 && enemy && enemy.Life == full; i++) Punch(hero);
+        Assert.True(enemy.Life < full);
+        if (lifeBar != null)
+            Assert.Equal(enemy.Life / (float)enemy.CharAnimator.GetInteger("bossMaxLife"), lifeBar.rectTransform.localScale.x, 3);
+        PunchUntilGone(hero, enemy);
+        Assert.False(enemy);
+        if (lifeBar != null) Assert.False(lifeBar);
+        Assert.Equal(enemy._furyGiven, hero.FuryPoints);
+        Assert.Equal(1, hero.KillingSerie);
+        Assert.True(hero.Score >= 250);
+        Assert.Equal(0, Linker.RemainingEnemies());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // An enemy as its prefab: wrapper (body, feet collider, EnemyWrapper, tag "enemyWrapper",
     // layer 11) with the triggers Character and the state machine find ("detectionTrigger" with
     // the detection handler D, and one "<move>Trigger" per extra move), "audio" children, and the
@@ -133,6 +166,19 @@ public static class EnemyScene
         wrapper.transform.position = position;
         wrapper.SetActive(true);
         return machine;
+    }
+
+    // A boss as its prefab (LayOutEnemy) and the stage's boss life bar ("BossUI" and its
+    // "BossLifeBar" image) pointed at it.
+    public static T LayOutBoss<T, H, D>(string name, Vector2 position, out Image lifeBar, Action<T> inspector = null, params string[] moveTriggers)
+        where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
+    {
+        T boss = LayOutEnemy<T, H, D>(name, position, inspector, moveTriggers);
+        GameObject bar = Child(new GameObject("BossUI"), "BossLifeBar");
+        bar.AddComponent<RectTransform>();
+        lifeBar = bar.AddComponent<Image>();
+        bar.AddComponent<BossLifeBar>().boss = boss;
+        return boss;
     }
 
     // The regular enemies' controller: idle, punch combo, hit, falls, stand-up and death.
@@ -220,15 +266,17 @@ public static class EnemyScene
 // the state and on leaving it.
 public sealed class Clip : StateMachineBehaviour
 {
-    readonly Action<Animator> enter, exit;
+    readonly Action<Animator> enter, exit, update;
 
-    public Clip(Action<Animator> enter, Action<Animator> exit = null)
+    public Clip(Action<Animator> enter, Action<Animator> exit = null, Action<Animator> update = null)
     {
         this.enter = enter;
         this.exit = exit;
+        this.update = update;
     }
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => enter?.Invoke(animator);
+    public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => update?.Invoke(animator);
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => exit?.Invoke(animator);
 }
 
@@ -256,6 +304,13 @@ public sealed class Transitions
     public Transitions On(string from, string to, Func<Animator, bool> when)
     {
         rules.Add((from, to, when));
+        return this;
+    }
+
+    // Taken before the rules given so far.
+    public Transitions OnFirst(string from, string to, Func<Animator, bool> when)
+    {
+        rules.Insert(0, (from, to, when));
         return this;
     }
 
