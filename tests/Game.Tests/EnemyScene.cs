@@ -41,7 +41,10 @@ public static class EnemyScene
         fist.offset = new Vector2(0.6f, 0.9f);
         fist.size = new Vector2(0.5f, 0.1f);
         hero.SetActive(true);
-        heroAnimator.AddComponent<PlayableChar>().punchDamages = punchDamages;
+        PlayableChar heroChar = heroAnimator.AddComponent<PlayableChar>();
+        heroChar.punchDamages = punchDamages;
+        heroChar.impactHit = heroChar.impactFall = Prefab("impact");
+        heroChar.impactHit.AddComponent<SpriteRenderer>();
         heroAnimator.AddComponent<CinematicChar>().enabled = false;
         Animator heroParameters = heroAnimator.GetComponent<Animator>();
         heroParameters.SetBool("PositionRight", true);
@@ -232,6 +235,27 @@ public static class EnemyScene
         hurt.isTrigger = true;
         return wrapper;
     }
+
+    // A Projectile on the enemy (its launch keyed by the throw clip) with the thrown object's
+    // prefab: tag "weaponThrown", a trigger and its ground trigger child, LaunchedProjectile.
+    public static Projectile Thrower(EnemyStateMachine enemy, Vector3 from)
+    {
+        GameObject thrown = Prefab("thrown");
+        thrown.tag = "weaponThrown";
+        thrown.AddComponent<SpriteRenderer>();
+        BoxCollider2D body = thrown.AddComponent<BoxCollider2D>();
+        body.isTrigger = true;
+        body.size = new Vector2(0.3f, 0.2f);
+        Box(thrown, "groundTrigger", Vector2.zero, new Vector2(0.3f, 0.1f));
+        thrown.AddComponent<LaunchedProjectile>();
+        Projectile thrower = enemy.gameObject.AddComponent<Projectile>();
+        thrower.projectile = thrown;
+        thrower.projectileLocalPosition = from;
+        thrower.groundTriggerModifierY = -0.2f;
+        return thrower;
+    }
+
+    public static Clip Launch() => new Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false);
 
     // A prefab the code instantiates: an object kept under an inactive holder, so only copies run.
     public static GameObject Prefab(string name)
