@@ -34,6 +34,69 @@ public class BossesTests : EngineTest
         EnemyScene.FightToTheEnd(hero, yeti, () => hero.IsFalling && hero.Life == 100 - rock, lifeBar);
     }
 
+    [Fact]
+    public void Boss5SpinsIntoTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        Boss5StateMachine boss = Boss5(1.5f, out Image lifeBar);
+        EnemyScene.FightToTheEnd(hero, boss, () => boss.IsPerformingHorizontalSpin, lifeBar);
+    }
+
+    [Fact]
+    public void Boss5ParriesAPunchOnceHurtAndCountersIt()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        Boss5StateMachine boss = Boss5(-0.8f, out Image lifeBar);
+        EngineHost.Frame();
+        for (int i = 0; i < 100 && boss.Life == 175; i++) EnemyScene.Punch(hero);
+        for (int i = 0; i < 300 && !boss.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("parry"); i++) EngineHost.Frame();
+        Assert.True(boss.IsPerformingParry);
+
+        int life = boss.Life, heroLife = hero.Life;
+        EnemyScene.Punch(hero);
+        Assert.Equal(life, boss.Life);
+        Assert.True(hero.Life < heroLife);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static Boss5StateMachine Boss5(float x, out Image lifeBar)
+    {
+        Boss5StateMachine boss = EnemyScene.LayOutBoss<Boss5StateMachine, Boss5TriggerHandler, Boss5DetectionHandler>("boss5_wrapper", new Vector2(x, 0f), out lifeBar, b =>
+        {
+            b.GetComponent<Animator>().SetInteger("bossMaxLife", 175);
+            EnemyScene.Box(b.gameObject, "parryTrigger", new Vector2(-0.3f, 0.6f), new Vector2(0.6f, 1.2f), false).gameObject.AddComponent<Boss5ParryTrigger>();
+            BoxCollider2D sword = EnemyScene.Box(b.gameObject, "weapon", new Vector2(-0.8f, 0.8f), new Vector2(0.7f, 0.2f), false, "EnemyWeapon");
+            sword.gameObject.AddComponent<SpriteRenderer>();
+            sword.gameObject.AddComponent<Weapon>();
+        });
+        // The sword's hit box is live while the slashes and spins play.
+        Clip blade = new Clip(a => boss.WeaponTrigger.enabled = true, a => boss.WeaponTrigger.enabled = false);
+        EnemyScene.Regular(boss)
+            .State("idle", new Boss5Idle())
+            .State("punch", new Boss5Punch(), blade)
+            .State("spinStartup", new Boss5SpinStartup())
+            .State("spinVertical", new Boss5VerticalSpin(), blade)
+            .State("spinHorizontal", new Boss5HorizontalSpin(), blade)
+            .State("spinRecover", new Boss5SpinRecover())
+            .State("parry", new Boss5Parry())
+            .State("counterAttackStartup", new Boss5CounterAttackStartup())
+            .State("counterAttack", blade)
+            .State("counterAttackRecover", new Boss5CounterAttackRecover())
+            .OnFirst("idle", "spinStartup", a => a.GetBool("spinVertical") || a.GetBool("spinHorizontal"))
+            .OnFirst(null, "parry", a => a.GetBool("parry"))
+            .On("spinStartup", "spinVertical", a => a.GetBool("spinVertical") && Transitions.Time(a) > 0.2f)
+            .On("spinStartup", "spinHorizontal", a => Transitions.Time(a) > 0.2f)
+            .On("spinVertical", "spinRecover", a => Transitions.Time(a) > 0.6f)
+            .On("spinHorizontal", "spinRecover", a => Transitions.Time(a) > 0.6f)
+            .On("spinRecover", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("parry", "counterAttackStartup", a => a.GetBool("counterAttack"))
+            .On("parry", "idle", a => Transitions.Time(a) > 1.5f)
+            .On("counterAttackStartup", "counterAttack", a => Transitions.Time(a) > 0.3f)
+            .On("counterAttack", "counterAttackRecover", a => Transitions.Time(a) > 0.3f)
+            .On("counterAttackRecover", "idle", a => Transitions.Time(a) > 0.3f);
+        return boss;
+    }
+
     static Boss1StateMachine Boss1(Vector2 position, out Image lifeBar)
     {
         Boss1StateMachine boss = EnemyScene.LayOutBoss<Boss1StateMachine, Boss1TriggerHandler, Boss1DetectionHandler>("boss1_wrapper", position, out lifeBar);

@@ -89,10 +89,12 @@ public static class EnemyScene
 
     public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
 
-    // One punch of the hero once he can act, as a pad press, then the punch plays out.
+    // One punch of the hero once he can act (idle, past his punch recovery), as a pad press, then
+    // the punch plays out.
     public static void Punch(PlayableChar hero)
     {
-        for (int i = 0; i < 300 && !(hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle") && hero.IsControllable && !hero.IsHit); i++)
+        for (int i = 0; i < 300 && !(hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle") && hero.IsControllable && !hero.IsHit
+            && hero.CharAnimator.GetFloat("punchRecover") <= 0f); i++)
             EngineHost.Frame();
         EngineHost.SetPadControl(0, "Action3", 1f);
         EngineHost.Frame();
