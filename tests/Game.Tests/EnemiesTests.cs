@@ -12,14 +12,14 @@ public class EnemiesTests : EngineTest
         Assert.Same(hero, guard.AttachedPlayer);
         Assert.Equal(1, EnemyScene.Linker.RemainingEnemies());
 
-        FightToTheEnd(hero, guard);
+        EnemyScene.FightToTheEnd(hero, guard);
     }
 
     [Fact]
     public void PrisonerWalksToTheHeroPunchesHimAndDiesUnderHisPunches()
     {
         PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f));
-        FightToTheEnd(hero, Prisoner(new Vector2(1.5f, 0f)));
+        EnemyScene.FightToTheEnd(hero, Prisoner(new Vector2(1.5f, 0f)));
     }
 
     [Fact]
@@ -46,7 +46,7 @@ public class EnemiesTests : EngineTest
             .State("lariat", new CuisinierLariatTriggerAdjustement())
             .On(null, "lariat", a => a.GetBool("lariat"))
             .On("lariat", "idle", a => !a.GetBool("lariat"));
-        FightToTheEnd(hero, cook, () => cook.IsPerformingLariat && hero.IsFalling);
+        EnemyScene.FightToTheEnd(hero, cook, () => cook.IsPerformingLariat && hero.IsFalling);
     }
 
     [Fact]
@@ -59,7 +59,7 @@ public class EnemiesTests : EngineTest
             .State("jump_recover", new BrigandJumpRecover(), new EnemyStartJump(), new EnemyEndJump())
             .On(null, "diveKick", a => a.GetBool("diveKick") && !a.GetCurrentAnimatorStateInfo(0).IsName("jump_recover"))
             .On("jump_recover", "idle", a => Transitions.Time(a) > 0.2f);
-        FightToTheEnd(hero, brigand, () => brigand.diveKickCD > 0 && hero.IsFallingFromAir);
+        EnemyScene.FightToTheEnd(hero, brigand, () => brigand.diveKickCD > 0 && hero.IsFallingFromAir);
     }
 
     [Fact]
@@ -70,7 +70,7 @@ public class EnemiesTests : EngineTest
         EnemyScene.Regular(rasta)
             .State("glissade", new RastaGlissadeTriggerAdjustement())
             .On(null, "glissade", a => a.GetBool("glissade"));
-        FightToTheEnd(hero, rasta, () => rasta.IsPerformingGlissade && hero.IsFalling);
+        EnemyScene.FightToTheEnd(hero, rasta, () => rasta.IsPerformingGlissade && hero.IsFalling);
     }
 
     static PrisonnierStateMachine Prisoner(Vector2 position)
@@ -82,30 +82,5 @@ public class EnemiesTests : EngineTest
             .On(null, "uppercut", a => a.GetBool("uppercut"))
             .On("uppercut", "idle", a => Transitions.Time(a) > 0.4f);
         return prisoner;
-    }
-
-    // The enemy comes to the hero and hurts him; the hero punches it until it dies, which gives
-    // him its fury (and his hits score), and takes it out of the wave.
-    // ownMove, when given, tells that the enemy's own move is what hurt him.
-    static void FightToTheEnd(PlayableChar hero, EnemyStateMachine enemy, System.Func<bool> ownMove = null)
-    {
-        float gap = Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x), nearest = gap;
-        bool moveHurt = ownMove == null;
-        for (int i = 0; i < 1800 && !(hero.Life < 100 && moveHurt && nearest < gap - 0.5f); i++)
-        {
-            EngineHost.Frame();
-            nearest = Mathf.Min(nearest, Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x));
-            if (!moveHurt) moveHurt = hero.Life < 100 && ownMove();
-        }
-        Assert.True(nearest < gap - 0.5f);
-        Assert.True(hero.Life < 100 && moveHurt);
-
-        EnemyScene.PunchUntilGone(hero, enemy);
-        Assert.False(enemy);
-        Assert.Equal(enemy._furyGiven, hero.FuryPoints);
-        Assert.Equal(1, hero.KillingSerie);
-        Assert.True(hero.Score >= 250);
-        Assert.Equal(0, EnemyScene.Linker.RemainingEnemies());
-        Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -145,16 +145,14 @@ public static class EnemyScene
 
     // An enemy as its prefab: wrapper (body, feet collider, EnemyWrapper, tag "enemyWrapper",
     // layer 11) with the triggers Character and the state machine find ("detectionTrigger" with
-    // the detection handler D, and one "<move>Trigger" per extra move), "audio" children, and the
-    // "animator" child (tag "enemy") with the state machine T, the trigger handler H and its sounds.
-    public static T LayOutEnemy<T, H, D>(string name, Vector2 position, Action<T> inspector = null, params string[] moveTriggers)
+    // the detection handler D), "audio" children, and the "animator" child (tag "enemy") with the
+    // state machine T, the trigger handler H and its sounds. Its art faces left (facing -1) or right.
+    public static T LayOutEnemy<T, H, D>(string name, Vector2 position, Action<T> inspector = null, float facing = -1f)
         where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
     {
-        GameObject wrapper = Body(name, 11, "enemyHit", -1f, out GameObject animatorGO);
+        GameObject wrapper = Body(name, 11, "enemyHit", facing, out GameObject animatorGO);
         wrapper.tag = "enemyWrapper";
         Box(wrapper, "detectionTrigger", new Vector2(0f, 0.7f), new Vector2(1f, 1f)).gameObject.AddComponent<D>();
-        foreach (string move in moveTriggers)
-            Box(wrapper, move + "Trigger", new Vector2(-0.45f, 0.6f), new Vector2(0.3f, 0.3f), false, "enemyHit");
         GameObject audio = Child(wrapper, "audio");
         foreach (string sound in new[] { "fall", "hurt2", "dieScream", "groundHit" })
             Child(audio, sound).AddComponent<AudioSource>();
@@ -175,10 +173,10 @@ public static class EnemyScene
 
     // A boss as its prefab (LayOutEnemy) and the stage's boss life bar ("BossUI" and its
     // "BossLifeBar" image) pointed at it.
-    public static T LayOutBoss<T, H, D>(string name, Vector2 position, out Image lifeBar, Action<T> inspector = null, params string[] moveTriggers)
+    public static T LayOutBoss<T, H, D>(string name, Vector2 position, out Image lifeBar, Action<T> inspector = null, float facing = -1f)
         where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
     {
-        T boss = LayOutEnemy<T, H, D>(name, position, inspector, moveTriggers);
+        T boss = LayOutEnemy<T, H, D>(name, position, inspector, facing);
         GameObject bar = Child(new GameObject("BossUI"), "BossLifeBar");
         bar.AddComponent<RectTransform>();
         lifeBar = bar.AddComponent<Image>();
@@ -186,16 +184,9 @@ public static class EnemyScene
         return boss;
     }
 
-    // The regular enemies' controller: idle, punch combo, hit, falls, stand-up and death.
-    public static Transitions Regular(EnemyStateMachine enemy, string entry = "idle") =>
-        new Transitions(enemy.CharAnimator, entry)
-            .State("idle", new EnemyIdle())
-            .State("punch", new EnemyPunch())
-            .State("hit", new EnemyHit())
-            .State("fall", new Fall(), new EnemyFall())
-            .State("fallFromAir", new FallFromAir(), new EnemyFall())
-            .State("standUp", new Stand(), new EnemyStand())
-            .State("die", new EnemyDie())
+    // The transitions every enemy's controller has: idle, punch combo, hit, falls, stand-up, death.
+    public static Transitions Fighter(EnemyStateMachine enemy) =>
+        new Transitions(enemy.CharAnimator, "idle")
             .On("die", "gone", a => Transitions.Time(a) > 0.5f)
             .On(null, "die", a => a.GetBool("die") && !a.GetCurrentAnimatorStateInfo(0).IsName("gone"))
             .On("hit", "fall", a => a.GetInteger("life") <= 0)
@@ -209,6 +200,17 @@ public static class EnemyScene
             .On("idle", "punch", a => a.GetBool("punch"))
             .On("punch", "punch", a => a.GetBool("punch") && Transitions.Time(a) > 0.3f)
             .On("punch", "idle", a => Transitions.Time(a) > 0.3f);
+
+    // The regular enemies' controller: Fighter with the shared enemy behaviours.
+    public static Transitions Regular(EnemyStateMachine enemy) =>
+        Fighter(enemy)
+            .State("idle", new EnemyIdle())
+            .State("punch", new EnemyPunch())
+            .State("hit", new EnemyHit())
+            .State("fall", new Fall(), new EnemyFall())
+            .State("fallFromAir", new FallFromAir(), new EnemyFall())
+            .State("standUp", new Stand(), new EnemyStand())
+            .State("die", new EnemyDie());
 
     // A character's body: the wrapper (Rigidbody2D, feet BoxCollider2D), "shadow", the ground and
     // body triggers, "kickTrigger" and "punchTrigger" (off, tagged hitTag, on the side the art faces:
