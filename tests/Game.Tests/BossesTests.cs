@@ -59,6 +59,62 @@ public class BossesTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void Boss6StrikesTheHeroWithHisWeaponAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        GameObject models = new GameObject("boss6WeaponsModels");
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject model = EnemyScene.Child(models, "boss6Weapon" + (i + 1));
+            model.AddComponent<BoxCollider2D>().isTrigger = true;
+            EnemyScene.Child(model, "sprite").AddComponent<SpriteRenderer>();
+            EnemyScene.Box(model, "groundTrigger", Vector2.zero, new Vector2(0.5f, 0.1f));
+            EnemyScene.Box(model, "pickUpTrigger", Vector2.zero, new Vector2(0.5f, 0.1f));
+            model.AddComponent<WeaponOnTheGround>();
+        }
+        Boss6StateMachine boss = EnemyScene.LayOutBoss<Boss6StateMachine, Boss6TriggerHandler, Boss6DetectionHandler>("boss6_wrapper", new Vector2(1.5f, 0f), out Image lifeBar, b =>
+        {
+            b._weaponCarried = 1;
+            BoxCollider2D weapon = EnemyScene.Box(b.gameObject, "weapon", Vector2.zero, new Vector2(0.5f, 0.2f), false, "EnemyWeapon");
+            weapon.transform.localPosition = new Vector3(0.5f, 0.8f, 0f);
+            weapon.gameObject.AddComponent<SpriteRenderer>();
+            weapon.gameObject.AddComponent<Weapon>();
+        }, 1f);
+        // The flying kick's flight and hit box, the slash's blade; the jump goes on through the slash
+        // (a sub-state machine) and the landing stops the run.
+        Clip flyingKick = new Clip(a => boss.KickTrigger.enabled = true, a => { boss.KickTrigger.enabled = false; boss.VitesseX = 0f; },
+            a => boss.VitesseX = boss.PositionRight ? 120f : -120f);
+        Boss6Jump jump = new Boss6Jump();
+        Clip slash = new Clip(a => boss.WeaponTrigger.enabled = true, a => boss.WeaponTrigger.enabled = false,
+            a => jump.OnStateUpdate(a, a.GetCurrentAnimatorStateInfo(0), 0));
+        Clip landing = new Clip(a => boss.VitesseX = 0f);
+        EnemyScene.Fighter(boss)
+            .State("idle", new Boss6Idle())
+            .State("punch", new Boss6WeaponPunch())
+            .State("hit", new EnemyHit())
+            .State("fall", new Boss6Fall())
+            .State("fallFromAir", new Boss6FallFromAir())
+            .State("standUp", new Stand(), new EnemyStand(), new Boss6Stand())
+            .State("die", new Boss6Die())
+            .State("fulgurofoot", new Boss6Fulgurofoot(), flyingKick)
+            .State("run", new Boss6Run())
+            .State("dashKick", new Boss6DashKick())
+            .State("jump", jump)
+            .State("weapon_jumpSlashStartup", new Boss6JumpSlash(), slash)
+            .State("weapon_jump_recover", new JumpRecover(), landing)
+            .OnFirst("punch", "idle", a => Transitions.Time(a) > 0.3f)
+            .OnFirst("idle", "fulgurofoot", a => a.GetBool("fulgurofoot"))
+            .On("fulgurofoot", "idle", a => Transitions.Time(a) > 0.5f)
+            .On(null, "run", a => a.GetInteger("dashState") != 0 && !a.GetBool("kick") && a.GetCurrentAnimatorStateInfo(0).IsName("idle"))
+            .On("run", "dashKick", a => a.GetBool("kick"))
+            .On("idle", "jump", a => a.GetInteger("jumpPhase") == 1)
+            .On("weapon_jump_recover", "idle", a => Transitions.Time(a) > 0.2f)
+            .On("dashKick", "idle", a => Transitions.Time(a) > 0.6f)
+            .On("pickup_weapon", "idle", a => Transitions.Time(a) > 0.5f);
+        EnemyScene.FightToTheEnd(hero, boss, () => boss.Fulgurofoot, lifeBar);
+    }
+
     static Boss5StateMachine Boss5(float x, out Image lifeBar)
     {
         Boss5StateMachine boss = EnemyScene.LayOutBoss<Boss5StateMachine, Boss5TriggerHandler, Boss5DetectionHandler>("boss5_wrapper", new Vector2(x, 0f), out lifeBar, b =>
