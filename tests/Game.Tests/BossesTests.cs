@@ -115,6 +115,62 @@ public class BossesTests : EngineTest
         EnemyScene.FightToTheEnd(hero, boss, () => boss.Fulgurofoot, lifeBar);
     }
 
+    [Fact]
+    public void Boss3SlidesTheHeroDownAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        Boss3StateMachine boss = Boss3(out Image lifeBar);
+        EnemyScene.FightToTheEnd(hero, boss, () => boss.IsPerformingGlissade && hero.IsFalling, lifeBar);
+    }
+
+    [Fact]
+    public void Boss3CannotBeHurtWhileHisFlamethrowerBurns()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        Boss3StateMachine boss = Boss3(out Image lifeBar);
+        for (int i = 0; i < 1800 && !boss.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("lanceFlammeStartup"); i++) EngineHost.Frame();
+        int life = boss.Life;
+        EngineHost.SetPadControl(0, "Action3", 1f);
+        EngineHost.Frame();
+        EngineHost.SetPadControl(0, "Action3", 0f);
+        bool landed = false;
+        for (int i = 0; i < 18; i++)
+        {
+            EngineHost.Frame();
+            landed |= boss.Invincible && hero.PunchTrigger.IsTouching(boss.HurtBoxTrigger);
+        }
+        Assert.True(landed);
+        Assert.Equal(life, boss.Life);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static Boss3StateMachine Boss3(out Image lifeBar)
+    {
+        BoxCollider2D fire = null;
+        Boss3StateMachine boss = EnemyScene.LayOutBoss<Boss3StateMachine, Boss3TriggerHandler, EnemyDetectionHandler>("boss3flamen_wrapper", new Vector2(1.5f, 0f), out lifeBar, b =>
+        {
+            b.GetComponent<Animator>().SetInteger("bossMaxLife", 150);
+            fire = EnemyScene.Box(b.gameObject, "flame", new Vector2(-0.9f, 0.8f), new Vector2(0.8f, 0.3f), false, "EnemyWeapon");
+            fire.gameObject.AddComponent<Animator>();
+            fire.gameObject.AddComponent<Boss3Flame>();
+        });
+        // The flame's own controller: its clip lights the hit box.
+        new Transitions(fire.GetComponent<Animator>(), "boss3flameOff")
+            .State("boss3flame", new Clip(a => fire.enabled = true, a => fire.enabled = false))
+            .On("boss3flame", "boss3flameOff", a => Transitions.Time(a) > 0.6f);
+        EnemyScene.Regular(boss)
+            .State("idle", new Boss3Idle())
+            .State("lanceFlammeStartup", new Boss3LanceFlammeStartup())
+            .State("lanceFlammeActive", new Boss3LanceFlammeActive())
+            .State("glissade", new Boss3GlissadeTriggerAdjustement())
+            .OnFirst("idle", "lanceFlammeStartup", a => a.GetBool("punch"))
+            .On("lanceFlammeStartup", "lanceFlammeActive", a => Transitions.Time(a) > 0.3f)
+            .On("lanceFlammeActive", "idle", a => Transitions.Time(a) > 0.7f)
+            .On(null, "glissade", a => a.GetBool("glissade"))
+            .On("Glissade_3recover", "idle", a => Transitions.Time(a) > 0.3f);
+        return boss;
+    }
+
     static Boss5StateMachine Boss5(float x, out Image lifeBar)
     {
         Boss5StateMachine boss = EnemyScene.LayOutBoss<Boss5StateMachine, Boss5TriggerHandler, Boss5DetectionHandler>("boss5_wrapper", new Vector2(x, 0f), out lifeBar, b =>
