@@ -144,6 +144,76 @@ public class BossesTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void GeneralSlidesTheHeroDownAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        BossGeneralStateMachine general = General(out Image lifeBar);
+        EnemyScene.FightToTheEnd(hero, general, () => general.Glissade && hero.IsFallingFromAir, lifeBar);
+    }
+
+    [Fact]
+    public void GeneralGoesIntoFuryAtHalfLifeUntouchableAndComesOutStronger()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        BossGeneralStateMachine general = General(out Image lifeBar);
+        EngineHost.Frame();
+        int attack = general.Attack;
+        for (int i = 0; i < 60 && general.Life > 100; i++) EnemyScene.Punch(hero);
+        for (int i = 0; i < 120 && !general.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("fury"); i++) EngineHost.Frame();
+        Assert.True(general.Invincible);
+        for (int i = 0; i < 120 && !general.IsFuryOn; i++) EngineHost.Frame();
+        Assert.Equal(Mathf.RoundToInt(attack * 1.5f), general.Attack);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static BossGeneralStateMachine General(out Image lifeBar)
+    {
+        BossGeneralStateMachine general = EnemyScene.LayOutBoss<BossGeneralStateMachine, BossGeneralTriggerHandler, BossGeneralDetectionHandler>("bossGeneral_wrapper", new Vector2(1.5f, 0f), out lifeBar, g =>
+        {
+            BoxCollider2D weapon = EnemyScene.Box(g.gameObject, "weaponTrigger", new Vector2(-0.8f, 0.9f), new Vector2(0.05f, 0.2f), false, "EnemyWeapon");
+            weapon.gameObject.AddComponent<SpriteRenderer>();
+            weapon.gameObject.AddComponent<Weapon>();
+        });
+        // The fists' hit box is live while the punches play.
+        Clip fists = new Clip(a => general.WeaponTrigger.enabled = true, a => general.WeaponTrigger.enabled = false);
+        EnemyScene.Fighter(general)
+            .State("idle", new BossGeneralIdle())
+            .State("punch", new EnemyPunch(), new BossGeneralPunchActive(), fists)
+            .State("hit", new EnemyHit())
+            .State("fall", new Fall(), new EnemyFall(), new BossGeneralFall())
+            .State("fallFromAir", new FallFromAir(), new EnemyFall(), new BossGeneralFall())
+            .State("standUp", new Stand(), new EnemyStand())
+            .State("die", new EnemyDie())
+            .State("fury", new BossGeneralFury())
+            .State("glissade", new BossGeneralGlissadeTriggerAdjustement())
+            .State("glissade_3recover", new BossGeneralGlissadeRecover())
+            .State("antiAir", new BossGeneralAntiAir(), fists)
+            .State("chargedKick", new BossGeneralChargedKick(), fists)
+            .State("dodge", new BossGeneralDodge())
+            .State("punchLoopActive", new BossGeneralPunchLoopActive(), fists)
+            .State("punchLoopRecover", new BossGeneralPunchLoopRecover())
+            .State("punchLoopUppercut", new BossGeneralPunchLoopUppercutActive(), fists)
+            .OnFirst(null, "fury", a => a.GetBool("fury") && !a.GetBool("die"))
+            .On("fury", "idle", a => Transitions.Time(a) > 1f)
+            .On(null, "glissade", a => a.GetBool("glissade"))
+            .On("glissade_3recover", "idle", a => Transitions.Time(a) > 0.3f)
+            .On(null, "antiAir", a => a.GetBool("antiAir"))
+            .On("antiAir", "idle", a => Transitions.Time(a) > 0.4f)
+            .On(null, "chargedKick", a => a.GetBool("chargedKick"))
+            .On("chargedKick", "idle", a => Transitions.Time(a) > 0.6f)
+            .On(null, "dodge", a => a.GetBool("dodge"))
+            .On("dodge", "idle", a => Transitions.Time(a) > 0.4f)
+            .OnFirst("idle", "punchLoop1_start", a => a.GetInteger("punchLoop") > 0)
+            .On("punchLoop1_start", "punchLoopActive", a => Transitions.Time(a) > 0.2f)
+            .On("punchLoopActive", "punchLoopRecover", a => Transitions.Time(a) > 0.2f)
+            .On("punchLoopRecover", "punchLoopUppercut", a => a.GetInteger("punchLoopState") == 3 && Transitions.Time(a) > 0.1f)
+            .On("punchLoopRecover", "idle", a => a.GetInteger("punchLoopState") == 0 && Transitions.Time(a) > 0.1f)
+            .On("punchLoopRecover", "punchLoopActive", a => Transitions.Time(a) > 0.1f)
+            .On("punchLoopUppercut", "idle", a => Transitions.Time(a) > 0.3f);
+        return general;
+    }
+
     static Boss3StateMachine Boss3(out Image lifeBar)
     {
         BoxCollider2D fire = null;

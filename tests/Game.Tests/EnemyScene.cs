@@ -38,8 +38,8 @@ public static class EnemyScene
         GameObject hero = Body("hero", 12, "playerHit", 1f, out GameObject heroAnimator);
         hero.transform.parent = prefabs.transform;
         BoxCollider2D fist = hero.transform.GetChild(5).GetComponent<BoxCollider2D>(); // "punchTrigger": a longer reach than the enemies
-        fist.offset = new Vector2(0.6f, 0.9f);
-        fist.size = new Vector2(0.5f, 0.1f);
+        fist.offset = new Vector2(0.45f, 0.9f);
+        fist.size = new Vector2(0.8f, 0.1f);
         hero.SetActive(true);
         PlayableChar heroChar = heroAnimator.AddComponent<PlayableChar>();
         heroChar.punchDamages = punchDamages;
@@ -71,6 +71,7 @@ public static class EnemyScene
             .State("fall", new Fall())
             .State("fallFromAir", new FallFromAir())
             .State("standUp", new Stand())
+            .State("walk", new Walk())
             .State("jump", new JumpStartup(), new Jump())
             .State("jump_recover", new JumpRecover())
             .On(null, "fall", a => a.GetBool("fall"))
@@ -78,6 +79,8 @@ public static class EnemyScene
             .On(null, "hit", a => a.GetBool("hit"))
             .On("idle", "punch", a => a.GetBool("punch"))
             .On("idle", "jump", a => a.GetInteger("jumpPhase") == 1)
+            .On("idle", "walk", a => a.GetBool("walk"))
+            .On("walk", "idle", a => !a.GetBool("walk"))
             .On("punch", "punch", a => a.GetBool("punch") && Transitions.Time(a) > 0.3f)
             .On("punch", "idle", a => Transitions.Time(a) > 0.3f)
             .On("jump_recover", "idle", a => Transitions.Time(a) > 0.2f)
@@ -90,23 +93,40 @@ public static class EnemyScene
     public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
 
     // One punch of the hero once he can act (idle, past his punch recovery), as a pad press, then
-    // the punch plays out.
-    public static void Punch(PlayableChar hero)
+    // the punch plays out. With a target, he first walks to it (D-pad) if it is out of reach or
+    // behind him, and stops in front of it.
+    public static void Punch(PlayableChar hero, Character target = null)
     {
-        for (int i = 0; i < 300 && !(hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle") && hero.IsControllable && !hero.IsHit
-            && hero.CharAnimator.GetFloat("punchRecover") <= 0f); i++)
+        WaitIdle(hero);
+        if (target && (Mathf.Abs(target.WrapperPosition.x - hero.WrapperPosition.x) > 0.9f
+            || (target.WrapperPosition.x > hero.WrapperPosition.x) != hero.PositionRight))
+        {
+            string side = target.WrapperPosition.x > hero.WrapperPosition.x ? "DPadRight" : "DPadLeft";
+            EngineHost.SetPadControl(0, side, 1f);
+            for (int i = 0; i < 60 && target && Mathf.Abs(target.WrapperPosition.x - hero.WrapperPosition.x) > 0.6f; i++)
+                EngineHost.Frame();
             EngineHost.Frame();
+            EngineHost.SetPadControl(0, side, 0f);
+            WaitIdle(hero);
+        }
         EngineHost.SetPadControl(0, "Action3", 1f);
         EngineHost.Frame();
         EngineHost.SetPadControl(0, "Action3", 0f);
         for (int i = 0; i < 24; i++) EngineHost.Frame();
     }
 
+    static void WaitIdle(PlayableChar hero)
+    {
+        for (int i = 0; i < 300 && !(hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle") && hero.IsControllable && !hero.IsHit
+            && hero.CharAnimator.GetFloat("punchRecover") <= 0f); i++)
+            EngineHost.Frame();
+    }
+
     // The hero punches until the enemy is gone (or maxPunches). Returns how many punches it took.
     public static int PunchUntilGone(PlayableChar hero, Character enemy, int maxPunches = 60)
     {
         int n = 0;
-        for (; n < maxPunches && enemy; n++) Punch(hero);
+        for (; n < maxPunches && enemy; n++) Punch(hero, enemy);
         for (int i = 0; i < 180 && enemy; i++) EngineHost.Frame();
         return n;
     }
@@ -129,7 +149,7 @@ public static class EnemyScene
         Assert.True(hero.Life < 100 && moveHurt);
 
         int full = enemy.Life;
-        for (int i = 0; i < 60 && enemy && enemy.Life == full; i++) Punch(hero);
+        for (int i = 0; i < 60 && enemy && enemy.Life == full; i++) Punch(hero, enemy);
         Assert.True(enemy.Life < full);
         if (lifeBar != null)
             Assert.Equal(enemy.Life / (float)enemy.CharAnimator.GetInteger("bossMaxLife"), lifeBar.rectTransform.localScale.x, 3);
