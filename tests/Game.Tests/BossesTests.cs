@@ -167,6 +167,48 @@ public class BossesTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void FinalBossStrikesTheHeroDownAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        EnemyScene.Child(new GameObject("desk"), "seringue").AddComponent<Animator>();
+        FinalBossStateMachine boss = EnemyScene.LayOutBoss<FinalBossStateMachine, FinalBossTriggerHandler, EnemyDetectionHandler>("finalBoss_wrapper", new Vector2(1.5f, 0f), out Image lifeBar, b =>
+        {
+            EnemyScene.Child(b.gameObject, "meteorRain").AddComponent<MeteorRain>();
+        });
+        EnemyScene.Thrower(boss, new Vector3(-0.5f, 1f, 0f));
+        // The shock wave's and the jump kick's hit boxes, keyed by their clips.
+        Clip wave = new Clip(a => boss.KickTrigger.enabled = true, a => boss.KickTrigger.enabled = false);
+        EnemyScene.Fighter(boss)
+            .State("idle", new EnemyIdle(), new FinalBossIdle())
+            .State("punch", new EnemyPunch())
+            .State("hit", new EnemyHit(), new FinalBossHit())
+            .State("fall", new Fall(), new EnemyFall())
+            .State("fallFromAir", new FallFromAir(), new EnemyFall(), new FinalBossFallFromAir())
+            .State("standUp", new Stand(), new EnemyStand(), new FinalBossStand())
+            .State("die", new EnemyDie())
+            .State("drug", new FinalBossDrug())
+            .State("shockWave", new FinalBossShockWaveBehavior(), wave)
+            .State("energyBall", new FinalBossEnergyBallBehavior(), EnemyScene.Launch())
+            .State("meteorCall", new FinalBossMeteorCallBehavior())
+            .State("jump", new FinalBossJump())
+            .State("jumpKick", new FinalBossJumpKick(), wave)
+            .State("jumpFastRecover", new FinalBossJumpFastRecover())
+            .State("jumpRecover", new FinalBossJumpRecover())
+            .On(null, "drug", a => a.GetBool("drug"))
+            .On("drug", "idle", a => Transitions.Time(a) > 1f)
+            .On("idle", "shockWave", a => a.GetBool("shockWave"))
+            .On("shockWave", "idle", a => Transitions.Time(a) > 0.6f)
+            .On("idle", "energyBall", a => a.GetBool("energyBall"))
+            .On("energyBall", "idle", a => Transitions.Time(a) > 0.6f)
+            .On("idle", "meteorCall", a => a.GetBool("meteorCall"))
+            .On("meteorCall", "idle", a => Transitions.Time(a) > 0.6f)
+            .On("idle", "jump", a => a.GetInteger("jumpPhase") == 1)
+            .On("jumpFastRecover", "jump", a => Transitions.Time(a) > 0.2f)
+            .On("jumpRecover", "idle", a => Transitions.Time(a) > 0.3f);
+        EnemyScene.FightToTheEnd(hero, boss, () => hero.IsFalling || hero.IsFallingFromAir, lifeBar);
+    }
+
     static BossGeneralStateMachine General(out Image lifeBar)
     {
         BossGeneralStateMachine general = EnemyScene.LayOutBoss<BossGeneralStateMachine, BossGeneralTriggerHandler, BossGeneralDetectionHandler>("bossGeneral_wrapper", new Vector2(1.5f, 0f), out lifeBar, g =>
