@@ -209,6 +209,48 @@ public class BossesTests : EngineTest
         EnemyScene.FightToTheEnd(hero, boss, () => hero.IsFalling || hero.IsFallingFromAir, lifeBar);
     }
 
+    [Fact]
+    public void Boss2KeepsAwayThrowsHisMagicAtTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
+        foreach ((string wall, float y) in new[] { ("wallUp", 1.5f), ("wallDown", -2.5f) })
+        {
+            BoxCollider2D side = new GameObject(wall).AddComponent<BoxCollider2D>();
+            side.offset = new Vector2(0f, y);
+            side.size = new Vector2(20f, 0.2f);
+        }
+        Boss2StateMachine boss = EnemyScene.LayOutBoss<Boss2StateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("boss2_wrapper", new Vector2(1.5f, 0f), out Image lifeBar, b =>
+        {
+            b.gameObject.AddComponent<CinematicChar>().enabled = false;
+            BoxCollider2D weapon = EnemyScene.Box(b.gameObject, "weapon", new Vector2(-0.6f, 0.9f), new Vector2(0.6f, 0.2f), false, "EnemyWeapon");
+            weapon.gameObject.AddComponent<SpriteRenderer>();
+            weapon.gameObject.AddComponent<Weapon>();
+        });
+        boss.Wrapper.AddComponent<Boss2Wrapper>();
+        EnemyScene.Thrower(boss, new Vector3(-0.5f, 0.8f, 0f));
+        Clip staff = new Clip(a => boss.WeaponTrigger.enabled = true, a => boss.WeaponTrigger.enabled = false);
+        EnemyScene.Regular(boss)
+            .State("idle", new Boss2Idle())
+            .State("throw", new Boss2Throw(), EnemyScene.Launch())
+            .State("weaponPunchStart", new Boss2WeaponPunchStart())
+            .State("weaponPunch", new Boss2WeaponPunch(), staff)
+            .State("changeStance", new Boos2ChangeStance())
+            .State("fadeOut", new Boss2FadeOut())
+            .State("fadeIn", new Boss2FadeIn())
+            .OnFirst("idle", "weaponPunchStart", a => a.GetBool("punch") && a.GetInteger("bossPhase") == 1)
+            .OnFirst("idle", "throw", a => a.GetBool("punch") && a.GetInteger("bossPhase") == 0)
+            .On("throw", "idle", a => Transitions.Time(a) > 0.5f)
+            .On("weaponPunchStart", "weaponPunch", a => Transitions.Time(a) > 0.2f)
+            .On("weaponPunch", "idle", a => Transitions.Time(a) > 0.4f)
+            .On(null, "changeStance", a => a.GetBool("weaponPickUp") && a.GetInteger("bossPhase") == 0)
+            .On("changeStance", "idle", a => Transitions.Time(a) > 0.6f)
+            .On(null, "fadeOut", a => a.GetInteger("teleportPhase") == 1)
+            .On("fadeOut", "fadeIn", a => Transitions.Time(a) > 0.4f)
+            .On("fadeIn", "idle", a => Transitions.Time(a) > 0.4f);
+        // He runs away from the hero on x (UpdateMoveForward) and throws from afar.
+        EnemyScene.FightToTheEnd(hero, boss, () => hero.IsFalling, lifeBar, false);
+    }
+
     static BossGeneralStateMachine General(out Image lifeBar)
     {
         BossGeneralStateMachine general = EnemyScene.LayOutBoss<BossGeneralStateMachine, BossGeneralTriggerHandler, BossGeneralDetectionHandler>("bossGeneral_wrapper", new Vector2(1.5f, 0f), out lifeBar, g =>

@@ -93,20 +93,31 @@ public static class EnemyScene
     public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
 
     // One punch of the hero once he can act (idle, past his punch recovery), as a pad press, then
-    // the punch plays out. With a target, he first walks to it (D-pad) if it is out of reach or
-    // behind him, and stops in front of it.
+    // the punch plays out. With a target, he first walks to it (D-pad) if it is out of reach, off
+    // his lane or behind him, and stops in front of it.
     public static void Punch(PlayableChar hero, Character target = null)
     {
         WaitIdle(hero);
         if (target && (Mathf.Abs(target.WrapperPosition.x - hero.WrapperPosition.x) > 0.9f
+            || Mathf.Abs(target.WrapperPosition.y - hero.WrapperPosition.y) > 0.04f
             || (target.WrapperPosition.x > hero.WrapperPosition.x) != hero.PositionRight))
         {
             string side = target.WrapperPosition.x > hero.WrapperPosition.x ? "DPadRight" : "DPadLeft";
+            string lane = target.WrapperPosition.y > hero.WrapperPosition.y ? "DPadUp" : "DPadDown";
             EngineHost.SetPadControl(0, side, 1f);
-            for (int i = 0; i < 60 && target && Mathf.Abs(target.WrapperPosition.x - hero.WrapperPosition.x) > 0.6f; i++)
+            for (int i = 0; i < 60 && target; i++)
+            {
+                bool far = Mathf.Abs(target.WrapperPosition.x - hero.WrapperPosition.x) > 0.6f;
+                bool offLane = Mathf.Abs(target.WrapperPosition.y - hero.WrapperPosition.y) > 0.02f;
+                if (!far && !offLane) break;
+                EngineHost.SetPadControl(0, side, far ? 1f : 0f);
+                EngineHost.SetPadControl(0, lane, offLane ? 1f : 0f);
                 EngineHost.Frame();
+            }
+            EngineHost.SetPadControl(0, side, 1f);
             EngineHost.Frame();
             EngineHost.SetPadControl(0, side, 0f);
+            EngineHost.SetPadControl(0, lane, 0f);
             WaitIdle(hero);
         }
         EngineHost.SetPadControl(0, "Action3", 1f);
@@ -134,10 +145,10 @@ public static class EnemyScene
     // The enemy comes to the hero and hurts him; the hero punches it until it dies, which gives
     // him its fury (and his hits score), and takes it out of the wave.
     // ownMove, when given, tells that the enemy's own move is what hurt him; a boss's life bar
-    // follows its life.
-    public static void FightToTheEnd(PlayableChar hero, EnemyStateMachine enemy, Func<bool> ownMove = null, Image lifeBar = null)
+    // follows its life. An enemy that keeps its distance (approaches false) is not asked to close in.
+    public static void FightToTheEnd(PlayableChar hero, EnemyStateMachine enemy, Func<bool> ownMove = null, Image lifeBar = null, bool approaches = true)
     {
-        float gap = Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x), nearest = gap;
+        float gap = Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x), nearest = approaches ? gap : 0f;
         bool moveHurt = ownMove == null;
         for (int i = 0; i < 1800 && !(hero.Life < 100 && moveHurt && nearest < gap - 0.5f); i++)
         {
