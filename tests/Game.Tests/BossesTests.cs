@@ -124,23 +124,15 @@ public class BossesTests : EngineTest
     }
 
     [Fact]
-    public void Boss3CannotBeHurtWhileHisFlamethrowerBurns()
+    public void Boss3BurnsTheHeroDownWithHisFlamethrowerAndIsInvincibleMeanwhile()
     {
         PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f), 20);
         Boss3StateMachine boss = Boss3(out Image lifeBar);
         for (int i = 0; i < 1800 && !boss.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("lanceFlammeStartup"); i++) EngineHost.Frame();
-        int life = boss.Life;
-        EngineHost.SetPadControl(0, "Action3", 1f);
-        EngineHost.Frame();
-        EngineHost.SetPadControl(0, "Action3", 0f);
-        bool landed = false;
-        for (int i = 0; i < 18; i++)
-        {
-            EngineHost.Frame();
-            landed |= boss.Invincible && hero.PunchTrigger.IsTouching(boss.HurtBoxTrigger);
-        }
-        Assert.True(landed);
-        Assert.Equal(life, boss.Life);
+        int heroLife = hero.Life;
+        for (int i = 0; i < 60 && !hero.IsFalling; i++) EngineHost.Frame();
+        Assert.True(hero.IsFalling && hero.Life < heroLife);
+        Assert.True(boss.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("lanceFlammeActive") && boss.Invincible);
         Assert.Empty(EngineHost.Exceptions);
     }
 
