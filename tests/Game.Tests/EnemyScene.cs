@@ -1,0 +1,389 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// A fight scene for the enemy and boss tests: the globals, a one-player campaign save, the stage
+// objects the camera finds, the main camera (CameraMoves + EnemiesToPlayersLinker) that brings in
+// a minimal hero from its prefab, and enemies laid out as their prefabs.
+public static class EnemyScene
+{
+    // Globals, save, "UI" (with the kill-streak message that scores kills), "goImg",
+    // "GuardianSoundFXManager", then the camera, which instantiates
+    // the hero at heroPosition. The hero faces right, idle and controllable, driven by pad 0.
+    public static PlayableChar LayOutStage(Vector2 heroPosition, int punchDamages = 3)
+    {
+        EnemiesToPlayersLinker.GamePaused = false;
+        PlayableChar.FuryLaunched = null;
+        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        global.currentSaveData = new SaveData("Campagne1Player", 1);
+        global.currentSaveData.SetModels(1);
+        global.currentSaveData.SetLifesAndContinues(3, 3);
+        global.currentSaveData.P1_HP = 100;
+
+        GameObject ui = new GameObject("UI");
+        GameObject killStreak = Child(Child(ui, "P1"), "awesomeMessage");
+        killStreak.AddComponent<Text>();
+        killStreak.AddComponent<Animator>();
+        killStreak.AddComponent<AwesomeMessage2>();
+        Child(ui, "P2");
+        new GameObject("goImg").AddComponent<Image>();
+        SoundFXManager swishes = new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>();
+        swishes.audioSwishes = new[] { new AudioClip { name = "swish" } };
+        swishes.audioNormalHurts = swishes.audioSwishes;
+
+        GameObject prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        GameObject hero = Body("hero", 12, "playerHit", 1f, out GameObject heroAnimator);
+        hero.transform.parent = prefabs.transform;
+        BoxCollider2D fist = hero.transform.GetChild(5).GetComponent<BoxCollider2D>(); // "punchTrigger": a longer reach than the enemies
+        fist.offset = new Vector2(0.45f, 0.9f);
+        fist.size = new Vector2(0.8f, 0.1f);
+        hero.SetActive(true);
+        PlayableChar heroChar = heroAnimator.AddComponent<PlayableChar>();
+        heroChar.punchDamages = punchDamages;
+        heroChar.impactHit = heroChar.impactFall = Prefab("impact");
+        heroChar.impactHit.AddComponent<SpriteRenderer>();
+        heroAnimator.AddComponent<CinematicChar>().enabled = false;
+        Animator heroParameters = heroAnimator.GetComponent<Animator>();
+        heroParameters.SetBool("PositionRight", true);
+        heroParameters.SetBool("controllable", true);
+
+        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.SetActive(false);
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.AddComponent<Camera>();
+        CameraMoves moves = camera.AddComponent<CameraMoves>();
+        moves.sauvageonneObj = hero;
+        moves.player1pos = heroPosition;
+        moves.nextLevelName = "";
+        moves.constitutionBonusForLevel = 10;
+        camera.AddComponent<EnemiesToPlayersLinker>();
+        EngineHost.ConnectPad(0, "Pad");
+        camera.SetActive(true);
+
+        PlayableChar player = moves.player1;
+        new Transitions(player.CharAnimator, "idle")
+            .State("idle", new Idle())
+            .State("punch", new PunchStart(), new Punch())
+            .State("hit", new Hit())
+            .State("fall", new Fall())
+            .State("fallFromAir", new FallFromAir())
+            .State("standUp", new Stand())
+            .State("walk", new Walk())
+            .State("jump", new JumpStartup(), new Jump())
+            .State("jump_recover", new JumpRecover())
+            .On(null, "fall", a => a.GetBool("fall"))
+            .On(null, "fallFromAir", a => a.GetBool("fallFromAir"))
+            .On(null, "hit", a => a.GetBool("hit"))
+            .On("idle", "punch", a => a.GetBool("punch"))
+            .On("idle", "jump", a => a.GetInteger("jumpPhase") == 1)
+            .On("idle", "walk", a => a.GetBool("walk"))
+            .On("walk", "idle", a => !a.GetBool("walk"))
+            .On("punch", "punch", a => a.GetBool("punch") && Transitions.Time(a) > 0.3f)
+            .On("punch", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("jump_recover", "idle", a => Transitions.Time(a) > 0.2f)
+            .On("hit", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("standUp", "idle", a => Transitions.Time(a) > 0.3f)
+            .On(null, "standUp", a => a.GetBool("standUp"));
+        return player;
+    }
+
+    public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
+
+    // One punch of the hero once he can act (idle, past his punch recovery), as a pad press, then
+    // the punch plays out. With a target, he first walks to it (D-pad) if it is out of reach, off
+    // his lane or behind him, and stops in front of it.
+    public static void Punch(PlayableChar hero, Character target = null)
+    {
+        WaitIdle(hero);
+        if (target && (Mathf.Abs(target.WrapperPosition.x - hero.WrapperPosition.x) > 0.9f
+            || Mathf.Abs(target.WrapperPosition.y - hero.WrapperPosition.y) > 0.04f
+            || (target.WrapperPosition.x > hero.WrapperPosition.x) != hero.PositionRight))
+        {
+            string side = target.WrapperPosition.x > hero.WrapperPosition.x ? "DPadRight" : "DPadLeft";
+            string lane = target.WrapperPosition.y > hero.WrapperPosition.y ? "DPadUp" : "DPadDown";
+            EngineHost.SetPadControl(0, side, 1f);
+            for (int i = 0; i < 60 && target; i++)
+            {
+                bool far = Mathf.Abs(target.WrapperPosition.x - hero.WrapperPosition.x) > 0.6f;
+                bool offLane = Mathf.Abs(target.WrapperPosition.y - hero.WrapperPosition.y) > 0.02f;
+                if (!far && !offLane) break;
+                EngineHost.SetPadControl(0, side, far ? 1f : 0f);
+                EngineHost.SetPadControl(0, lane, offLane ? 1f : 0f);
+                EngineHost.Frame();
+            }
+            EngineHost.SetPadControl(0, side, 1f);
+            EngineHost.Frame();
+            EngineHost.SetPadControl(0, side, 0f);
+            EngineHost.SetPadControl(0, lane, 0f);
+            WaitIdle(hero);
+        }
+        EngineHost.SetPadControl(0, "Action3", 1f);
+        EngineHost.Frame();
+        EngineHost.SetPadControl(0, "Action3", 0f);
+        for (int i = 0; i < 24; i++) EngineHost.Frame();
+    }
+
+    static void WaitIdle(PlayableChar hero)
+    {
+        for (int i = 0; i < 300 && !(hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle") && hero.IsControllable && !hero.IsHit
+            && hero.CharAnimator.GetFloat("punchRecover") <= 0f); i++)
+            EngineHost.Frame();
+    }
+
+    // The hero punches until the enemy is gone (or maxPunches). Returns how many punches it took.
+    public static int PunchUntilGone(PlayableChar hero, Character enemy, int maxPunches = 60)
+    {
+        int n = 0;
+        for (; n < maxPunches && enemy; n++) Punch(hero, enemy);
+        for (int i = 0; i < 180 && enemy; i++) EngineHost.Frame();
+        return n;
+    }
+
+    // The enemy comes to the hero and hurts him; the hero punches it until it dies, which gives
+    // him its fury (and his hits score), and takes it out of the wave.
+    // ownMove, when given, tells that the enemy's own move is what hurt him; a boss's life bar
+    // follows its life. An enemy that keeps its distance (approaches false) is not asked to close in.
+    public static void FightToTheEnd(PlayableChar hero, EnemyStateMachine enemy, Func<bool> ownMove = null, Image lifeBar = null, bool approaches = true)
+    {
+        float gap = Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x), nearest = approaches ? gap : 0f;
+        bool moveHurt = ownMove == null;
+        for (int i = 0; i < 1800 && !(hero.Life < 100 && moveHurt && nearest < gap - 0.5f); i++)
+        {
+            EngineHost.Frame();
+            nearest = Mathf.Min(nearest, Mathf.Abs(enemy.WrapperPosition.x - hero.WrapperPosition.x));
+            if (!moveHurt) moveHurt = hero.Life < 100 && ownMove();
+        }
+        Assert.True(nearest < gap - 0.5f);
+        Assert.True(hero.Life < 100 && moveHurt);
+
+        int full = enemy.Life;
+        for (int i = 0; i < 60 && enemy && enemy.Life == full; i++) Punch(hero, enemy);
+        Assert.True(enemy.Life < full);
+        if (lifeBar != null)
+            Assert.Equal(enemy.Life / (float)enemy.CharAnimator.GetInteger("bossMaxLife"), lifeBar.rectTransform.localScale.x, 3);
+        PunchUntilGone(hero, enemy);
+        Assert.False(enemy);
+        if (lifeBar != null) Assert.False(lifeBar);
+        Assert.Equal(enemy._furyGiven, hero.FuryPoints);
+        Assert.Equal(1, hero.KillingSerie);
+        Assert.True(hero.Score >= 250);
+        Assert.Equal(0, Linker.RemainingEnemies());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // An enemy as its prefab: wrapper (body, feet collider, EnemyWrapper, tag "enemyWrapper",
+    // layer 11) with the triggers Character and the state machine find ("detectionTrigger" with
+    // the detection handler D), "audio" children, and the "animator" child (tag "enemy") with the
+    // state machine T, the trigger handler H and its sounds. Its art faces left (facing -1) or right.
+    public static T LayOutEnemy<T, H, D>(string name, Vector2 position, Action<T> inspector = null, float facing = -1f)
+        where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
+    {
+        GameObject wrapper = Body(name, 11, "enemyHit", facing, out GameObject animatorGO);
+        wrapper.tag = "enemyWrapper";
+        Box(wrapper, "detectionTrigger", new Vector2(0f, 0.7f), new Vector2(1f, 1f)).gameObject.AddComponent<D>();
+        GameObject audio = Child(wrapper, "audio");
+        foreach (string sound in new[] { "fall", "hurt2", "dieScream", "groundHit" })
+            Child(audio, sound).AddComponent<AudioSource>();
+        wrapper.AddComponent<EnemyWrapper>();
+
+        animatorGO.tag = "enemy";
+        SoundFXManager sounds = animatorGO.AddComponent<SoundFXManager>();
+        sounds.audioSwishes = new[] { new AudioClip { name = "swish" } };
+        animatorGO.AddComponent<AbstractAudio>().soundFxManager = sounds;
+        animatorGO.GetComponent<Animator>().SetBool("controllable", true);
+        T machine = animatorGO.AddComponent<T>();
+        animatorGO.AddComponent<H>();
+        inspector?.Invoke(machine);
+        wrapper.transform.position = position;
+        wrapper.SetActive(true);
+        return machine;
+    }
+
+    // A boss as its prefab (LayOutEnemy) and the stage's boss life bar ("BossUI" and its
+    // "BossLifeBar" image) pointed at it.
+    public static T LayOutBoss<T, H, D>(string name, Vector2 position, out Image lifeBar, Action<T> inspector = null, float facing = -1f)
+        where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
+    {
+        T boss = LayOutEnemy<T, H, D>(name, position, inspector, facing);
+        GameObject bar = Child(new GameObject("BossUI"), "BossLifeBar");
+        bar.AddComponent<RectTransform>();
+        lifeBar = bar.AddComponent<Image>();
+        bar.AddComponent<BossLifeBar>().boss = boss;
+        return boss;
+    }
+
+    // The transitions every enemy's controller has: idle, punch combo, hit, falls, stand-up, death.
+    public static Transitions Fighter(EnemyStateMachine enemy) =>
+        new Transitions(enemy.CharAnimator, "idle")
+            .On("die", "gone", a => Transitions.Time(a) > 0.5f)
+            .On(null, "die", a => a.GetBool("die") && !a.GetCurrentAnimatorStateInfo(0).IsName("gone"))
+            .On("hit", "fall", a => a.GetInteger("life") <= 0)
+            .On(null, "fall", a => a.GetBool("fall") && !a.GetBool("die"))
+            .On(null, "fallFromAir", a => a.GetBool("fallFromAir") && !a.GetBool("die"))
+            .On("fall", "standUp", a => a.GetBool("standUp"))
+            .On("fallFromAir", "standUp", a => a.GetBool("standUp"))
+            .On("standUp", "idle", a => Transitions.Time(a) > 0.3f)
+            .On(null, "hit", a => a.GetBool("hit"))
+            .On("hit", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("idle", "punch", a => a.GetBool("punch"))
+            .On("punch", "punch", a => a.GetBool("punch") && Transitions.Time(a) > 0.3f)
+            .On("punch", "idle", a => Transitions.Time(a) > 0.3f);
+
+    // The regular enemies' controller: Fighter with the shared enemy behaviours.
+    public static Transitions Regular(EnemyStateMachine enemy) =>
+        Fighter(enemy)
+            .State("idle", new EnemyIdle())
+            .State("punch", new EnemyPunch())
+            .State("hit", new EnemyHit())
+            .State("fall", new Fall(), new EnemyFall())
+            .State("fallFromAir", new FallFromAir(), new EnemyFall())
+            .State("standUp", new Stand(), new EnemyStand())
+            .State("die", new EnemyDie());
+
+    // A character's body: the wrapper (Rigidbody2D, feet BoxCollider2D), "shadow", the ground and
+    // body triggers, "kickTrigger" and "punchTrigger" (off, tagged hitTag, on the side the art faces:
+    // 1 right for heroes, -1 left for enemies), "groundTrigger" (the depth lane, wide), and the
+    // "animator" child (Animator, SpriteRenderer, Rigidbody2D, hurt box). Built inactive at the origin.
+    static GameObject Body(string name, int layer, string hitTag, float facing, out GameObject animator)
+    {
+        GameObject wrapper = new GameObject(name) { layer = layer };
+        wrapper.SetActive(false);
+        wrapper.AddComponent<Rigidbody2D>();
+        wrapper.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.1f);
+        Child(wrapper, "shadow").AddComponent<SpriteRenderer>();
+        Box(wrapper, "smallGroundTrigger", Vector2.zero, new Vector2(0.3f, 0.05f));
+        Box(wrapper, "fullGroundTrigger", Vector2.zero, new Vector2(0.4f, 0.1f));
+        Box(wrapper, "smallBodyTrigger", new Vector2(0f, 0.6f), new Vector2(0.1f, 0.8f));
+        Box(wrapper, "kickTrigger", new Vector2(0.45f * facing, 0.5f), new Vector2(0.3f, 0.1f), false, hitTag);
+        Box(wrapper, "punchTrigger", new Vector2(0.45f * facing, 0.9f), new Vector2(0.3f, 0.1f), false, hitTag);
+        Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(6f, 0.1f));
+        animator = Child(wrapper, "animator");
+        animator.AddComponent<Animator>();
+        animator.AddComponent<SpriteRenderer>();
+        animator.AddComponent<Rigidbody2D>();
+        BoxCollider2D hurt = animator.AddComponent<BoxCollider2D>();
+        hurt.offset = new Vector2(0f, 0.6f);
+        hurt.size = new Vector2(0.2f, 1.2f);
+        hurt.isTrigger = true;
+        return wrapper;
+    }
+
+    // A Projectile on the enemy (its launch keyed by the throw clip) with the thrown object's
+    // prefab: tag "weaponThrown", a trigger and its ground trigger child, LaunchedProjectile.
+    public static Projectile Thrower(EnemyStateMachine enemy, Vector3 from)
+    {
+        GameObject thrown = Prefab("thrown");
+        thrown.tag = "weaponThrown";
+        thrown.AddComponent<SpriteRenderer>();
+        BoxCollider2D body = thrown.AddComponent<BoxCollider2D>();
+        body.isTrigger = true;
+        body.size = new Vector2(0.3f, 0.2f);
+        Box(thrown, "groundTrigger", Vector2.zero, new Vector2(0.3f, 0.1f));
+        thrown.AddComponent<LaunchedProjectile>();
+        Projectile thrower = enemy.gameObject.AddComponent<Projectile>();
+        thrower.projectile = thrown;
+        thrower.projectileLocalPosition = from;
+        thrower.groundTriggerModifierY = -0.2f;
+        return thrower;
+    }
+
+    public static Clip Launch() => new Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false);
+
+    // A prefab the code instantiates: an object kept under an inactive holder, so only copies run.
+    public static GameObject Prefab(string name)
+    {
+        GameObject holder = new GameObject(name + "_prefab");
+        holder.SetActive(false);
+        return Child(holder, name);
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = Vector3.zero;
+        return child;
+    }
+
+    public static BoxCollider2D Box(GameObject parent, string name, Vector2 offset, Vector2 size, bool enabled = true, string tag = null)
+    {
+        GameObject go = Child(parent, name);
+        if (tag != null) go.tag = tag;
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.offset = offset;
+        box.size = size;
+        box.isTrigger = true;
+        box.enabled = enabled;
+        return box;
+    }
+}
+
+// What an animation clip keys while its state plays (clips are assets): values set on entering
+// the state and on leaving it.
+public sealed class Clip : StateMachineBehaviour
+{
+    readonly Action<Animator> enter, exit, update;
+
+    public Clip(Action<Animator> enter, Action<Animator> exit = null, Action<Animator> update = null)
+    {
+        this.enter = enter;
+        this.exit = exit;
+        this.update = update;
+    }
+
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => enter?.Invoke(animator);
+    public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => update?.Invoke(animator);
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => exit?.Invoke(animator);
+}
+
+// The part of an animator controller (an engine asset) that a test plays: the game's behaviours
+// attached to states, and transitions on the parameters the code sets, taken at each frame's start.
+public sealed class Transitions
+{
+    readonly Animator animator;
+    readonly List<(string from, string to, Func<Animator, bool> when)> rules = new List<(string, string, Func<Animator, bool>)>();
+
+    public Transitions(Animator animator, string entry)
+    {
+        this.animator = animator;
+        animator.Play(entry);
+        EngineHost.BeforeUpdate += Step;
+    }
+
+    public Transitions State(string name, params StateMachineBehaviour[] behaviours)
+    {
+        foreach (StateMachineBehaviour behaviour in behaviours) animator.AddStateBehaviour(name, behaviour);
+        return this;
+    }
+
+    // from null: from any state but to. The first rule that holds is taken.
+    public Transitions On(string from, string to, Func<Animator, bool> when)
+    {
+        rules.Add((from, to, when));
+        return this;
+    }
+
+    // Taken before the rules given so far.
+    public Transitions OnFirst(string from, string to, Func<Animator, bool> when)
+    {
+        rules.Insert(0, (from, to, when));
+        return this;
+    }
+
+    public static float Time(Animator animator) => animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+
+    void Step()
+    {
+        if (!animator) return;
+        AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+        foreach ((string from, string to, Func<Animator, bool> when) in rules)
+            if ((from == null ? !state.IsName(to) : state.IsName(from)) && when(animator))
+            {
+                animator.Play(to, 0, 0f);
+                return;
+            }
+    }
+}
