@@ -1,0 +1,111 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class BossFightTests : EngineTest
+{
+    static float T(Animator a) => BossScene.Controller.Time(a);
+
+    // What every boss controller shares: hit, falls, stand-up, death, and the walk.
+    static BossScene.Controller Common(EnemyStateMachine boss, string entry, StateMachineBehaviour idle, params StateMachineBehaviour[] fallExtras) =>
+        new BossScene.Controller(boss.CharAnimator, entry)
+            .State("idle", idle)
+            .State("hit", new EnemyHit())
+            .State("fall", new Fall(), new EnemyFall(), new BossFallToDieSound())
+            .State("fallFromAir", new FallFromAir(), new EnemyFall(), new BossFallToDieSound())
+            .State("standUp", new Stand(), new EnemyStand())
+            .State("die", new EnemyDie())
+            .On("die", "gone", a => T(a) > 0.5f)
+            .On(null, "die", a => a.GetBool("die") && !BossScene.Controller.In(a, "gone"))
+            .On(null, "fall", a => a.GetBool("fall") && !a.GetBool("die"))
+            .On(null, "fallFromAir", a => a.GetBool("fallFromAir") && !a.GetBool("die"))
+            .On("fall", "standUp", a => a.GetBool("standUp"))
+            .On("fallFromAir", "standUp", a => a.GetBool("standUp"))
+            .On("standUp", "idle", a => T(a) > 0.3f)
+            .On(null, "hit", a => a.GetBool("hit"))
+            .On("hit", "fall", a => a.GetInteger("life") <= 0)
+            .On("hit", "idle", a => T(a) > 0.3f)
+            .On("idle", "walk", a => a.GetBool("walk"))
+            .On("walk", "idle", a => !a.GetBool("walk"));
+
+    internal static Boss1StateMachine Boss1(Vector2 position, float crushingJumpCD = 4.5f)
+    {
+        Boss1StateMachine boss = BossScene.LayOutBoss<Boss1StateMachine, Boss1TriggerHandler, Boss1DetectionHandler>("boss1_wrapper", position, b =>
+        {
+            b._attack = 20;
+            b._furyGiven = 100;
+            b.combosType = new[] { "dashPunch" };
+            b.combosSize = new[] { 1 };
+            b._crushingJumpCD = crushingJumpCD;
+            BoxCollider2D landing = BossScene.Part(b.transform.parent.gameObject, "kickTrigger");
+            landing.offset = new Vector2(0f, 0.3f);
+            landing.size = new Vector2(1.2f, 0.6f);
+        }, "dashPunch");
+        Common(boss, "idle", new EnemyIdle())
+            .State("idle", new Boss1Idle())
+            .State("dashPunch", new Boss1DashPunch(), new BossScene.HitBox("punchTrigger"), new BossScene.Move(new Vector3(-2.5f, 0f, 0f), 0.8f))
+            .State("dashPunchEnd", new Boss1DashPunchEnd(), new BossScene.Move(Vector3.zero))
+            .State("crushingJump_desc", new Boss1CrushingJumpDESC())
+            .On("idle", "dashPunch", a => a.GetBool("dashPunch"))
+            .On("walk", "dashPunch", a => a.GetBool("dashPunch"))
+            .On("dashPunch", "dashPunchEnd", a => T(a) > 0.5f)
+            .On("dashPunchEnd", "idle", a => T(a) > 0.3f)
+            .On("crushingJump_recover", "idle", a => T(a) > 2f);
+        return boss;
+    }
+
+    // The common fight: the linker hands the boss the hero, it comes at him and lands its own
+    // attack; his punches lower its life and its bar; at 0 it dies, pays fury and score, and
+    // leaves the wave.
+    static void Fight(PlayableChar hero, EnemyStateMachine boss, Image bar, int maxPunches = 40)
+    {
+        Assert.Same(hero, boss.AttachedPlayer);
+        Assert.Equal(1, BossScene.Linker.RemainingEnemies());
+        float start = Mathf.Abs(boss.WrapperPosition.x - hero.WrapperPosition.x);
+        int heroLife = hero.Life;
+        Assert.True(BossScene.RunUntil(() => hero.Life < heroLife), "the boss never hurt the hero");
+        Assert.True(Mathf.Abs(boss.WrapperPosition.x - hero.WrapperPosition.x) < start);
+
+        int bossLife = boss.Life;
+        for (int i = 0; i < maxPunches && boss.Life == bossLife; i++) BossScene.Punch(hero);
+        Assert.True(boss.Life < bossLife, "the hero's punches never hurt the boss");
+        Assert.True(bar.rectTransform.localScale.x < 1f);
+        Assert.True(bar.enabled);
+
+        for (int i = 0; i < maxPunches && boss.Life > 0; i++) BossScene.Punch(hero);
+        Assert.True(BossScene.RunUntil(() => !boss), "the boss did not die");
+        Assert.False(bar);
+        Assert.Equal(Mathf.Min(200, boss.FuryGiven), hero.FuryPoints);
+        Assert.True(hero.Score > 0);
+        Assert.Equal(0, BossScene.Linker.RemainingEnemies());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Boss1DashPunchesTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
+        Boss1StateMachine boss = Boss1(new Vector2(0.8f, 0f));
+        Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void Boss1CannotBeHurtFromItsCrushingJumpUntilItStandsAgain()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-2f, 0f));
+        Boss1StateMachine boss = Boss1(new Vector2(2f, 0f));
+        Assert.True(BossScene.RunUntil(() => boss.IsPerformingCrushingJump));
+        Assert.True(boss.Invincible);
+
+        Assert.True(BossScene.RunUntil(() => hero.Life < 200), "the landing missed the hero");
+        Assert.True(hero.IsFallingFromAir || hero.IsFalling);
+        BossScene.Punch(hero);
+        Assert.True(BossScene.Controller.In(boss.CharAnimator, "crushingJump_recover"));
+        Assert.Equal(220, boss.Life);
+
+        Assert.True(BossScene.RunUntil(() => !boss.Invincible));
+        BossScene.Punch(hero);
+        Assert.True(boss.Life < 220);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}

@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+// A boss fight: the globals, a one-player campaign save, the stage objects the camera finds, the
+// main camera (CameraMoves + EnemiesToPlayersLinker) that brings in a minimal hero from its
+// prefab, and a boss laid out as its prefab, with its life bar.
+public static class BossScene
+{
+    // The hero faces right, idle and controllable, driven by pad 0; his punch hits hard.
+    public static PlayableChar LayOutStage(Vector2 heroPosition, int punchDamages = 30)
+    {
+        EnemiesToPlayersLinker.GamePaused = false;
+        PlayableChar.FuryLaunched = null;
+        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        global.currentSaveData = new SaveData("Campagne1Player", 1);
+        global.currentSaveData.SetModels(1);
+        global.currentSaveData.SetLifesAndContinues(3, 3);
+        global.currentSaveData.P1_HP = 200;
+
+        GameObject ui = new GameObject("UI");
+        Child(ui, "P1");
+        Child(ui, "P2");
+        new GameObject("goImg").AddComponent<Image>();
+        SoundFXManager swishes = new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>();
+        swishes.audioSwishes = new[] { new AudioClip { name = "swish" } };
+
+        GameObject prefabs = new GameObject("prefabs");
+        prefabs.SetActive(false);
+        GameObject hero = Body("hero", 12, "playerHit", 1f, out GameObject heroAnimator);
+        hero.transform.parent = prefabs.transform;
+        BoxCollider2D fist = Part(hero, "punchTrigger");
+        fist.offset = new Vector2(0.65f, 0.9f); // a long reach, from his chest to 1.3 ahead
+        fist.size = new Vector2(1.3f, 0.2f);
+        hero.SetActive(true);
+        heroAnimator.AddComponent<PlayableChar>().punchDamages = punchDamages;
+        heroAnimator.AddComponent<CinematicChar>().enabled = false;
+        Animator parameters = heroAnimator.GetComponent<Animator>();
+        parameters.SetBool("PositionRight", true);
+        parameters.SetBool("controllable", true);
+
+        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.SetActive(false);
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.AddComponent<Camera>();
+        CameraMoves moves = camera.AddComponent<CameraMoves>();
+        moves.sauvageonneObj = hero;
+        moves.player1pos = heroPosition;
+        moves.nextLevelName = "";
+        camera.AddComponent<EnemiesToPlayersLinker>();
+        EngineHost.ConnectPad(0, "Pad");
+        camera.SetActive(true);
+
+        PlayableChar player = moves.player1;
+        new Controller(player.CharAnimator, "idle")
+            .State("idle", new Idle())
+            .State("punch", new PunchStart(), new Punch())
+            .State("hit", new Hit())
+            .State("fall", new Fall())
+            .State("fallFromAir", new FallFromAir())
+            .State("standUp", new Stand())
+            .On(null, "fall", a => a.GetBool("fall"))
+            .On(null, "fallFromAir", a => a.GetBool("fallFromAir"))
+            .On(null, "hit", a => a.GetBool("hit"))
+            .On("idle", "punch", a => a.GetBool("punch"))
+            .On("punch", "punch", a => a.GetBool("punch") && Controller.Time(a) > 0.3f)
+            .On("punch", "idle", a => Controller.Time(a) > 0.3f)
+            .On("hit", "idle", a => Controller.Time(a) > 0.3f)
+            .On("standUp", "idle", a => Controller.Time(a) > 0.3f)
+            .On(null, "standUp", a => a.GetBool("standUp"));
+        return player;
+    }
+
+    public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
+
+    // One punch of the hero once he can act (a pad press), then the punch plays out.
+    public static void Punch(PlayableChar hero)
+    {
+        RunUntil(() => hero.IsControllable && Controller.In(hero.CharAnimator, "idle") && !hero.IsHit && !hero.IsFalling && !hero.IsFallingFromAir, 4f);
+        EngineHost.SetPadControl(0, "Action3", 1f);
+        EngineHost.Frame();
+        EngineHost.SetPadControl(0, "Action3", 0f);
+        for (int i = 0; i < 24; i++) EngineHost.Frame();
+    }
+
+    // Frames until the condition holds (at most the given seconds).
+    public static bool RunUntil(Func<bool> condition, float seconds = 20f)
+    {
+        for (int i = 0; i < seconds * 60f; i++)
+        {
+            if (condition()) return true;
+            EngineHost.Frame();
+        }
+        return condition();
+    }
+
+    // A boss as its prefab: wrapper (body, feet collider, EnemyWrapper, tag "enemyWrapper", layer 11)
+    // with "detectionTrigger" (the detection handler D), one "<move>Trigger" per extra move (off,
+    // tagged "enemyHit"), "audio" children, and the "animator" child (tag "enemy") with the state
+    // machine T, the trigger handler H and its sounds. prefab sets the inspector before Awake.
+    public static T LayOutBoss<T, H, D>(string name, Vector2 position, Action<T> prefab = null, params string[] moveTriggers)
+        where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
+    {
+        GameObject wrapper = Body(name, 11, "enemyHit", -1f, out GameObject animatorGO);
+        wrapper.tag = "enemyWrapper";
+        Box(wrapper, "detectionTrigger", new Vector2(0f, 0.6f), new Vector2(1f, 1.2f)).gameObject.AddComponent<D>();
+        foreach (string move in moveTriggers)
+            Box(wrapper, move + "Trigger", new Vector2(-0.45f, 0.6f), new Vector2(0.4f, 0.4f), false, "enemyHit");
+        GameObject audio = Child(wrapper, "audio");
+        foreach (string sound in new[] { "fall", "hurt", "hurt2", "punch", "dieScream", "groundHit" })
+            Child(audio, sound).AddComponent<AudioSource>();
+        wrapper.AddComponent<EnemyWrapper>();
+
+        animatorGO.tag = "enemy";
+        SoundFXManager sounds = animatorGO.AddComponent<SoundFXManager>();
+        sounds.audioSwishes = new[] { new AudioClip { name = "swish" } };
+        animatorGO.AddComponent<AbstractAudio>().soundFxManager = sounds;
+        animatorGO.GetComponent<Animator>().SetBool("controllable", true);
+        T boss = animatorGO.AddComponent<T>();
+        animatorGO.AddComponent<H>();
+        prefab?.Invoke(boss);
+        wrapper.transform.position = position;
+        wrapper.SetActive(true);
+        return boss;
+    }
+
+    // The boss HUD as the stage holds it: "BossUI" with the bar image ("BossLifeBar") that the
+    // stage script hands the boss.
+    public static Image LifeBar(EnemyStateMachine boss)
+    {
+        GameObject ui = new GameObject("BossUI");
+        Child(ui, "BossName").AddComponent<Text>();
+        GameObject bar = Child(ui, "BossLifeBar");
+        bar.AddComponent<RectTransform>();
+        Image image = bar.AddComponent<Image>();
+        bar.AddComponent<BossLifeBar>().boss = boss;
+        return image;
+    }
+
+    // A trigger of a body (Body's child order), found before the prefab is active.
+    public static BoxCollider2D Part(GameObject wrapper, string name) =>
+        wrapper.transform.GetChild(Array.IndexOf(Parts, name)).GetComponent<BoxCollider2D>();
+
+    static readonly string[] Parts = { "shadow", "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger", "kickTrigger", "punchTrigger", "groundTrigger" };
+
+    // A character's body: the wrapper (Rigidbody2D, feet BoxCollider2D), "shadow", the ground and
+    // body triggers, "kickTrigger" and "punchTrigger" (off, tagged hitTag, on the side the art
+    // faces: 1 right for the hero, -1 left for bosses), "groundTrigger" (the depth lane), and the
+    // "animator" child (Animator, SpriteRenderer, Rigidbody2D, hurt box). Built inactive.
+    static GameObject Body(string name, int layer, string hitTag, float facing, out GameObject animator)
+    {
+        GameObject wrapper = new GameObject(name) { layer = layer };
+        wrapper.SetActive(false);
+        wrapper.AddComponent<Rigidbody2D>();
+        wrapper.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.1f);
+        Child(wrapper, "shadow").AddComponent<SpriteRenderer>();
+        Box(wrapper, "smallGroundTrigger", Vector2.zero, new Vector2(0.3f, 0.05f));
+        Box(wrapper, "fullGroundTrigger", Vector2.zero, new Vector2(0.4f, 0.1f));
+        Box(wrapper, "smallBodyTrigger", new Vector2(0f, 0.6f), new Vector2(0.3f, 0.8f));
+        Box(wrapper, "kickTrigger", new Vector2(0.45f * facing, 0.5f), new Vector2(0.4f, 0.2f), false, hitTag);
+        Box(wrapper, "punchTrigger", new Vector2(0.45f * facing, 0.9f), new Vector2(0.4f, 0.2f), false, hitTag);
+        Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(1.6f, 0.1f));
+        animator = Child(wrapper, "animator");
+        animator.AddComponent<Animator>();
+        animator.AddComponent<SpriteRenderer>();
+        animator.AddComponent<Rigidbody2D>();
+        BoxCollider2D hurt = animator.AddComponent<BoxCollider2D>();
+        hurt.offset = new Vector2(0f, 0.6f);
+        hurt.size = new Vector2(0.4f, 1.2f);
+        hurt.isTrigger = true;
+        return wrapper;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = Vector3.zero;
+        return child;
+    }
+
+    public static BoxCollider2D Box(GameObject parent, string name, Vector2 offset, Vector2 size, bool enabled = true, string tag = null)
+    {
+        GameObject go = Child(parent, name);
+        if (tag != null) go.tag = tag;
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.offset = offset;
+        box.size = size;
+        box.isTrigger = true;
+        box.enabled = enabled;
+        return box;
+    }
+
+    // The part of an animator controller (an engine asset) that a test plays: the game's behaviours
+    // attached to states, and transitions on the parameters the code sets, taken at each frame's start.
+    public sealed class Controller
+    {
+        readonly Animator animator;
+        readonly List<(string from, string to, Func<Animator, bool> when)> rules = new List<(string, string, Func<Animator, bool>)>();
+
+        public Controller(Animator animator, string entry)
+        {
+            this.animator = animator;
+            animator.Play(entry);
+            EngineHost.BeforeUpdate += Step;
+        }
+
+        public Controller State(string name, params StateMachineBehaviour[] behaviours)
+        {
+            foreach (StateMachineBehaviour behaviour in behaviours) animator.AddStateBehaviour(name, behaviour);
+            return this;
+        }
+
+        // from null: from any state but to. The first rule that holds is taken.
+        public Controller On(string from, string to, Func<Animator, bool> when)
+        {
+            rules.Add((from, to, when));
+            return this;
+        }
+
+        public static float Time(Animator animator) => animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
+
+        public static bool In(Animator animator, string state) => animator.GetCurrentAnimatorStateInfo(0).IsName(state);
+
+        void Step()
+        {
+            if (!animator) return;
+            AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
+            foreach ((string from, string to, Func<Animator, bool> when) in rules)
+                if ((from == null ? !state.IsName(to) : state.IsName(from)) && when(animator))
+                {
+                    animator.Play(to, 0, 0f);
+                    return;
+                }
+        }
+    }
+
+    // What an attack clip's curves do: the named hit box of the wrapper is on while the state plays.
+    public sealed class HitBox : StateMachineBehaviour
+    {
+        readonly string trigger;
+
+        public HitBox(string trigger) => this.trigger = trigger;
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => Box(animator).enabled = true;
+
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => Box(animator).enabled = false;
+
+        BoxCollider2D Box(Animator animator) => GameObject.Find(animator.transform.parent.name + "/" + trigger).GetComponent<BoxCollider2D>();
+    }
+
+    // What a clip's position curve does: the "animator" child goes to the local position within
+    // the given share of the state (0: at once, on entering it).
+    public sealed class Move : StateMachineBehaviour
+    {
+        readonly Vector3 to;
+        readonly float share;
+        Vector3 from;
+
+        public Move(Vector3 to, float share = 0f)
+        {
+            this.to = to;
+            this.share = share;
+        }
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            from = animator.transform.localPosition;
+            if (share == 0f) animator.transform.localPosition = to;
+        }
+
+        public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+        {
+            if (share > 0f) animator.transform.localPosition = from + (to - from) * Mathf.Min(1f, stateInfo.normalizedTime / share);
+        }
+    }
+}
