@@ -428,7 +428,7 @@ public class Boss2StateMachine : EnemyStateMachine
                 if(AttachedPlayer != null)
                 {
                     //Si le boss doit aller à droite
-                    if (AttachedPlayer.WrapperPosition.x < WrapperPosition.x) {
+                    if (AttachedPlayer.WrapperPosition.x > WrapperPosition.x) {
                         directionX = 1;
                     }
                     else {

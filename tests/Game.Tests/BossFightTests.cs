@@ -54,6 +54,52 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
+    internal static Boss2StateMachine Boss2(Vector2 position)
+    {
+        foreach ((string name, float y) in new[] { ("wallUp", -0.3f), ("wallDown", -2.7f) })
+        {
+            BoxCollider2D wall = new GameObject(name).AddComponent<BoxCollider2D>();
+            wall.offset = new Vector2(0f, y);
+            wall.size = new Vector2(40f, 0.5f);
+        }
+        GameObject magic = BossScene.Projectile("magic", 15);
+        Boss2StateMachine boss = BossScene.LayOutBoss<Boss2StateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("boss2_wrapper", position, b =>
+        {
+            b._attack = 20;
+            b._furyGiven = 100;
+            b.combosSize = new[] { 1 };
+            b.gameObject.AddComponent<CinematicChar>().enabled = false;
+            Projectile launcher = b.gameObject.AddComponent<Projectile>();
+            launcher.projectile = magic;
+            launcher.projectileLocalPosition = new Vector3(-0.5f, 0.8f, 0f);
+            launcher.groundTriggerModifierY = -0.4f;
+            b.transform.parent.gameObject.AddComponent<Boss2Wrapper>();
+        });
+        Common(boss, "idle", new EnemyIdle())
+            .State("idle", new Boss2Idle())
+            .State("throw", new Boss2Throw(), new BossScene.Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false))
+            .State("weaponPunchStart", new Boss2WeaponPunchStart())
+            .State("weaponPunch", new Boss2WeaponPunch(), new BossScene.HitBox("punchTrigger"))
+            .State("pickUpWeapon", new PickUpWeapon())
+            .State("changeStance", new Boos2ChangeStance())
+            .State("fadeOut", new Boss2FadeOut())
+            .State("fadeIn", new Boss2FadeIn())
+            .On("idle", "throw", a => a.GetBool("punch") && a.GetInteger("bossPhase") == 0)
+            .On("walk", "throw", a => a.GetBool("punch") && a.GetInteger("bossPhase") == 0)
+            .On("throw", "idle", a => T(a) > 0.6f)
+            .On("idle", "weaponPunchStart", a => a.GetBool("punch") && a.GetInteger("bossPhase") == 1)
+            .On("walk", "weaponPunchStart", a => a.GetBool("punch") && a.GetInteger("bossPhase") == 1)
+            .On("weaponPunchStart", "weaponPunch", a => T(a) > 0.3f)
+            .On("weaponPunch", "idle", a => T(a) > 0.4f)
+            .On(null, "pickUpWeapon", a => a.GetBool("weaponPickUp") && !BossScene.Controller.In(a, "changeStance"))
+            .On("pickUpWeapon", "changeStance", a => T(a) > 0.5f)
+            .On("changeStance", "idle", a => T(a) > 0.5f)
+            .On(null, "fadeOut", a => a.GetInteger("teleportPhase") == 1 && !BossScene.Controller.In(a, "fadeIn"))
+            .On("fadeOut", "fadeIn", a => T(a) > 0.5f)
+            .On("fadeIn", "idle", a => T(a) > 0.5f);
+        return boss;
+    }
+
     // The common fight: the linker hands the boss the hero, it comes at him and lands its own
     // attack; his punches lower its life and its bar; at 0 it dies, pays fury and score, and
     // leaves the wave.
@@ -106,6 +152,37 @@ public class BossFightTests : EngineTest
         Assert.True(BossScene.RunUntil(() => !boss.Invincible));
         BossScene.Punch(hero);
         Assert.True(boss.Life < 220);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Boss2ThrowsMagicAtTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(5.5f, -1.5f), 95);
+        Boss2StateMachine boss = Boss2(new Vector2(7.5f, -1.2f));
+        Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void Boss2BelowHalfLifeFetchesItsWeaponUntouchableThenTeleportsEvery20LifeLost()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(5.5f, -1.5f));
+        Boss2StateMachine boss = Boss2(new Vector2(7.5f, -1.2f));
+        EngineHost.Frame();
+        for (int i = 0; i < 40 && boss.Life >= 90; i++) BossScene.Punch(hero);
+        Assert.Equal(60, boss.Life);
+        Assert.True(BossScene.RunUntil(() => !boss.HurtBoxTrigger.enabled));
+        Assert.False(boss.GetComponent<EnemyTriggerHandler>().enabled);
+
+        Assert.True(BossScene.RunUntil(() => boss.BossPhase == 1));
+        Assert.Equal(new Vector2(7f, -1.5f), boss.WrapperPosition2D);
+        Assert.Equal(20, boss.Attack);
+        Assert.True(boss.HurtBoxTrigger.enabled);
+
+        Assert.True(BossScene.RunUntil(() => boss.TeleportPhase != 0));
+        Assert.True(BossScene.RunUntil(() => boss.TeleportPhase == 0));
+        Assert.True(boss.WrapperPosition.x < 0f);
+        Assert.Equal(40, boss.nextPalier);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

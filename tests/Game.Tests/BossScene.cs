@@ -26,15 +26,18 @@ public static class BossScene
         SoundFXManager swishes = new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>();
         swishes.audioSwishes = new[] { new AudioClip { name = "swish" } };
 
-        GameObject prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
         GameObject hero = Body("hero", 12, "playerHit", 1f, out GameObject heroAnimator);
-        hero.transform.parent = prefabs.transform;
+        hero.transform.parent = Prefab("heroes").transform;
         BoxCollider2D fist = Part(hero, "punchTrigger");
         fist.offset = new Vector2(0.65f, 0.9f); // a long reach, from his chest to 1.3 ahead
         fist.size = new Vector2(1.3f, 0.2f);
         hero.SetActive(true);
-        heroAnimator.AddComponent<PlayableChar>().punchDamages = punchDamages;
+        PlayableChar heroChar = heroAnimator.AddComponent<PlayableChar>();
+        heroChar.punchDamages = punchDamages;
+        heroChar.impactHit = Prefab("impactHit");
+        heroChar.impactHit.AddComponent<SpriteRenderer>();
+        heroChar.impactFall = Prefab("impactFall");
+        heroChar.impactFall.AddComponent<SpriteRenderer>();
         heroAnimator.AddComponent<CinematicChar>().enabled = false;
         Animator parameters = heroAnimator.GetComponent<Animator>();
         parameters.SetBool("PositionRight", true);
@@ -70,6 +73,30 @@ public static class BossScene
             .On("standUp", "idle", a => Controller.Time(a) > 0.3f)
             .On(null, "standUp", a => a.GetBool("standUp"));
         return player;
+    }
+
+    // A prefab: kept under an inactive holder, so only its copies live.
+    public static GameObject Prefab(string name)
+    {
+        GameObject holder = new GameObject("prefabs");
+        holder.SetActive(false);
+        GameObject prefab = new GameObject(name);
+        prefab.transform.parent = holder.transform;
+        return prefab;
+    }
+
+    // A thrown thing (tag "weaponThrown") that hurts the hero it reaches in his lane: its first
+    // child is the lane trigger.
+    public static GameObject Projectile(string name, int attack)
+    {
+        GameObject projectile = Prefab(name);
+        projectile.tag = "weaponThrown";
+        projectile.AddComponent<SpriteRenderer>();
+        projectile.AddComponent<BoxCollider2D>().isTrigger = true;
+        projectile.GetComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
+        Box(projectile, "ground", Vector2.zero, new Vector2(0.4f, 0.3f));
+        projectile.AddComponent<LaunchedProjectile>().attack = attack;
+        return projectile;
     }
 
     public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
@@ -248,6 +275,22 @@ public static class BossScene
         public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => Box(animator).enabled = false;
 
         BoxCollider2D Box(Animator animator) => GameObject.Find(animator.transform.parent.name + "/" + trigger).GetComponent<BoxCollider2D>();
+    }
+
+    // What an attack clip's curves do to other components: enter and exit actions.
+    public sealed class Clip : StateMachineBehaviour
+    {
+        readonly Action<Animator> enter, exit;
+
+        public Clip(Action<Animator> enter, Action<Animator> exit = null)
+        {
+            this.enter = enter;
+            this.exit = exit;
+        }
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => enter?.Invoke(animator);
+
+        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => exit?.Invoke(animator);
     }
 
     // What a clip's position curve does: the "animator" child goes to the local position within
