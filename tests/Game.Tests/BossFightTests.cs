@@ -7,12 +7,12 @@ public class BossFightTests : EngineTest
     static float T(Animator a) => BossScene.Controller.Time(a);
 
     // What every boss controller shares: hit, falls, stand-up, death, and the walk.
-    static BossScene.Controller Common(EnemyStateMachine boss, string entry, StateMachineBehaviour idle, params StateMachineBehaviour[] fallExtras) =>
+    static BossScene.Controller Common(EnemyStateMachine boss, string entry, StateMachineBehaviour idle, StateMachineBehaviour dieSound = null) =>
         new BossScene.Controller(boss.CharAnimator, entry)
             .State("idle", idle)
             .State("hit", new EnemyHit())
-            .State("fall", new Fall(), new EnemyFall(), new BossFallToDieSound())
-            .State("fallFromAir", new FallFromAir(), new EnemyFall(), new BossFallToDieSound())
+            .State("fall", new Fall(), new EnemyFall(), dieSound ?? new BossFallToDieSound())
+            .State("fallFromAir", new FallFromAir(), new EnemyFall(), dieSound ?? new BossFallToDieSound())
             .State("standUp", new Stand(), new EnemyStand())
             .State("die", new EnemyDie())
             .On("die", "gone", a => T(a) > 0.5f)
@@ -100,6 +100,38 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
+    internal static Boss3StateMachine Boss3(Vector2 position)
+    {
+        Boss3StateMachine boss = BossScene.LayOutBoss<Boss3StateMachine, Boss3TriggerHandler, EnemyDetectionHandler>("boss3flamen_wrapper", position, b =>
+        {
+            b._attack = 20;
+            b._furyGiven = 100;
+            b.combosSize = new[] { 1 };
+            b.GetComponent<Animator>().SetInteger("bossMaxLife", 150);
+            GameObject flame = BossScene.Child(b.gameObject, "flame");
+            flame.AddComponent<Animator>();
+            flame.AddComponent<Boss3Flame>();
+        });
+        Common(boss, "idle", new EnemyIdle(), new Boss3FallToDieSound())
+            .State("idle", new Boss3Idle())
+            .State("walk", new Boss3Walk())
+            .State("lanceFlammeStartup", new Boss3LanceFlammeStartup())
+            .State("lanceFlammeActive", new Boss3LanceFlammeActive(), new BossScene.HitBox("punchTrigger"))
+            .State("glissade", new Boss3GlissadeTriggerAdjustement())
+            .State("uppercut", new Boss3AntiAirActive())
+            .On("idle", "lanceFlammeStartup", a => a.GetBool("punch"))
+            .On("walk", "lanceFlammeStartup", a => a.GetBool("punch"))
+            .On("lanceFlammeStartup", "lanceFlammeActive", a => T(a) > 0.3f)
+            .On("lanceFlammeActive", "idle", a => T(a) > 0.5f)
+            .On("idle", "glissade", a => a.GetBool("glissade"))
+            .On("walk", "glissade", a => a.GetBool("glissade"))
+            .On("Glissade_3recover", "idle", a => T(a) > 0.3f)
+            .On("idle", "uppercut", a => a.GetBool("uppercut"))
+            .On("walk", "uppercut", a => a.GetBool("uppercut"))
+            .On("uppercut", "idle", a => T(a) > 0.5f);
+        return boss;
+    }
+
     // The common fight: the linker hands the boss the hero, it comes at him and lands its own
     // attack; his punches lower its life and its bar; at 0 it dies, pays fury and score, and
     // leaves the wave.
@@ -122,7 +154,8 @@ public class BossFightTests : EngineTest
         Assert.True(BossScene.RunUntil(() => !boss), "the boss did not die");
         Assert.False(bar);
         Assert.Equal(Mathf.Min(200, boss.FuryGiven), hero.FuryPoints);
-        Assert.True(hero.Score > 0);
+        Assert.Equal(1, hero.KillingSerie);
+        Assert.True(hero.Score >= 250);
         Assert.Equal(0, BossScene.Linker.RemainingEnemies());
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -160,6 +193,14 @@ public class BossFightTests : EngineTest
     {
         PlayableChar hero = BossScene.LayOutStage(new Vector2(5.5f, -1.5f), 95);
         Boss2StateMachine boss = Boss2(new Vector2(7.5f, -1.2f));
+        Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void Boss3SlidesIntoTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
+        Boss3StateMachine boss = Boss3(new Vector2(1f, 0f));
         Fight(hero, boss, BossScene.LifeBar(boss));
     }
 

@@ -20,7 +20,10 @@ public static class BossScene
         global.currentSaveData.P1_HP = 200;
 
         GameObject ui = new GameObject("UI");
-        Child(ui, "P1");
+        GameObject kills = Child(Child(ui, "P1"), "AwesomeMessage2"); // pays the kill streaks
+        kills.AddComponent<Text>();
+        kills.AddComponent<Animator>();
+        kills.AddComponent<AwesomeMessage2>();
         Child(ui, "P2");
         new GameObject("goImg").AddComponent<Image>();
         SoundFXManager swishes = new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>();
