@@ -132,6 +132,43 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
+    internal static Boss4StateMachine Yeti(Vector2 position)
+    {
+        GameObject rock = BossScene.Projectile("rock", 25);
+        Boss4StateMachine boss = BossScene.LayOutBoss<Boss4StateMachine, EnemyTriggerHandler, Boss4DetectionHandler>("boss4yeti_wrapper", position, b =>
+        {
+            b._attack = 20;
+            b._furyGiven = 100;
+            b.combosSize = new[] { 1 };
+            b.GetComponent<Animator>().SetInteger("bossMaxLife", 260);
+            BoxCollider2D fist = BossScene.Part(b.transform.parent.gameObject, "punchTrigger");
+            fist.offset = new Vector2(-0.6f, 0.9f);
+            fist.size = new Vector2(0.6f, 0.4f);
+            Projectile launcher = b.gameObject.AddComponent<Projectile>();
+            launcher.projectile = rock;
+            launcher.projectileLocalPosition = new Vector3(-0.5f, 1.2f, 0f);
+            launcher.groundTriggerModifierY = -0.4f;
+        });
+        Common(boss, "idle", new EnemyIdle())
+            .State("idle", new YetiIdle())
+            .State("hit", new YetiHit())
+            .State("punchStartup", new YetiPunchStartup())
+            .State("punch", new YetiPunch())
+            .State("launchRock", new BossScene.Clip(null))
+            .State("walkWithRock", new YetiWalkWithRock())
+            .State("launchRockActive", new YetiLaunchRockActive(), new BossScene.Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false))
+            .On("idle", "punchStartup", a => a.GetBool("punch"))
+            .On("walk", "punchStartup", a => a.GetBool("punch"))
+            .On("punchStartup", "punch", a => T(a) > 0.3f)
+            .On("punch", "idle", a => T(a) > 0.3f)
+            .On("idle", "launchRock", a => a.GetBool("launchRock"))
+            .On("walk", "launchRock", a => a.GetBool("launchRock"))
+            .On("launchRock", "walkWithRock", a => T(a) > 0.3f)
+            .On("walkWithRock", "launchRockActive", a => a.GetBool("yetiLaunchRockActive"))
+            .On("launchRockActive", "idle", a => T(a) > 0.5f);
+        return boss;
+    }
+
     // The common fight: the linker hands the boss the hero, it comes at him and lands its own
     // attack; his punches lower its life and its bar; at 0 it dies, pays fury and score, and
     // leaves the wave.
@@ -202,6 +239,28 @@ public class BossFightTests : EngineTest
         PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
         Boss3StateMachine boss = Boss3(new Vector2(1f, 0f));
         Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void YetiPunchesTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
+        Boss4StateMachine boss = Yeti(new Vector2(0.5f, 0f));
+        Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void YetiInTheHerosLaneThrowsARockThatKnocksHimDown()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-2f, 0f));
+        Boss4StateMachine boss = Yeti(new Vector2(1f, 0f));
+        Assert.True(BossScene.RunUntil(() => boss.IsLaunchingRock));
+        Assert.True(Mathf.Abs(boss.WrapperPosition.x - hero.WrapperPosition.x) > 1.2f);
+        Assert.Equal(200, hero.Life);
+        Assert.True(BossScene.RunUntil(() => hero.Life < 200));
+        Assert.Equal(175, hero.Life);
+        Assert.True(hero.IsFalling);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
