@@ -15,6 +15,8 @@ public class Boss5Parry : StateMachineBehaviour {
 
 	override public void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
 		boss5.PositionFrozen = false;
+		// The body left physics when the parry began; the counter attack needs it back to land.
+		boss5.RigidBody.simulated = true;
 		boss5.DefineWhatToDoNext();
 
 		boss5.ParryTrigger.enabled = false;

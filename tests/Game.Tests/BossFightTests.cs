@@ -169,6 +169,49 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
+    internal static Boss5StateMachine Boss5(Vector2 position, float firstSlashAfter = 0f)
+    {
+        Boss5StateMachine boss = BossScene.LayOutBoss<Boss5StateMachine, Boss5TriggerHandler, Boss5DetectionHandler>("boss5_wrapper", position, b =>
+        {
+            b._attack = 20;
+            b._furyGiven = 100;
+            b.combosSize = new[] { 1 };
+            b.GetComponent<Animator>().SetInteger("bossMaxLife", 175);
+            b.GetComponent<Animator>().SetFloat("slashCD", firstSlashAfter);
+            BoxCollider2D parry = BossScene.Box(b.gameObject, "parryTrigger", new Vector2(-0.3f, 0.7f), new Vector2(0.6f, 1f), false);
+            parry.gameObject.AddComponent<Boss5ParryTrigger>();
+        });
+        Common(boss, "idle", new Boss5Idle())
+            .State("walk", new Boss5Walk())
+            .State("punch", new Boss5Punch(), new BossScene.HitBox("punchTrigger"))
+            .State("parry", new Boss5Parry())
+            .State("counterAttackStartup", new Boss5CounterAttackStartup())
+            .State("counterAttack", new BossScene.HitBox("punchTrigger"))
+            .State("counterAttackRecover", new Boss5CounterAttackRecover())
+            .State("spinStartup", new Boss5SpinStartup())
+            .State("verticalSpin", new Boss5VerticalSpin(), new BossScene.HitBox("kickTrigger"))
+            .State("horizontalSpin", new Boss5HorizontalSpin(), new BossScene.HitBox("kickTrigger"))
+            .State("spinRecover", new Boss5SpinRecover())
+            .On("idle", "punch", a => a.GetBool("punch"))
+            .On("walk", "punch", a => a.GetBool("punch"))
+            .On("punch", "idle", a => T(a) > 0.4f)
+            .On("idle", "parry", a => a.GetBool("parry"))
+            .On("walk", "parry", a => a.GetBool("parry"))
+            .On("parry", "counterAttackStartup", a => a.GetBool("counterAttack"))
+            .On("parry", "idle", a => T(a) > 1.5f)
+            .On("counterAttackStartup", "counterAttack", a => T(a) > 0.2f)
+            .On("counterAttack", "counterAttackRecover", a => T(a) > 0.3f)
+            .On("counterAttackRecover", "idle", a => T(a) > 0.3f)
+            .On("idle", "spinStartup", a => a.GetBool("spinVertical") || a.GetBool("spinHorizontal"))
+            .On("walk", "spinStartup", a => a.GetBool("spinVertical") || a.GetBool("spinHorizontal"))
+            .On("spinStartup", "verticalSpin", a => T(a) > 0.3f && a.GetBool("spinVertical"))
+            .On("spinStartup", "horizontalSpin", a => T(a) > 0.3f && a.GetBool("spinHorizontal"))
+            .On("verticalSpin", "spinRecover", a => T(a) > 0.6f)
+            .On("horizontalSpin", "spinRecover", a => T(a) > 0.6f)
+            .On("spinRecover", "idle", a => T(a) > 0.3f);
+        return boss;
+    }
+
     // The common fight: the linker hands the boss the hero, it comes at him and lands its own
     // attack; his punches lower its life and its bar; at 0 it dies, pays fury and score, and
     // leaves the wave.
@@ -260,6 +303,35 @@ public class BossFightTests : EngineTest
         Assert.True(BossScene.RunUntil(() => hero.Life < 200));
         Assert.Equal(175, hero.Life);
         Assert.True(hero.IsFalling);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Boss5SlashesTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
+        Boss5StateMachine boss = Boss5(new Vector2(0.5f, 0f));
+        Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void Boss5ParriesTheNextPunchOnce10LifeIsLostAndCountersIt()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
+        Boss5StateMachine boss = Boss5(new Vector2(-0.6f, 0f), 3f);
+        EngineHost.Frame();
+        BossScene.Punch(hero);
+        Assert.Equal(145, boss.Life);
+        Assert.True(BossScene.RunUntil(() => boss.IsPerformingParry, 1f));
+        Assert.True(boss.ParryTrigger.enabled);
+
+        int heroLife = hero.Life;
+        BossScene.Punch(hero);
+        Assert.Equal(145, boss.Life);
+        Assert.True(boss.IsPerformingCounterAttack);
+        Assert.True(BossScene.RunUntil(() => hero.Life < heroLife, 2f), "no counter-attack");
+        Assert.True(BossScene.RunUntil(() => !boss.IsPerformingCounterAttack));
+        Assert.False(boss.ParryTrigger.enabled);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -107,7 +107,8 @@ public static class BossScene
     // One punch of the hero once he can act (a pad press), then the punch plays out.
     public static void Punch(PlayableChar hero)
     {
-        RunUntil(() => hero.IsControllable && Controller.In(hero.CharAnimator, "idle") && !hero.IsHit && !hero.IsFalling && !hero.IsFallingFromAir, 4f);
+        RunUntil(() => hero.IsControllable && Controller.In(hero.CharAnimator, "idle") && !hero.IsHit && !hero.IsFalling && !hero.IsFallingFromAir
+            && hero.CharAnimator.GetFloat("punchRecover") <= 0f, 4f);
         EngineHost.SetPadControl(0, "Action3", 1f);
         EngineHost.Frame();
         EngineHost.SetPadControl(0, "Action3", 0f);
