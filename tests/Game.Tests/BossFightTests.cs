@@ -212,6 +212,79 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
+    // Boss 6's art faces right (its body is mirrored from the others), it carries weapon 1 in
+    // hand ("weapon" under "animator") and finds the bigger ones it fetches in "boss6WeaponsModels".
+    internal static Boss6StateMachine Boss6(Vector2 position)
+    {
+        GameObject models = new GameObject("boss6WeaponsModels");
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject model = BossScene.Child(models, "weapon" + i);
+            model.AddComponent<BoxCollider2D>().enabled = false;
+            BossScene.Child(model, "sprite").AddComponent<SpriteRenderer>();
+            BossScene.Box(model, "ground", Vector2.zero, new Vector2(0.6f, 0.1f));
+            BossScene.Box(model, "pickUp", Vector2.zero, new Vector2(0.6f, 0.2f), false);
+            model.AddComponent<WeaponOnTheGround>().WeaponType = i;
+        }
+        Boss6StateMachine boss = BossScene.LayOutBoss<Boss6StateMachine, Boss6TriggerHandler, Boss6DetectionHandler>("boss6_wrapper", position, b =>
+        {
+            b._furyGiven = 100;
+            b._weaponCarried = 1;
+            b.fulguroFootCD = b.jumpSlashCD = 60f; // its flying kick and jump slash kept for later
+            b.combosSize = new[] { 1 };
+            foreach (string part in new[] { "kickTrigger", "punchTrigger" })
+            {
+                BoxCollider2D box = BossScene.Part(b.transform.parent.gameObject, part);
+                box.offset = new Vector2(-box.offset.x, box.offset.y);
+            }
+            BoxCollider2D weapon = BossScene.Box(b.gameObject, "weapon", Vector2.zero, new Vector2(0.5f, 0.2f), false, "EnemyWeapon");
+            weapon.transform.localPosition = new Vector3(0.5f, 0.8f, 0f);
+            weapon.gameObject.AddComponent<SpriteRenderer>();
+            weapon.gameObject.AddComponent<Weapon>();
+        });
+        new BossScene.Controller(boss.CharAnimator, "idle")
+            .State("idle", new Boss6Idle())
+            .State("hit", new EnemyHit())
+            .State("fall", new Boss6Fall(), new EnemyFall(), new BossFallToDieSound())
+            .State("fallFromAir", new Boss6FallFromAir(), new EnemyFall(), new BossFallToDieSound())
+            .State("standUp", new Stand(), new EnemyStand(), new Boss6Stand())
+            .State("die", new Boss6Die())
+            .State("weaponPunch", new Boss6WeaponPunch())
+            .State("run", new Boss6Run())
+            .State("dashKick", new Boss6DashKick())
+            .State("fulgurofoot", new Boss6Fulgurofoot(), new BossScene.HitBox("kickTrigger"))
+            .State("jump", new Boss6Jump())
+            .State("weapon_jumpSlashStartup", new Boss6Jump(), new Boss6JumpSlash(), new BossScene.HitBox("kickTrigger"))
+            .State("weapon_jump_recover", new JumpRecover(), new BossScene.Clip(a => a.SetFloat("vitesseX", 0f)))
+            .On("die", "gone", a => T(a) > 0.5f)
+            .On(null, "die", a => a.GetBool("die") && !BossScene.Controller.In(a, "gone"))
+            .On(null, "fall", a => a.GetBool("fall") && !a.GetBool("die"))
+            .On(null, "fallFromAir", a => a.GetBool("fallFromAir") && !a.GetBool("die"))
+            .On("fall", "standUp", a => a.GetBool("standUp"))
+            .On("fallFromAir", "standUp", a => a.GetBool("standUp"))
+            .On("standUp", "idle", a => T(a) > 0.3f)
+            .On(null, "hit", a => a.GetBool("hit"))
+            .On("hit", "fall", a => a.GetInteger("life") <= 0)
+            .On("hit", "idle", a => T(a) > 0.3f)
+            .On("idle", "run", a => a.GetInteger("dashState") != 0)
+            .On("walk", "run", a => a.GetInteger("dashState") != 0)
+            .On("run", "dashKick", a => a.GetBool("kick"))
+            .On("dashKick", "idle", a => T(a) > 0.6f)
+            .On("idle", "fulgurofoot", a => a.GetBool("fulgurofoot"))
+            .On("walk", "fulgurofoot", a => a.GetBool("fulgurofoot"))
+            .On("fulgurofoot", "idle", a => T(a) > 0.6f)
+            .On("idle", "jump", a => a.GetInteger("jumpPhase") == 1)
+            .On("walk", "jump", a => a.GetInteger("jumpPhase") == 1)
+            .On("weapon_jump_recover", "idle", a => T(a) > 0.3f)
+            .On("pickup_weapon", "idle", a => T(a) > 0.5f)
+            .On("idle", "weaponPunch", a => a.GetBool("punch"))
+            .On("walk", "weaponPunch", a => a.GetBool("punch"))
+            .On("weaponPunch", "idle", a => T(a) > 0.4f)
+            .On("idle", "walk", a => a.GetBool("walk"))
+            .On("walk", "idle", a => !a.GetBool("walk"));
+        return boss;
+    }
+
     // The common fight: the linker hands the boss the hero, it comes at him and lands its own
     // attack; his punches lower its life and its bar; at 0 it dies, pays fury and score, and
     // leaves the wave.
@@ -232,7 +305,7 @@ public class BossFightTests : EngineTest
 
         for (int i = 0; i < maxPunches && boss.Life > 0; i++) BossScene.Punch(hero);
         Assert.True(BossScene.RunUntil(() => !boss), "the boss did not die");
-        Assert.False(bar);
+        Assert.True(BossScene.RunUntil(() => !bar, 0.1f), "its life bar stayed");
         Assert.Equal(Mathf.Min(200, boss.FuryGiven), hero.FuryPoints);
         Assert.Equal(1, hero.KillingSerie);
         Assert.True(hero.Score >= 250);
@@ -332,6 +405,34 @@ public class BossFightTests : EngineTest
         Assert.True(BossScene.RunUntil(() => hero.Life < heroLife, 2f), "no counter-attack");
         Assert.True(BossScene.RunUntil(() => !boss.IsPerformingCounterAttack));
         Assert.False(boss.ParryTrigger.enabled);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Boss6StrikesTheHeroWithItsWeaponAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f), 100);
+        Boss6StateMachine boss = Boss6(new Vector2(0.5f, 0f));
+        Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void Boss6KnockedDownDropsItsWeaponThenDashesToTheEdgeForABiggerOne()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(1f, 0f), 100);
+        Boss6StateMachine boss = Boss6(new Vector2(3f, 0f));
+        EngineHost.Frame();
+        for (int i = 0; i < 20 && boss.Life >= 200; i++) BossScene.Punch(hero);
+        Assert.True(boss.IsFallingFromAir || boss.IsFalling);
+        Assert.Equal(0, boss.WeaponCarried);
+        Assert.NotNull(GameObject.Find("weapon1(Clone)"));
+
+        Assert.True(BossScene.RunUntil(() => boss.DashState == 1));
+        Assert.True(BossScene.RunUntil(() => boss.WeaponCarried != 0));
+        Assert.Equal(2, boss.WeaponCarried);
+        Assert.True(boss.WrapperPosition.x >= 4.5f);
+        Assert.True(BossScene.RunUntil(() => hero.Life < 200));
+        Assert.Equal(180, hero.Life);
         Assert.Empty(EngineHost.Exceptions);
     }
 
