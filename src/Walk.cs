@@ -77,7 +77,7 @@ public class Walk : StateMachineBehaviour
 
 
         // Resets the hurt box X offset each frame while its Y is kept.
-        player.HurtBoxTrigger.offset = new Vector2(-15.0f, player.HurtBoxTrigger.offset.y);
+        player.HurtBoxTrigger.offset = new Vector2(0f, player.HurtBoxTrigger.offset.y);
 
     }
 

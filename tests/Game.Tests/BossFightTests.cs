@@ -285,6 +285,61 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
+    // The General's fists are the "weaponTrigger" under its "animator", its first child.
+    internal static BossGeneralStateMachine General(Vector2 position)
+    {
+        BossGeneralStateMachine boss = BossScene.LayOutBoss<BossGeneralStateMachine, BossGeneralTriggerHandler, BossGeneralDetectionHandler>("bossGeneral_wrapper", position, b =>
+        {
+            b._attack = 20;
+            b._furyGiven = 100;
+            b.combosSize = new[] { 1 };
+            BoxCollider2D fists = BossScene.Box(b.gameObject, "weaponTrigger", new Vector2(-0.45f, 0.8f), new Vector2(0.4f, 0.3f), false, "EnemyWeapon");
+            fists.gameObject.AddComponent<SpriteRenderer>();
+            fists.gameObject.AddComponent<Weapon>();
+        });
+        BossScene.HitBox fists = new BossScene.HitBox("animator/weaponTrigger");
+        Common(boss, "idle", new BossGeneralIdle())
+            .State("fall", new BossGeneralFall())
+            .State("fallFromAir", new BossGeneralFall())
+            .State("fury", new BossGeneralFury())
+            .State("glissade", new BossGeneralGlissadeTriggerAdjustement())
+            .State("glissade_3recover", new BossGeneralGlissadeRecover())
+            .State("punch", new BossGeneralPunchActive(), new EnemyEndPunch(), fists)
+            .State("punchLoop1_start", new BossGeneralPunchActive())
+            .State("punchLoop_active", new BossGeneralPunchLoopActive(), fists)
+            .State("punchLoop_recover", new BossGeneralPunchLoopRecover())
+            .State("punchLoop_uppercut", new BossGeneralPunchLoopUppercutActive(), fists)
+            .State("dodge", new BossGeneralDodge())
+            .State("chargedKick", new BossGeneralChargedKick(), new BossScene.HitBox("kickTrigger"))
+            .State("antiAir", new BossGeneralAntiAir(), fists)
+            .On(null, "fury", a => a.GetBool("fury") && !a.GetBool("fall") && !a.GetBool("fallFromAir") && !a.GetBool("standUp"))
+            .On("fury", "idle", a => T(a) > 2f)
+            .On("idle", "glissade", a => a.GetBool("glissade"))
+            .On("walk", "glissade", a => a.GetBool("glissade"))
+            .On("glissade_3recover", "idle", a => T(a) > 0.3f)
+            .On("idle", "punchLoop1_start", a => a.GetBool("punch") && a.GetInteger("punchLoop") > 0)
+            .On("walk", "punchLoop1_start", a => a.GetBool("punch") && a.GetInteger("punchLoop") > 0)
+            .On("punchLoop1_start", "punchLoop_active", a => T(a) > 0.2f)
+            .On("punchLoop_active", "punchLoop_recover", a => T(a) > 0.2f)
+            .On("punchLoop_recover", "punchLoop_uppercut", a => T(a) > 0.1f && a.GetInteger("punchLoopState") == 3)
+            .On("punchLoop_recover", "idle", a => T(a) > 0.1f && a.GetInteger("punchLoopState") == 0)
+            .On("punchLoop_recover", "punchLoop_active", a => T(a) > 0.1f)
+            .On("punchLoop_uppercut", "idle", a => T(a) > 0.3f)
+            .On("idle", "punch", a => a.GetBool("punch"))
+            .On("walk", "punch", a => a.GetBool("punch"))
+            .On("punch", "idle", a => T(a) > 0.4f)
+            .On("idle", "dodge", a => a.GetBool("dodge"))
+            .On("walk", "dodge", a => a.GetBool("dodge"))
+            .On("dodge", "idle", a => T(a) > 0.5f)
+            .On("idle", "chargedKick", a => a.GetBool("chargedKick"))
+            .On("walk", "chargedKick", a => a.GetBool("chargedKick"))
+            .On("chargedKick", "idle", a => T(a) > 0.6f)
+            .On("idle", "antiAir", a => a.GetBool("antiAir"))
+            .On("walk", "antiAir", a => a.GetBool("antiAir"))
+            .On("antiAir", "idle", a => T(a) > 0.5f);
+        return boss;
+    }
+
     // The common fight: the linker hands the boss the hero, it comes at him and lands its own
     // attack; his punches lower its life and its bar; at 0 it dies, pays fury and score, and
     // leaves the wave.
@@ -433,6 +488,37 @@ public class BossFightTests : EngineTest
         Assert.True(boss.WrapperPosition.x >= 4.5f);
         Assert.True(BossScene.RunUntil(() => hero.Life < 200));
         Assert.Equal(180, hero.Life);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void GeneralSlidesIntoTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
+        BossGeneralStateMachine boss = General(new Vector2(1f, 0f));
+        Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void GeneralAtHalfLifeGoesIntoAnUntouchableFuryThenHitsHarder()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f), 100);
+        BossGeneralStateMachine boss = General(new Vector2(-0.6f, 0f));
+        EngineHost.Frame();
+        BossScene.Punch(hero);
+        Assert.Equal(100, boss.Life);
+        Assert.True(BossScene.RunUntil(() => BossScene.Controller.In(boss.CharAnimator, "fury")));
+        Assert.True(boss.Invincible);
+        BossScene.Approach(hero, boss);
+        BossScene.Punch(hero);
+        Assert.True(BossScene.Controller.In(boss.CharAnimator, "fury"));
+        Assert.Equal(100, boss.Life);
+
+        Assert.True(BossScene.RunUntil(() => boss.IsFuryOn));
+        Assert.False(boss.Fury);
+        int heroLife = hero.Life;
+        Assert.True(BossScene.RunUntil(() => hero.Life < heroLife));
+        Assert.Equal(heroLife - 30, hero.Life);
         Assert.Empty(EngineHost.Exceptions);
     }
 

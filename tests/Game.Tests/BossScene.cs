@@ -61,6 +61,7 @@ public static class BossScene
         PlayableChar player = moves.player1;
         new Controller(player.CharAnimator, "idle")
             .State("idle", new Idle())
+            .State("walk", new Walk())
             .State("punch", new PunchStart(), new Punch())
             .State("hit", new Hit())
             .State("fall", new Fall())
@@ -70,6 +71,9 @@ public static class BossScene
             .On(null, "fallFromAir", a => a.GetBool("fallFromAir"))
             .On(null, "hit", a => a.GetBool("hit"))
             .On("idle", "punch", a => a.GetBool("punch"))
+            .On("walk", "punch", a => a.GetBool("punch"))
+            .On("idle", "walk", a => a.GetBool("walk"))
+            .On("walk", "idle", a => !a.GetBool("walk"))
             .On("punch", "punch", a => a.GetBool("punch") && Controller.Time(a) > 0.3f)
             .On("punch", "idle", a => Controller.Time(a) > 0.3f)
             .On("hit", "idle", a => Controller.Time(a) > 0.3f)
@@ -113,6 +117,21 @@ public static class BossScene
         EngineHost.Frame();
         EngineHost.SetPadControl(0, "Action3", 0f);
         for (int i = 0; i < 24; i++) EngineHost.Frame();
+    }
+
+    // The hero walks (D-pad) up to the target until it is within reach, facing it.
+    public static void Approach(PlayableChar hero, Character target, float reach = 0.9f)
+    {
+        RunUntil(() =>
+        {
+            float dx = target.WrapperPosition.x - hero.WrapperPosition.x;
+            EngineHost.SetPadControl(0, "DPadRight", dx > reach ? 1f : 0f);
+            EngineHost.SetPadControl(0, "DPadLeft", dx < -reach ? 1f : 0f);
+            return Mathf.Abs(dx) <= reach;
+        }, 4f);
+        EngineHost.SetPadControl(0, "DPadRight", 0f);
+        EngineHost.SetPadControl(0, "DPadLeft", 0f);
+        EngineHost.Frame();
     }
 
     // Frames until the condition holds (at most the given seconds).
