@@ -310,7 +310,7 @@ public class FinalBossStateMachine : EnemyStateMachine
         }
 
         // Invincible for as long as any attack, the jump chain or the drug sequence is running.
-        Invincible = Drug || JumpPhase != 0 || ShockWave || EnergyBall || MeteorCall || JumpPhase != 0 || CharAnimator.GetInteger("jumpLoop") != 0;
+        Invincible = Drug || JumpPhase != 0 || ShockWave || EnergyBall || MeteorCall || CharAnimator.GetBool("drug") || CharAnimator.GetInteger("jumpLoop") != 0;
     }
 
     public override void LateUpdate()

@@ -340,6 +340,49 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
+    // The final boss as the last stage hands it over: in its first phase ("palier" 1), with its
+    // energy-ball launcher under its "animator" and the syringe of the scene.
+    internal static FinalBossStateMachine FinalBoss(Vector2 position)
+    {
+        new GameObject("seringue").AddComponent<Animator>();
+        GameObject ball = BossScene.Projectile("energyBall", 25);
+        FinalBossStateMachine boss = BossScene.LayOutBoss<FinalBossStateMachine, FinalBossTriggerHandler, EnemyDetectionHandler>("finalBoss_wrapper", position, b =>
+        {
+            b._attack = 20;
+            b._furyGiven = 100;
+            b.combosSize = new[] { 1 };
+            b.shockWaveCD = 60f; // its shock wave kept for later
+            b.energyBallCD = 1f;
+            b.GetComponent<Animator>().SetInteger("palier", 1);
+            Projectile launcher = BossScene.Child(b.gameObject, "energyBallLauncher").AddComponent<Projectile>();
+            launcher.projectile = ball;
+            launcher.projectileLocalPosition = new Vector3(-0.5f, 0.8f, 0f);
+            launcher.groundTriggerModifierY = -0.4f;
+        });
+        Projectile energyBall = boss.GetComponentInChildren<Projectile>();
+        Common(boss, "idle", new FinalBossIdle())
+            .State("hit", new FinalBossHit())
+            .State("fallFromAir", new FinalBossFallFromAir())
+            .State("standUp", new FinalBossStand())
+            .State("drug", new FinalBossDrug())
+            .State("energyBall", new FinalBossEnergyBallBehavior(), new BossScene.Clip(a => energyBall.LaunchProjectile = true, a => energyBall.LaunchProjectile = false))
+            .State("shockWave", new FinalBossShockWaveBehavior())
+            .State("punch", new EnemyPunch())
+            .On("idle", "drug", a => a.GetBool("drug"))
+            .On("walk", "drug", a => a.GetBool("drug"))
+            .On("drug", "idle", a => T(a) > 1.5f)
+            .On("idle", "energyBall", a => a.GetBool("energyBall"))
+            .On("walk", "energyBall", a => a.GetBool("energyBall"))
+            .On("energyBall", "idle", a => T(a) > 0.6f)
+            .On("idle", "shockWave", a => a.GetBool("shockWave"))
+            .On("walk", "shockWave", a => a.GetBool("shockWave"))
+            .On("shockWave", "idle", a => T(a) > 0.6f)
+            .On("idle", "punch", a => a.GetBool("punch"))
+            .On("walk", "punch", a => a.GetBool("punch"))
+            .On("punch", "idle", a => T(a) > 0.3f);
+        return boss;
+    }
+
     // The common fight: the linker hands the boss the hero, it comes at him and lands its own
     // attack; his punches lower its life and its bar; at 0 it dies, pays fury and score, and
     // leaves the wave.
@@ -519,6 +562,38 @@ public class BossFightTests : EngineTest
         int heroLife = hero.Life;
         Assert.True(BossScene.RunUntil(() => hero.Life < heroLife));
         Assert.Equal(heroLife - 30, hero.Life);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FinalBossThrowsAnEnergyBallAtTheHeroAndDiesUnderHisPunches()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f), 60);
+        FinalBossStateMachine boss = FinalBoss(new Vector2(1f, 0f));
+        Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    [Fact]
+    public void FinalBossKnockedDownTakesItsDrugUntouchableAndComesBackAPhaseStronger()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f), 60);
+        FinalBossStateMachine boss = FinalBoss(new Vector2(-0.6f, 0f));
+        EngineHost.Frame();
+        for (int i = 0; i < 10 && !boss.IsFallingFromAir; i++) BossScene.Punch(hero);
+        Assert.Equal(180, boss.Life);
+        Assert.True(BossScene.RunUntil(() => BossScene.Controller.In(boss.CharAnimator, "drug")));
+        EngineHost.Frame();
+        Assert.True(boss.Invincible);
+        BossScene.Approach(hero, boss);
+        BossScene.Punch(hero);
+        Assert.True(BossScene.Controller.In(boss.CharAnimator, "drug"));
+        Assert.Equal(180, boss.Life);
+
+        Assert.True(BossScene.RunUntil(() => !BossScene.Controller.In(boss.CharAnimator, "drug")));
+        Assert.Equal(2, boss.Palier);
+        Assert.Equal(24, boss.Attack);
+        EngineHost.Frame();
+        Assert.False(boss.Invincible);
         Assert.Empty(EngineHost.Exceptions);
     }
 
