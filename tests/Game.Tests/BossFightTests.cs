@@ -100,10 +100,11 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
-    internal static Boss3StateMachine Boss3(Vector2 position)
+    internal static Boss3StateMachine Boss3(Vector2 position, string name = "boss3flamen_wrapper", bool cinematic = false)
     {
-        Boss3StateMachine boss = BossScene.LayOutBoss<Boss3StateMachine, Boss3TriggerHandler, EnemyDetectionHandler>("boss3flamen_wrapper", position, b =>
+        Boss3StateMachine boss = BossScene.LayOutBoss<Boss3StateMachine, Boss3TriggerHandler, EnemyDetectionHandler>(name, position, b =>
         {
+            if (cinematic) b.gameObject.AddComponent<EnemyCinematic>().enabled = false;
             b._attack = 20;
             b._furyGiven = 100;
             b.combosSize = new[] { 1 };
@@ -594,6 +595,48 @@ public class BossFightTests : EngineTest
         Assert.Equal(24, boss.Attack);
         EngineHost.Frame();
         Assert.False(boss.Invincible);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // Stage 4_4: flamen fights alone until half its life; then the stage pauses the fight, scrolls
+    // and brings vearfer in beside it. The fight starts as the stage's earlier phases leave it: the
+    // hero playing since the walk-in (phase 0), flamen brought in (phase 8), dialogue and card done.
+    [Fact]
+    public void Boss3VearferEntersWhenFlamenIsAtHalfLife()
+    {
+        PlayableChar hero = BossScene.LayOutStage<CameraStage_4_4>(new Vector2(3.5f, 0f), 30, stage => stage.bossUI1 = stage.bossUI2 = BossScene.Prefab("bossCard"));
+        CameraStage_4_4 stage = (CameraStage_4_4)hero.cameraMoves;
+        Boss3StateMachine flamen = Boss3(new Vector2(5.5f, 0f), "boss3flamen_wrapper", true);
+        Boss3StateMachine vearfer = Boss3(new Vector2(6f, 1f), "boss3vearfer_wrapper", true);
+        for (int i = 0; i < 4; i++)
+            BossScene.LayOutBoss<RastaStateMachine, RastaTriggerHandler, EnemyDetectionHandler>("rasta" + i + "_wrapper", new Vector2(-3f + i, 2f), r =>
+            {
+                r.enabled = false;
+                r.gameObject.AddComponent<EnemyCinematic>().enabled = false;
+            });
+        BossScene.LifeBar(null, "BossUI_flamen");
+        BossScene.LifeBar(null, "BossUI_vearfer");
+        EngineHost.Frame();
+        Assert.False(vearfer.Wrapper.activeSelf);
+
+        stage.SwapToPlayMode();
+        flamen.Wrapper.SetActive(true);
+        flamen.CharAnimator.enabled = true;
+        flamen.RigidBody.simulated = true;
+        flamen.CharAnimator.SetInteger("bossMaxLife", flamen.Life);
+        BossScene.Linker.AddEnemy(flamen);
+        stage.playPhase = 14;
+        EngineHost.Frame();
+        Assert.Equal(15, stage.playPhase);
+        Assert.Equal(150, flamen.Life);
+
+        for (int i = 0; i < 40 && flamen.Life > 75; i++) BossScene.Punch(hero);
+        Assert.True(BossScene.RunUntil(() => stage.playPhase == 17, 2f));
+        Assert.False(vearfer.Wrapper.activeSelf);
+        Assert.True(BossScene.RunUntil(() => vearfer.Wrapper.activeSelf));
+        Assert.Equal(75, vearfer.CharAnimator.GetInteger("bossMaxLife"));
+        Assert.True(BossScene.RunUntil(() => stage.playPhase == 20));
+        Assert.Equal(2, BossScene.Linker.RemainingEnemies());
         Assert.Empty(EngineHost.Exceptions);
     }
 

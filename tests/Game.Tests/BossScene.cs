@@ -9,7 +9,12 @@ using UnityEngine.UI;
 public static class BossScene
 {
     // The hero faces right, idle and controllable, driven by pad 0; his punch hits hard.
-    public static PlayableChar LayOutStage(Vector2 heroPosition, int punchDamages = 30)
+    public static PlayableChar LayOutStage(Vector2 heroPosition, int punchDamages = 30) =>
+        LayOutStage<CameraMoves>(heroPosition, punchDamages);
+
+    // The same with the stage's own camera script.
+    public static PlayableChar LayOutStage<TCamera>(Vector2 heroPosition, int punchDamages, Action<TCamera> inspector = null)
+        where TCamera : CameraMoves
     {
         EnemiesToPlayersLinker.GamePaused = false;
         PlayableChar.FuryLaunched = null;
@@ -50,7 +55,8 @@ public static class BossScene
         camera.SetActive(false);
         camera.transform.position = new Vector3(0f, 0f, -10f);
         camera.AddComponent<Camera>();
-        CameraMoves moves = camera.AddComponent<CameraMoves>();
+        TCamera moves = camera.AddComponent<TCamera>();
+        inspector?.Invoke(moves);
         moves.sauvageonneObj = hero;
         moves.player1pos = heroPosition;
         moves.nextLevelName = "";
@@ -177,9 +183,9 @@ public static class BossScene
 
     // The boss HUD as the stage holds it: "BossUI" with the bar image ("BossLifeBar") that the
     // stage script hands the boss.
-    public static Image LifeBar(EnemyStateMachine boss)
+    public static Image LifeBar(EnemyStateMachine boss, string name = "BossUI")
     {
-        GameObject ui = new GameObject("BossUI");
+        GameObject ui = new GameObject(name);
         Child(ui, "BossName").AddComponent<Text>();
         GameObject bar = Child(ui, "BossLifeBar");
         bar.AddComponent<RectTransform>();
