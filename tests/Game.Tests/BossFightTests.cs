@@ -28,7 +28,7 @@ public class BossFightTests : EngineTest
             .On("idle", "walk", a => a.GetBool("walk"))
             .On("walk", "idle", a => !a.GetBool("walk"));
 
-    internal static Boss1StateMachine Boss1(Vector2 position, float crushingJumpCD = 4.5f)
+    static Boss1StateMachine Boss1(Vector2 position)
     {
         Boss1StateMachine boss = BossScene.LayOutBoss<Boss1StateMachine, Boss1TriggerHandler, Boss1DetectionHandler>("boss1_wrapper", position, b =>
         {
@@ -36,7 +36,6 @@ public class BossFightTests : EngineTest
             b._furyGiven = 100;
             b.combosType = new[] { "dashPunch" };
             b.combosSize = new[] { 1 };
-            b._crushingJumpCD = crushingJumpCD;
             BoxCollider2D landing = BossScene.Part(b.transform.parent.gameObject, "kickTrigger");
             landing.offset = new Vector2(0f, 0.3f);
             landing.size = new Vector2(1.2f, 0.6f);
@@ -54,7 +53,7 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
-    internal static Boss2StateMachine Boss2(Vector2 position)
+    static Boss2StateMachine Boss2(Vector2 position)
     {
         foreach ((string name, float y) in new[] { ("wallUp", -0.3f), ("wallDown", -2.7f) })
         {
@@ -100,7 +99,7 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
-    internal static Boss3StateMachine Boss3(Vector2 position, string name = "boss3flamen_wrapper", bool cinematic = false)
+    static Boss3StateMachine Boss3(Vector2 position, string name = "boss3flamen_wrapper", bool cinematic = false)
     {
         Boss3StateMachine boss = BossScene.LayOutBoss<Boss3StateMachine, Boss3TriggerHandler, EnemyDetectionHandler>(name, position, b =>
         {
@@ -133,7 +132,7 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
-    internal static Boss4StateMachine Yeti(Vector2 position)
+    static Boss4StateMachine Yeti(Vector2 position)
     {
         GameObject rock = BossScene.Projectile("rock", 25);
         Boss4StateMachine boss = BossScene.LayOutBoss<Boss4StateMachine, EnemyTriggerHandler, Boss4DetectionHandler>("boss4yeti_wrapper", position, b =>
@@ -155,7 +154,6 @@ public class BossFightTests : EngineTest
             .State("hit", new YetiHit())
             .State("punchStartup", new YetiPunchStartup())
             .State("punch", new YetiPunch())
-            .State("launchRock", new BossScene.Clip(null))
             .State("walkWithRock", new YetiWalkWithRock())
             .State("launchRockActive", new YetiLaunchRockActive(), new BossScene.Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false))
             .On("idle", "punchStartup", a => a.GetBool("punch"))
@@ -170,7 +168,7 @@ public class BossFightTests : EngineTest
         return boss;
     }
 
-    internal static Boss5StateMachine Boss5(Vector2 position, float firstSlashAfter = 0f)
+    static Boss5StateMachine Boss5(Vector2 position, float firstSlashAfter = 0f)
     {
         Boss5StateMachine boss = BossScene.LayOutBoss<Boss5StateMachine, Boss5TriggerHandler, Boss5DetectionHandler>("boss5_wrapper", position, b =>
         {
@@ -215,7 +213,7 @@ public class BossFightTests : EngineTest
 
     // Boss 6's art faces right (its body is mirrored from the others), it carries weapon 1 in
     // hand ("weapon" under "animator") and finds the bigger ones it fetches in "boss6WeaponsModels".
-    internal static Boss6StateMachine Boss6(Vector2 position)
+    static Boss6StateMachine Boss6(Vector2 position)
     {
         GameObject models = new GameObject("boss6WeaponsModels");
         for (int i = 1; i <= 3; i++)
@@ -287,7 +285,7 @@ public class BossFightTests : EngineTest
     }
 
     // The General's fists are the "weaponTrigger" under its "animator", its first child.
-    internal static BossGeneralStateMachine General(Vector2 position)
+    static BossGeneralStateMachine General(Vector2 position)
     {
         BossGeneralStateMachine boss = BossScene.LayOutBoss<BossGeneralStateMachine, BossGeneralTriggerHandler, BossGeneralDetectionHandler>("bossGeneral_wrapper", position, b =>
         {
@@ -343,7 +341,7 @@ public class BossFightTests : EngineTest
 
     // The final boss as the last stage hands it over: in its first phase ("palier" 1), with its
     // energy-ball launcher under its "animator" and the syringe of the scene.
-    internal static FinalBossStateMachine FinalBoss(Vector2 position)
+    static FinalBossStateMachine FinalBoss(Vector2 position)
     {
         new GameObject("seringue").AddComponent<Animator>();
         GameObject ball = BossScene.Projectile("energyBall", 25);
@@ -449,11 +447,76 @@ public class BossFightTests : EngineTest
     }
 
     [Fact]
+    public void Boss2BelowHalfLifeFetchesItsWeaponUntouchableThenTeleportsEvery20LifeLost()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(5.5f, -1.5f));
+        Boss2StateMachine boss = Boss2(new Vector2(7.5f, -1.2f));
+        EngineHost.Frame();
+        for (int i = 0; i < 40 && boss.Life >= 90; i++) BossScene.Punch(hero);
+        Assert.Equal(60, boss.Life);
+        Assert.True(BossScene.RunUntil(() => !boss.HurtBoxTrigger.enabled));
+        Assert.False(boss.GetComponent<EnemyTriggerHandler>().enabled);
+
+        Assert.True(BossScene.RunUntil(() => boss.BossPhase == 1));
+        Assert.Equal(new Vector2(7f, -1.5f), boss.WrapperPosition2D);
+        Assert.Equal(20, boss.Attack);
+        Assert.True(boss.HurtBoxTrigger.enabled);
+
+        Assert.True(BossScene.RunUntil(() => boss.TeleportPhase != 0));
+        Assert.True(BossScene.RunUntil(() => boss.TeleportPhase == 0));
+        Assert.True(boss.WrapperPosition.x < 0f);
+        Assert.Equal(40, boss.nextPalier);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void Boss3SlidesIntoTheHeroAndDiesUnderHisPunches()
     {
         PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
         Boss3StateMachine boss = Boss3(new Vector2(1f, 0f));
         Fight(hero, boss, BossScene.LifeBar(boss));
+    }
+
+    // Stage 4_4: flamen fights alone until half its life; then the stage pauses the fight, scrolls
+    // and brings vearfer in beside it. The fight starts as the stage's earlier phases leave it: the
+    // hero playing since the walk-in (phase 0), flamen brought in (phase 8), dialogue and card done.
+    [Fact]
+    public void Boss3VearferEntersWhenFlamenIsAtHalfLife()
+    {
+        PlayableChar hero = BossScene.LayOutStage<CameraStage_4_4>(new Vector2(3.5f, 0f), 30, stage => stage.bossUI1 = stage.bossUI2 = BossScene.Prefab("bossCard"));
+        CameraStage_4_4 stage = (CameraStage_4_4)hero.cameraMoves;
+        Boss3StateMachine flamen = Boss3(new Vector2(5.5f, 0f), "boss3flamen_wrapper", true);
+        Boss3StateMachine vearfer = Boss3(new Vector2(6f, 1f), "boss3vearfer_wrapper", true);
+        for (int i = 0; i < 4; i++)
+            BossScene.LayOutBoss<RastaStateMachine, RastaTriggerHandler, EnemyDetectionHandler>("rasta" + i + "_wrapper", new Vector2(-3f + i, 2f), r =>
+            {
+                r.enabled = false;
+                r.gameObject.AddComponent<EnemyCinematic>().enabled = false;
+            });
+        BossScene.LifeBar(null, "BossUI_flamen");
+        BossScene.LifeBar(null, "BossUI_vearfer");
+        EngineHost.Frame();
+        Assert.False(vearfer.Wrapper.activeSelf);
+
+        stage.SwapToPlayMode();
+        flamen.Wrapper.SetActive(true);
+        flamen.CharAnimator.enabled = true;
+        flamen.RigidBody.simulated = true;
+        flamen.CharAnimator.SetInteger("bossMaxLife", flamen.Life);
+        BossScene.Linker.AddEnemy(flamen);
+        stage.playPhase = 14;
+        EngineHost.Frame();
+        Assert.Equal(15, stage.playPhase);
+        Assert.Equal(150, flamen.Life);
+
+        for (int i = 0; i < 40 && flamen.Life > 75; i++) BossScene.Punch(hero);
+        Assert.True(BossScene.RunUntil(() => stage.playPhase == 17, 2f));
+        Assert.False(vearfer.Wrapper.activeSelf);
+        Assert.True(BossScene.RunUntil(() => vearfer.Wrapper.activeSelf));
+        Assert.Equal(75, vearfer.CharAnimator.GetInteger("bossMaxLife"));
+        Assert.True(BossScene.RunUntil(() => stage.playPhase == 20));
+        Assert.Equal(2, BossScene.Linker.RemainingEnemies());
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -595,71 +658,6 @@ public class BossFightTests : EngineTest
         Assert.Equal(24, boss.Attack);
         EngineHost.Frame();
         Assert.False(boss.Invincible);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    // Stage 4_4: flamen fights alone until half its life; then the stage pauses the fight, scrolls
-    // and brings vearfer in beside it. The fight starts as the stage's earlier phases leave it: the
-    // hero playing since the walk-in (phase 0), flamen brought in (phase 8), dialogue and card done.
-    [Fact]
-    public void Boss3VearferEntersWhenFlamenIsAtHalfLife()
-    {
-        PlayableChar hero = BossScene.LayOutStage<CameraStage_4_4>(new Vector2(3.5f, 0f), 30, stage => stage.bossUI1 = stage.bossUI2 = BossScene.Prefab("bossCard"));
-        CameraStage_4_4 stage = (CameraStage_4_4)hero.cameraMoves;
-        Boss3StateMachine flamen = Boss3(new Vector2(5.5f, 0f), "boss3flamen_wrapper", true);
-        Boss3StateMachine vearfer = Boss3(new Vector2(6f, 1f), "boss3vearfer_wrapper", true);
-        for (int i = 0; i < 4; i++)
-            BossScene.LayOutBoss<RastaStateMachine, RastaTriggerHandler, EnemyDetectionHandler>("rasta" + i + "_wrapper", new Vector2(-3f + i, 2f), r =>
-            {
-                r.enabled = false;
-                r.gameObject.AddComponent<EnemyCinematic>().enabled = false;
-            });
-        BossScene.LifeBar(null, "BossUI_flamen");
-        BossScene.LifeBar(null, "BossUI_vearfer");
-        EngineHost.Frame();
-        Assert.False(vearfer.Wrapper.activeSelf);
-
-        stage.SwapToPlayMode();
-        flamen.Wrapper.SetActive(true);
-        flamen.CharAnimator.enabled = true;
-        flamen.RigidBody.simulated = true;
-        flamen.CharAnimator.SetInteger("bossMaxLife", flamen.Life);
-        BossScene.Linker.AddEnemy(flamen);
-        stage.playPhase = 14;
-        EngineHost.Frame();
-        Assert.Equal(15, stage.playPhase);
-        Assert.Equal(150, flamen.Life);
-
-        for (int i = 0; i < 40 && flamen.Life > 75; i++) BossScene.Punch(hero);
-        Assert.True(BossScene.RunUntil(() => stage.playPhase == 17, 2f));
-        Assert.False(vearfer.Wrapper.activeSelf);
-        Assert.True(BossScene.RunUntil(() => vearfer.Wrapper.activeSelf));
-        Assert.Equal(75, vearfer.CharAnimator.GetInteger("bossMaxLife"));
-        Assert.True(BossScene.RunUntil(() => stage.playPhase == 20));
-        Assert.Equal(2, BossScene.Linker.RemainingEnemies());
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void Boss2BelowHalfLifeFetchesItsWeaponUntouchableThenTeleportsEvery20LifeLost()
-    {
-        PlayableChar hero = BossScene.LayOutStage(new Vector2(5.5f, -1.5f));
-        Boss2StateMachine boss = Boss2(new Vector2(7.5f, -1.2f));
-        EngineHost.Frame();
-        for (int i = 0; i < 40 && boss.Life >= 90; i++) BossScene.Punch(hero);
-        Assert.Equal(60, boss.Life);
-        Assert.True(BossScene.RunUntil(() => !boss.HurtBoxTrigger.enabled));
-        Assert.False(boss.GetComponent<EnemyTriggerHandler>().enabled);
-
-        Assert.True(BossScene.RunUntil(() => boss.BossPhase == 1));
-        Assert.Equal(new Vector2(7f, -1.5f), boss.WrapperPosition2D);
-        Assert.Equal(20, boss.Attack);
-        Assert.True(boss.HurtBoxTrigger.enabled);
-
-        Assert.True(BossScene.RunUntil(() => boss.TeleportPhase != 0));
-        Assert.True(BossScene.RunUntil(() => boss.TeleportPhase == 0));
-        Assert.True(boss.WrapperPosition.x < 0f);
-        Assert.Equal(40, boss.nextPalier);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
