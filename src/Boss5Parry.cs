@@ -20,9 +20,6 @@ public class Boss5Parry : StateMachineBehaviour {
 		boss5.DefineWhatToDoNext();
 
 		boss5.ParryTrigger.enabled = false;
-		// The parry took the wrapper body out of physics; the counter's hit needs its ground
-		// trigger back.
-		boss5.RigidBody.simulated = true;
 
 		boss5.IsControllable = true;
 	}
