@@ -138,8 +138,8 @@ namespace UnityEngine
             if (!mb.awoken)
             {
                 mb.awoken = true;
-                unstarted.Add(mb);
                 Send(mb, "Awake");
+                unstarted.Add(mb);   // after Awake, as the engine queues Start: objects made in Awake start first
             }
             if (mb.enabledFlag && !mb.enabledState && !mb.destroyed && mb.owner.ActiveInHierarchy)
             {
