@@ -12,7 +12,11 @@ public static class EnemyScene
     // Globals, save, "UI" (with the kill-streak message that scores kills), "goImg",
     // "GuardianSoundFXManager", then the camera, which instantiates
     // the hero at heroPosition. The hero faces right, idle and controllable, driven by pad 0.
-    public static PlayableChar LayOutStage(Vector2 heroPosition, int punchDamages = 3)
+    public static PlayableChar LayOutStage(Vector2 heroPosition, int punchDamages = 3) => LayOutStage<CameraMoves>(heroPosition, punchDamages);
+
+    // The same with the stage script T on the camera; stage (before the camera wakes) sets its
+    // inspector fields and lays out the stage's objects.
+    public static PlayableChar LayOutStage<T>(Vector2 heroPosition, int punchDamages = 3, Action<T> stage = null) where T : CameraMoves
     {
         EnemiesToPlayersLinker.GamePaused = false;
         PlayableChar.FuryLaunched = null;
@@ -54,12 +58,13 @@ public static class EnemyScene
         camera.SetActive(false);
         camera.transform.position = new Vector3(0f, 0f, -10f);
         camera.AddComponent<Camera>();
-        CameraMoves moves = camera.AddComponent<CameraMoves>();
+        T moves = camera.AddComponent<T>();
         moves.sauvageonneObj = hero;
         moves.player1pos = heroPosition;
         moves.nextLevelName = "";
         moves.constitutionBonusForLevel = 10;
         camera.AddComponent<EnemiesToPlayersLinker>();
+        stage?.Invoke(moves);
         EngineHost.ConnectPad(0, "Pad");
         camera.SetActive(true);
 
@@ -178,7 +183,8 @@ public static class EnemyScene
     // layer 11) with the triggers Character and the state machine find ("detectionTrigger" with
     // the detection handler D), "audio" children, and the "animator" child (tag "enemy") with the
     // state machine T, the trigger handler H and its sounds. Its art faces left (facing -1) or right.
-    public static T LayOutEnemy<T, H, D>(string name, Vector2 position, Action<T> inspector = null, float facing = -1f)
+    // Under an inactive prefabs holder it is a prefab the code instantiates.
+    public static T LayOutEnemy<T, H, D>(string name, Vector2 position, Action<T> inspector = null, float facing = -1f, Transform prefabs = null)
         where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
     {
         GameObject wrapper = Body(name, 11, "enemyHit", facing, out GameObject animatorGO);
@@ -198,6 +204,7 @@ public static class EnemyScene
         animatorGO.AddComponent<H>();
         inspector?.Invoke(machine);
         wrapper.transform.position = position;
+        wrapper.transform.parent = prefabs;
         wrapper.SetActive(true);
         return machine;
     }
