@@ -16,8 +16,6 @@ public static class BossScene
     public static PlayableChar LayOutStage<TCamera>(Vector2 heroPosition, int punchDamages, Action<TCamera> inspector = null)
         where TCamera : CameraMoves
     {
-        EnemiesToPlayersLinker.GamePaused = false;
-        PlayableChar.FuryLaunched = null;
         GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
         global.currentSaveData = new SaveData("Campagne1Player", 1);
         global.currentSaveData.SetModels(1);

@@ -18,8 +18,6 @@ public static class EnemyScene
     // inspector fields and lays out the stage's objects.
     public static PlayableChar LayOutStage<T>(Vector2 heroPosition, int punchDamages = 3, Action<T> stage = null) where T : CameraMoves
     {
-        EnemiesToPlayersLinker.GamePaused = false;
-        PlayableChar.FuryLaunched = null;
         GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
         global.currentSaveData = new SaveData("Campagne1Player", 1);
         global.currentSaveData.SetModels(1);
@@ -209,19 +207,6 @@ public static class EnemyScene
         return machine;
     }
 
-    // A boss as its prefab (LayOutEnemy) and the stage's boss life bar ("BossUI" and its
-    // "BossLifeBar" image) pointed at it.
-    public static T LayOutBoss<T, H, D>(string name, Vector2 position, out Image lifeBar, Action<T> inspector = null, float facing = -1f)
-        where T : EnemyStateMachine where H : MonoBehaviour where D : MonoBehaviour
-    {
-        T boss = LayOutEnemy<T, H, D>(name, position, inspector, facing);
-        GameObject bar = Child(new GameObject("BossUI"), "BossLifeBar");
-        bar.AddComponent<RectTransform>();
-        lifeBar = bar.AddComponent<Image>();
-        bar.AddComponent<BossLifeBar>().boss = boss;
-        return boss;
-    }
-
     // The transitions every enemy's controller has: idle, punch combo, hit, falls, stand-up, death.
     public static Transitions Fighter(EnemyStateMachine enemy) =>
         new Transitions(enemy.CharAnimator, "idle")
@@ -277,27 +262,6 @@ public static class EnemyScene
         hurt.isTrigger = true;
         return wrapper;
     }
-
-    // A Projectile on the enemy (its launch keyed by the throw clip) with the thrown object's
-    // prefab: tag "weaponThrown", a trigger and its ground trigger child, LaunchedProjectile.
-    public static Projectile Thrower(EnemyStateMachine enemy, Vector3 from)
-    {
-        GameObject thrown = Prefab("thrown");
-        thrown.tag = "weaponThrown";
-        thrown.AddComponent<SpriteRenderer>();
-        BoxCollider2D body = thrown.AddComponent<BoxCollider2D>();
-        body.isTrigger = true;
-        body.size = new Vector2(0.3f, 0.2f);
-        Box(thrown, "groundTrigger", Vector2.zero, new Vector2(0.3f, 0.1f));
-        thrown.AddComponent<LaunchedProjectile>();
-        Projectile thrower = enemy.gameObject.AddComponent<Projectile>();
-        thrower.projectile = thrown;
-        thrower.projectileLocalPosition = from;
-        thrower.groundTriggerModifierY = -0.2f;
-        return thrower;
-    }
-
-    public static Clip Launch() => new Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false);
 
     // A prefab the code instantiates: an object kept under an inactive holder, so only copies run.
     public static GameObject Prefab(string name)

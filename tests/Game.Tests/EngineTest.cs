@@ -17,6 +17,7 @@ public abstract class EngineTest : IDisposable
         // The game's own static state, as a fresh start has it.
         EnemiesToPlayersLinker.GamePaused = false;
         PlayableChar.FuryLaunched = null;
+        EnemyStateMachine.AnEnemyTurningAround = EnemyStateMachine.unEnemyTraverse = false;
     }
 
     // Runs frames of 1/60 s of game time.

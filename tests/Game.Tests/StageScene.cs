@@ -19,11 +19,6 @@ public static class StageScene
     // The stage: T on the Main Camera with its inspector values; the heroes spawn from the save.
     public static T LayOut<T>(SaveData save, Vector2 player1pos, float limitRight) where T : CameraMoves
     {
-        // Statics of the game that a fresh run starts with (CameraHome resets the pause flag).
-        EnemiesToPlayersLinker.GamePaused = false;
-        PlayableChar.FuryLaunched = null;
-        EnemyStateMachine.AnEnemyTurningAround = EnemyStateMachine.unEnemyTraverse = false;
-
         Global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
         Global.currentSaveData = save;
 
