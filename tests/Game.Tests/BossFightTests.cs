@@ -4,11 +4,11 @@ using Xunit;
 
 public class BossFightTests : EngineTest
 {
-    static float T(Animator a) => BossScene.Controller.Time(a);
+    static float T(Animator a) => Transitions.Time(a);
 
     // What every boss controller shares: hit, falls, stand-up, death, and the walk.
-    static BossScene.Controller Common(EnemyStateMachine boss, string entry, StateMachineBehaviour idle, StateMachineBehaviour dieSound = null) =>
-        new BossScene.Controller(boss.CharAnimator, entry)
+    static Transitions Common(EnemyStateMachine boss, string entry, StateMachineBehaviour idle, StateMachineBehaviour dieSound = null) =>
+        new Transitions(boss.CharAnimator, entry)
             .State("idle", idle)
             .State("hit", new EnemyHit())
             .State("fall", new Fall(), new EnemyFall(), dieSound ?? new BossFallToDieSound())
@@ -16,7 +16,7 @@ public class BossFightTests : EngineTest
             .State("standUp", new Stand(), new EnemyStand())
             .State("die", new EnemyDie())
             .On("die", "gone", a => T(a) > 0.5f)
-            .On(null, "die", a => a.GetBool("die") && !BossScene.Controller.In(a, "gone"))
+            .On(null, "die", a => a.GetBool("die") && !Transitions.In(a, "gone"))
             .On(null, "fall", a => a.GetBool("fall") && !a.GetBool("die"))
             .On(null, "fallFromAir", a => a.GetBool("fallFromAir") && !a.GetBool("die"))
             .On("fall", "standUp", a => a.GetBool("standUp"))
@@ -76,7 +76,7 @@ public class BossFightTests : EngineTest
         });
         Common(boss, "idle", new EnemyIdle())
             .State("idle", new Boss2Idle())
-            .State("throw", new Boss2Throw(), new BossScene.Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false))
+            .State("throw", new Boss2Throw(), new Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false))
             .State("weaponPunchStart", new Boss2WeaponPunchStart())
             .State("weaponPunch", new Boss2WeaponPunch(), new BossScene.HitBox("punchTrigger"))
             .State("pickUpWeapon", new PickUpWeapon())
@@ -90,10 +90,10 @@ public class BossFightTests : EngineTest
             .On("walk", "weaponPunchStart", a => a.GetBool("punch") && a.GetInteger("bossPhase") == 1)
             .On("weaponPunchStart", "weaponPunch", a => T(a) > 0.3f)
             .On("weaponPunch", "idle", a => T(a) > 0.4f)
-            .On(null, "pickUpWeapon", a => a.GetBool("weaponPickUp") && !BossScene.Controller.In(a, "changeStance"))
+            .On(null, "pickUpWeapon", a => a.GetBool("weaponPickUp") && !Transitions.In(a, "changeStance"))
             .On("pickUpWeapon", "changeStance", a => T(a) > 0.5f)
             .On("changeStance", "idle", a => T(a) > 0.5f)
-            .On(null, "fadeOut", a => a.GetInteger("teleportPhase") == 1 && !BossScene.Controller.In(a, "fadeIn"))
+            .On(null, "fadeOut", a => a.GetInteger("teleportPhase") == 1 && !Transitions.In(a, "fadeIn"))
             .On("fadeOut", "fadeIn", a => T(a) > 0.5f)
             .On("fadeIn", "idle", a => T(a) > 0.5f);
         return boss;
@@ -155,7 +155,7 @@ public class BossFightTests : EngineTest
             .State("punchStartup", new YetiPunchStartup())
             .State("punch", new YetiPunch())
             .State("walkWithRock", new YetiWalkWithRock())
-            .State("launchRockActive", new YetiLaunchRockActive(), new BossScene.Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false))
+            .State("launchRockActive", new YetiLaunchRockActive(), new Clip(a => a.GetComponent<Projectile>().LaunchProjectile = true, a => a.GetComponent<Projectile>().LaunchProjectile = false))
             .On("idle", "punchStartup", a => a.GetBool("punch"))
             .On("walk", "punchStartup", a => a.GetBool("punch"))
             .On("punchStartup", "punch", a => T(a) > 0.3f)
@@ -241,7 +241,7 @@ public class BossFightTests : EngineTest
             weapon.gameObject.AddComponent<SpriteRenderer>();
             weapon.gameObject.AddComponent<Weapon>();
         });
-        new BossScene.Controller(boss.CharAnimator, "idle")
+        new Transitions(boss.CharAnimator, "idle")
             .State("idle", new Boss6Idle())
             .State("hit", new EnemyHit())
             .State("fall", new Boss6Fall(), new EnemyFall(), new BossFallToDieSound())
@@ -254,9 +254,9 @@ public class BossFightTests : EngineTest
             .State("fulgurofoot", new Boss6Fulgurofoot(), new BossScene.HitBox("kickTrigger"))
             .State("jump", new Boss6Jump())
             .State("weapon_jumpSlashStartup", new Boss6Jump(), new Boss6JumpSlash(), new BossScene.HitBox("kickTrigger"))
-            .State("weapon_jump_recover", new JumpRecover(), new BossScene.Clip(a => a.SetFloat("vitesseX", 0f)))
+            .State("weapon_jump_recover", new JumpRecover(), new Clip(a => a.SetFloat("vitesseX", 0f)))
             .On("die", "gone", a => T(a) > 0.5f)
-            .On(null, "die", a => a.GetBool("die") && !BossScene.Controller.In(a, "gone"))
+            .On(null, "die", a => a.GetBool("die") && !Transitions.In(a, "gone"))
             .On(null, "fall", a => a.GetBool("fall") && !a.GetBool("die"))
             .On(null, "fallFromAir", a => a.GetBool("fallFromAir") && !a.GetBool("die"))
             .On("fall", "standUp", a => a.GetBool("standUp"))
@@ -364,7 +364,7 @@ public class BossFightTests : EngineTest
             .State("fallFromAir", new FinalBossFallFromAir())
             .State("standUp", new FinalBossStand())
             .State("drug", new FinalBossDrug())
-            .State("energyBall", new FinalBossEnergyBallBehavior(), new BossScene.Clip(a => energyBall.LaunchProjectile = true, a => energyBall.LaunchProjectile = false))
+            .State("energyBall", new FinalBossEnergyBallBehavior(), new Clip(a => energyBall.LaunchProjectile = true, a => energyBall.LaunchProjectile = false))
             .State("shockWave", new FinalBossShockWaveBehavior())
             .State("punch", new EnemyPunch())
             .On("idle", "drug", a => a.GetBool("drug"))
@@ -429,7 +429,7 @@ public class BossFightTests : EngineTest
         Assert.True(BossScene.RunUntil(() => hero.Life < 200), "the landing missed the hero");
         Assert.True(hero.IsFallingFromAir || hero.IsFalling);
         BossScene.Punch(hero);
-        Assert.True(BossScene.Controller.In(boss.CharAnimator, "crushingJump_recover"));
+        Assert.True(Transitions.In(boss.CharAnimator, "crushingJump_recover"));
         Assert.Equal(220, boss.Life);
 
         Assert.True(BossScene.RunUntil(() => !boss.Invincible));
@@ -614,11 +614,11 @@ public class BossFightTests : EngineTest
         EngineHost.Frame();
         BossScene.Punch(hero);
         Assert.Equal(100, boss.Life);
-        Assert.True(BossScene.RunUntil(() => BossScene.Controller.In(boss.CharAnimator, "fury")));
+        Assert.True(BossScene.RunUntil(() => Transitions.In(boss.CharAnimator, "fury")));
         Assert.True(boss.Invincible);
         BossScene.Approach(hero, boss);
         BossScene.Punch(hero);
-        Assert.True(BossScene.Controller.In(boss.CharAnimator, "fury"));
+        Assert.True(Transitions.In(boss.CharAnimator, "fury"));
         Assert.Equal(100, boss.Life);
 
         Assert.True(BossScene.RunUntil(() => boss.IsFuryOn));
@@ -645,15 +645,15 @@ public class BossFightTests : EngineTest
         EngineHost.Frame();
         for (int i = 0; i < 10 && !boss.IsFallingFromAir; i++) BossScene.Punch(hero);
         Assert.Equal(180, boss.Life);
-        Assert.True(BossScene.RunUntil(() => BossScene.Controller.In(boss.CharAnimator, "drug")));
+        Assert.True(BossScene.RunUntil(() => Transitions.In(boss.CharAnimator, "drug")));
         EngineHost.Frame();
         Assert.True(boss.Invincible);
         BossScene.Approach(hero, boss);
         BossScene.Punch(hero);
-        Assert.True(BossScene.Controller.In(boss.CharAnimator, "drug"));
+        Assert.True(Transitions.In(boss.CharAnimator, "drug"));
         Assert.Equal(180, boss.Life);
 
-        Assert.True(BossScene.RunUntil(() => !BossScene.Controller.In(boss.CharAnimator, "drug")));
+        Assert.True(BossScene.RunUntil(() => !Transitions.In(boss.CharAnimator, "drug")));
         Assert.Equal(2, boss.Palier);
         Assert.Equal(24, boss.Attack);
         EngineHost.Frame();

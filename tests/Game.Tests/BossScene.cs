@@ -63,7 +63,7 @@ public static class BossScene
         camera.SetActive(true);
 
         PlayableChar player = moves.player1;
-        new Controller(player.CharAnimator, "idle")
+        new Transitions(player.CharAnimator, "idle")
             .State("idle", new Idle())
             .State("walk", new Walk())
             .State("punch", new PunchStart(), new Punch())
@@ -78,10 +78,10 @@ public static class BossScene
             .On("walk", "punch", a => a.GetBool("punch"))
             .On("idle", "walk", a => a.GetBool("walk"))
             .On("walk", "idle", a => !a.GetBool("walk"))
-            .On("punch", "punch", a => a.GetBool("punch") && Controller.Time(a) > 0.3f)
-            .On("punch", "idle", a => Controller.Time(a) > 0.3f)
-            .On("hit", "idle", a => Controller.Time(a) > 0.3f)
-            .On("standUp", "idle", a => Controller.Time(a) > 0.3f)
+            .On("punch", "punch", a => a.GetBool("punch") && Transitions.Time(a) > 0.3f)
+            .On("punch", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("hit", "idle", a => Transitions.Time(a) > 0.3f)
+            .On("standUp", "idle", a => Transitions.Time(a) > 0.3f)
             .On(null, "standUp", a => a.GetBool("standUp"));
         return player;
     }
@@ -115,7 +115,7 @@ public static class BossScene
     // One punch of the hero once he can act (a pad press), then the punch plays out.
     public static void Punch(PlayableChar hero)
     {
-        RunUntil(() => hero.IsControllable && Controller.In(hero.CharAnimator, "idle") && !hero.IsHit && !hero.IsFalling && !hero.IsFallingFromAir
+        RunUntil(() => hero.IsControllable && Transitions.In(hero.CharAnimator, "idle") && !hero.IsHit && !hero.IsFalling && !hero.IsFallingFromAir
             && hero.CharAnimator.GetFloat("punchRecover") <= 0f, 4f);
         EngineHost.SetPadControl(0, "Action3", 1f);
         EngineHost.Frame();
@@ -246,50 +246,6 @@ public static class BossScene
         return box;
     }
 
-    // The part of an animator controller (an engine asset) that a test plays: the game's behaviours
-    // attached to states, and transitions on the parameters the code sets, taken at each frame's start.
-    public sealed class Controller
-    {
-        readonly Animator animator;
-        readonly List<(string from, string to, Func<Animator, bool> when)> rules = new List<(string, string, Func<Animator, bool>)>();
-
-        public Controller(Animator animator, string entry)
-        {
-            this.animator = animator;
-            animator.Play(entry);
-            EngineHost.BeforeUpdate += Step;
-        }
-
-        public Controller State(string name, params StateMachineBehaviour[] behaviours)
-        {
-            foreach (StateMachineBehaviour behaviour in behaviours) animator.AddStateBehaviour(name, behaviour);
-            return this;
-        }
-
-        // from null: from any state but to. The first rule that holds is taken.
-        public Controller On(string from, string to, Func<Animator, bool> when)
-        {
-            rules.Add((from, to, when));
-            return this;
-        }
-
-        public static float Time(Animator animator) => animator.GetCurrentAnimatorStateInfo(0).normalizedTime;
-
-        public static bool In(Animator animator, string state) => animator.GetCurrentAnimatorStateInfo(0).IsName(state);
-
-        void Step()
-        {
-            if (!animator) return;
-            AnimatorStateInfo state = animator.GetCurrentAnimatorStateInfo(0);
-            foreach ((string from, string to, Func<Animator, bool> when) in rules)
-                if ((from == null ? !state.IsName(to) : state.IsName(from)) && when(animator))
-                {
-                    animator.Play(to, 0, 0f);
-                    return;
-                }
-        }
-    }
-
     // What an attack clip's curves do: the named hit box of the wrapper is on while the state plays.
     public sealed class HitBox : StateMachineBehaviour
     {
@@ -302,22 +258,6 @@ public static class BossScene
         public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => Box(animator).enabled = false;
 
         BoxCollider2D Box(Animator animator) => GameObject.Find(animator.transform.parent.name + "/" + trigger).GetComponent<BoxCollider2D>();
-    }
-
-    // What an attack clip's curves do to other components: enter and exit actions.
-    public sealed class Clip : StateMachineBehaviour
-    {
-        readonly Action<Animator> enter, exit;
-
-        public Clip(Action<Animator> enter, Action<Animator> exit = null)
-        {
-            this.enter = enter;
-            this.exit = exit;
-        }
-
-        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => enter?.Invoke(animator);
-
-        public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => exit?.Invoke(animator);
     }
 
     // What a clip's position curve does: the "animator" child goes to the local position within
