@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 public class BossFightTests : EngineTest
 {
@@ -36,7 +37,7 @@ public class BossFightTests : EngineTest
             b._furyGiven = 100;
             b.combosType = new[] { "dashPunch" };
             b.combosSize = new[] { 1 };
-            BoxCollider2D landing = BossScene.Part(b.transform.parent.gameObject, "kickTrigger");
+            BoxCollider2D landing = Part(b.transform.parent.gameObject, "kickTrigger");
             landing.offset = new Vector2(0f, 0.3f);
             landing.size = new Vector2(1.2f, 0.6f);
         }, "dashPunch");
@@ -108,7 +109,7 @@ public class BossFightTests : EngineTest
             b._furyGiven = 100;
             b.combosSize = new[] { 1 };
             b.GetComponent<Animator>().SetInteger("bossMaxLife", 150);
-            GameObject flame = BossScene.Child(b.gameObject, "flame");
+            GameObject flame = Child(b.gameObject, "flame");
             flame.AddComponent<Animator>();
             flame.AddComponent<Boss3Flame>();
         });
@@ -141,7 +142,7 @@ public class BossFightTests : EngineTest
             b._furyGiven = 100;
             b.combosSize = new[] { 1 };
             b.GetComponent<Animator>().SetInteger("bossMaxLife", 260);
-            BoxCollider2D fist = BossScene.Part(b.transform.parent.gameObject, "punchTrigger");
+            BoxCollider2D fist = Part(b.transform.parent.gameObject, "punchTrigger");
             fist.offset = new Vector2(-0.6f, 0.9f);
             fist.size = new Vector2(0.6f, 0.4f);
             Projectile launcher = b.gameObject.AddComponent<Projectile>();
@@ -177,7 +178,7 @@ public class BossFightTests : EngineTest
             b.combosSize = new[] { 1 };
             b.GetComponent<Animator>().SetInteger("bossMaxLife", 175);
             b.GetComponent<Animator>().SetFloat("slashCD", firstSlashAfter);
-            BoxCollider2D parry = BossScene.Box(b.gameObject, "parryTrigger", new Vector2(-0.3f, 0.7f), new Vector2(0.6f, 1f), false);
+            BoxCollider2D parry = Box(b.gameObject, "parryTrigger", new Vector2(-0.3f, 0.7f), new Vector2(0.6f, 1f), false);
             parry.gameObject.AddComponent<Boss5ParryTrigger>();
         });
         Common(boss, "idle", new Boss5Idle())
@@ -218,11 +219,11 @@ public class BossFightTests : EngineTest
         GameObject models = new GameObject("boss6WeaponsModels");
         for (int i = 1; i <= 3; i++)
         {
-            GameObject model = BossScene.Child(models, "weapon" + i);
+            GameObject model = Child(models, "weapon" + i);
             model.AddComponent<BoxCollider2D>().enabled = false;
-            BossScene.Child(model, "sprite").AddComponent<SpriteRenderer>();
-            BossScene.Box(model, "ground", Vector2.zero, new Vector2(0.6f, 0.1f));
-            BossScene.Box(model, "pickUp", Vector2.zero, new Vector2(0.6f, 0.2f), false);
+            Child(model, "sprite").AddComponent<SpriteRenderer>();
+            Box(model, "ground", Vector2.zero, new Vector2(0.6f, 0.1f));
+            Box(model, "pickUp", Vector2.zero, new Vector2(0.6f, 0.2f), false);
             model.AddComponent<WeaponOnTheGround>().WeaponType = i;
         }
         Boss6StateMachine boss = BossScene.LayOutBoss<Boss6StateMachine, Boss6TriggerHandler, Boss6DetectionHandler>("boss6_wrapper", position, b =>
@@ -233,10 +234,10 @@ public class BossFightTests : EngineTest
             b.combosSize = new[] { 1 };
             foreach (string part in new[] { "kickTrigger", "punchTrigger" })
             {
-                BoxCollider2D box = BossScene.Part(b.transform.parent.gameObject, part);
+                BoxCollider2D box = Part(b.transform.parent.gameObject, part);
                 box.offset = new Vector2(-box.offset.x, box.offset.y);
             }
-            BoxCollider2D weapon = BossScene.Box(b.gameObject, "weapon", Vector2.zero, new Vector2(0.5f, 0.2f), false, "EnemyWeapon");
+            BoxCollider2D weapon = Box(b.gameObject, "weapon", Vector2.zero, new Vector2(0.5f, 0.2f), false, "EnemyWeapon");
             weapon.transform.localPosition = new Vector3(0.5f, 0.8f, 0f);
             weapon.gameObject.AddComponent<SpriteRenderer>();
             weapon.gameObject.AddComponent<Weapon>();
@@ -292,7 +293,7 @@ public class BossFightTests : EngineTest
             b._attack = 20;
             b._furyGiven = 100;
             b.combosSize = new[] { 1 };
-            BoxCollider2D fists = BossScene.Box(b.gameObject, "weaponTrigger", new Vector2(-0.45f, 0.8f), new Vector2(0.4f, 0.3f), false, "EnemyWeapon");
+            BoxCollider2D fists = Box(b.gameObject, "weaponTrigger", new Vector2(-0.45f, 0.8f), new Vector2(0.4f, 0.3f), false, "EnemyWeapon");
             fists.gameObject.AddComponent<SpriteRenderer>();
             fists.gameObject.AddComponent<Weapon>();
         });
@@ -353,7 +354,7 @@ public class BossFightTests : EngineTest
             b.shockWaveCD = 60f; // its shock wave kept for later
             b.energyBallCD = 1f;
             b.GetComponent<Animator>().SetInteger("palier", 1);
-            Projectile launcher = BossScene.Child(b.gameObject, "energyBallLauncher").AddComponent<Projectile>();
+            Projectile launcher = Child(b.gameObject, "energyBallLauncher").AddComponent<Projectile>();
             launcher.projectile = ball;
             launcher.projectileLocalPosition = new Vector3(-0.5f, 0.8f, 0f);
             launcher.groundTriggerModifierY = -0.4f;
@@ -388,10 +389,10 @@ public class BossFightTests : EngineTest
     static void Fight(PlayableChar hero, EnemyStateMachine boss, Image bar, int maxPunches = 40)
     {
         Assert.Same(hero, boss.AttachedPlayer);
-        Assert.Equal(1, BossScene.Linker.RemainingEnemies());
+        Assert.Equal(1, Linker.RemainingEnemies());
         float start = Mathf.Abs(boss.WrapperPosition.x - hero.WrapperPosition.x);
         int heroLife = hero.Life;
-        Assert.True(BossScene.RunUntil(() => hero.Life < heroLife), "the boss never hurt the hero");
+        Assert.True(RunUntil(() => hero.Life < heroLife), "the boss never hurt the hero");
         Assert.True(Mathf.Abs(boss.WrapperPosition.x - hero.WrapperPosition.x) < start);
 
         int bossLife = boss.Life;
@@ -401,12 +402,12 @@ public class BossFightTests : EngineTest
         Assert.True(bar.enabled);
 
         for (int i = 0; i < maxPunches && boss.Life > 0; i++) BossScene.Punch(hero);
-        Assert.True(BossScene.RunUntil(() => !boss), "the boss did not die");
-        Assert.True(BossScene.RunUntil(() => !bar, 0.1f), "its life bar stayed");
+        Assert.True(RunUntil(() => !boss), "the boss did not die");
+        Assert.True(RunUntil(() => !bar, 0.1f), "its life bar stayed");
         Assert.Equal(Mathf.Min(200, boss.FuryGiven), hero.FuryPoints);
         Assert.Equal(1, hero.KillingSerie);
         Assert.True(hero.Score >= 250);
-        Assert.Equal(0, BossScene.Linker.RemainingEnemies());
+        Assert.Equal(0, Linker.RemainingEnemies());
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -423,16 +424,16 @@ public class BossFightTests : EngineTest
     {
         PlayableChar hero = BossScene.LayOutStage(new Vector2(-2f, 0f));
         Boss1StateMachine boss = Boss1(new Vector2(2f, 0f));
-        Assert.True(BossScene.RunUntil(() => boss.IsPerformingCrushingJump));
+        Assert.True(RunUntil(() => boss.IsPerformingCrushingJump));
         Assert.True(boss.Invincible);
 
-        Assert.True(BossScene.RunUntil(() => hero.Life < 200), "the landing missed the hero");
+        Assert.True(RunUntil(() => hero.Life < 200), "the landing missed the hero");
         Assert.True(hero.IsFallingFromAir || hero.IsFalling);
         BossScene.Punch(hero);
         Assert.True(Transitions.In(boss.CharAnimator, "crushingJump_recover"));
         Assert.Equal(220, boss.Life);
 
-        Assert.True(BossScene.RunUntil(() => !boss.Invincible));
+        Assert.True(RunUntil(() => !boss.Invincible));
         BossScene.Punch(hero);
         Assert.True(boss.Life < 220);
         Assert.Empty(EngineHost.Exceptions);
@@ -454,16 +455,16 @@ public class BossFightTests : EngineTest
         EngineHost.Frame();
         for (int i = 0; i < 40 && boss.Life >= 90; i++) BossScene.Punch(hero);
         Assert.Equal(60, boss.Life);
-        Assert.True(BossScene.RunUntil(() => !boss.HurtBoxTrigger.enabled));
+        Assert.True(RunUntil(() => !boss.HurtBoxTrigger.enabled));
         Assert.False(boss.GetComponent<EnemyTriggerHandler>().enabled);
 
-        Assert.True(BossScene.RunUntil(() => boss.BossPhase == 1));
+        Assert.True(RunUntil(() => boss.BossPhase == 1));
         Assert.Equal(new Vector2(7f, -1.5f), boss.WrapperPosition2D);
         Assert.Equal(20, boss.Attack);
         Assert.True(boss.HurtBoxTrigger.enabled);
 
-        Assert.True(BossScene.RunUntil(() => boss.TeleportPhase != 0));
-        Assert.True(BossScene.RunUntil(() => boss.TeleportPhase == 0));
+        Assert.True(RunUntil(() => boss.TeleportPhase != 0));
+        Assert.True(RunUntil(() => boss.TeleportPhase == 0));
         Assert.True(boss.WrapperPosition.x < 0f);
         Assert.Equal(40, boss.nextPalier);
         Assert.Empty(EngineHost.Exceptions);
@@ -483,7 +484,7 @@ public class BossFightTests : EngineTest
     [Fact]
     public void Boss3VearferEntersWhenFlamenIsAtHalfLife()
     {
-        PlayableChar hero = BossScene.LayOutStage<CameraStage_4_4>(new Vector2(3.5f, 0f), 30, stage => stage.bossUI1 = stage.bossUI2 = BossScene.Prefab("bossCard"));
+        PlayableChar hero = BossScene.LayOutStage<CameraStage_4_4>(new Vector2(3.5f, 0f), 30, stage => stage.bossUI1 = stage.bossUI2 = Prefab("bossCard"));
         CameraStage_4_4 stage = (CameraStage_4_4)hero.cameraMoves;
         Boss3StateMachine flamen = Boss3(new Vector2(5.5f, 0f), "boss3flamen_wrapper", true);
         Boss3StateMachine vearfer = Boss3(new Vector2(6f, 1f), "boss3vearfer_wrapper", true);
@@ -503,19 +504,19 @@ public class BossFightTests : EngineTest
         flamen.CharAnimator.enabled = true;
         flamen.RigidBody.simulated = true;
         flamen.CharAnimator.SetInteger("bossMaxLife", flamen.Life);
-        BossScene.Linker.AddEnemy(flamen);
+        Linker.AddEnemy(flamen);
         stage.playPhase = 14;
         EngineHost.Frame();
         Assert.Equal(15, stage.playPhase);
         Assert.Equal(150, flamen.Life);
 
         for (int i = 0; i < 40 && flamen.Life > 75; i++) BossScene.Punch(hero);
-        Assert.True(BossScene.RunUntil(() => stage.playPhase == 17, 2f));
+        Assert.True(RunUntil(() => stage.playPhase == 17, 2f));
         Assert.False(vearfer.Wrapper.activeSelf);
-        Assert.True(BossScene.RunUntil(() => vearfer.Wrapper.activeSelf));
+        Assert.True(RunUntil(() => vearfer.Wrapper.activeSelf));
         Assert.Equal(75, vearfer.CharAnimator.GetInteger("bossMaxLife"));
-        Assert.True(BossScene.RunUntil(() => stage.playPhase == 20));
-        Assert.Equal(2, BossScene.Linker.RemainingEnemies());
+        Assert.True(RunUntil(() => stage.playPhase == 20));
+        Assert.Equal(2, Linker.RemainingEnemies());
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -532,10 +533,10 @@ public class BossFightTests : EngineTest
     {
         PlayableChar hero = BossScene.LayOutStage(new Vector2(-2f, 0f));
         Boss4StateMachine boss = Yeti(new Vector2(1f, 0f));
-        Assert.True(BossScene.RunUntil(() => boss.IsLaunchingRock));
+        Assert.True(RunUntil(() => boss.IsLaunchingRock));
         Assert.True(Mathf.Abs(boss.WrapperPosition.x - hero.WrapperPosition.x) > 1.2f);
         Assert.Equal(200, hero.Life);
-        Assert.True(BossScene.RunUntil(() => hero.Life < 200));
+        Assert.True(RunUntil(() => hero.Life < 200));
         Assert.Equal(175, hero.Life);
         Assert.True(hero.IsFalling);
         Assert.Empty(EngineHost.Exceptions);
@@ -557,15 +558,15 @@ public class BossFightTests : EngineTest
         EngineHost.Frame();
         BossScene.Punch(hero);
         Assert.Equal(145, boss.Life);
-        Assert.True(BossScene.RunUntil(() => boss.IsPerformingParry, 1f));
+        Assert.True(RunUntil(() => boss.IsPerformingParry, 1f));
         Assert.True(boss.ParryTrigger.enabled);
 
         int heroLife = hero.Life;
         BossScene.Punch(hero);
         Assert.Equal(145, boss.Life);
         Assert.True(boss.IsPerformingCounterAttack);
-        Assert.True(BossScene.RunUntil(() => hero.Life < heroLife, 2f), "no counter-attack");
-        Assert.True(BossScene.RunUntil(() => !boss.IsPerformingCounterAttack));
+        Assert.True(RunUntil(() => hero.Life < heroLife, 2f), "no counter-attack");
+        Assert.True(RunUntil(() => !boss.IsPerformingCounterAttack));
         Assert.False(boss.ParryTrigger.enabled);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -589,11 +590,11 @@ public class BossFightTests : EngineTest
         Assert.Equal(0, boss.WeaponCarried);
         Assert.NotNull(GameObject.Find("weapon1(Clone)"));
 
-        Assert.True(BossScene.RunUntil(() => boss.DashState == 1));
-        Assert.True(BossScene.RunUntil(() => boss.WeaponCarried != 0));
+        Assert.True(RunUntil(() => boss.DashState == 1));
+        Assert.True(RunUntil(() => boss.WeaponCarried != 0));
         Assert.Equal(2, boss.WeaponCarried);
         Assert.True(boss.WrapperPosition.x >= 4.5f);
-        Assert.True(BossScene.RunUntil(() => hero.Life < 200));
+        Assert.True(RunUntil(() => hero.Life < 200));
         Assert.Equal(180, hero.Life);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -614,17 +615,17 @@ public class BossFightTests : EngineTest
         EngineHost.Frame();
         BossScene.Punch(hero);
         Assert.Equal(100, boss.Life);
-        Assert.True(BossScene.RunUntil(() => Transitions.In(boss.CharAnimator, "fury")));
+        Assert.True(RunUntil(() => Transitions.In(boss.CharAnimator, "fury")));
         Assert.True(boss.Invincible);
         BossScene.Approach(hero, boss);
         BossScene.Punch(hero);
         Assert.True(Transitions.In(boss.CharAnimator, "fury"));
         Assert.Equal(100, boss.Life);
 
-        Assert.True(BossScene.RunUntil(() => boss.IsFuryOn));
+        Assert.True(RunUntil(() => boss.IsFuryOn));
         Assert.False(boss.Fury);
         int heroLife = hero.Life;
-        Assert.True(BossScene.RunUntil(() => hero.Life < heroLife));
+        Assert.True(RunUntil(() => hero.Life < heroLife));
         Assert.Equal(heroLife - 30, hero.Life);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -645,7 +646,7 @@ public class BossFightTests : EngineTest
         EngineHost.Frame();
         for (int i = 0; i < 10 && !boss.IsFallingFromAir; i++) BossScene.Punch(hero);
         Assert.Equal(180, boss.Life);
-        Assert.True(BossScene.RunUntil(() => Transitions.In(boss.CharAnimator, "drug")));
+        Assert.True(RunUntil(() => Transitions.In(boss.CharAnimator, "drug")));
         EngineHost.Frame();
         Assert.True(boss.Invincible);
         BossScene.Approach(hero, boss);
@@ -653,7 +654,7 @@ public class BossFightTests : EngineTest
         Assert.True(Transitions.In(boss.CharAnimator, "drug"));
         Assert.Equal(180, boss.Life);
 
-        Assert.True(BossScene.RunUntil(() => !Transitions.In(boss.CharAnimator, "drug")));
+        Assert.True(RunUntil(() => !Transitions.In(boss.CharAnimator, "drug")));
         Assert.Equal(2, boss.Palier);
         Assert.Equal(24, boss.Attack);
         EngineHost.Frame();

@@ -1,7 +1,7 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneParts;
 
 // A boss fight: the globals, a one-player campaign save, the stage objects the camera finds, the
 // main camera (CameraMoves + EnemiesToPlayersLinker) that brings in a minimal hero from its
@@ -16,7 +16,7 @@ public static class BossScene
     public static PlayableChar LayOutStage<TCamera>(Vector2 heroPosition, int punchDamages, Action<TCamera> inspector = null)
         where TCamera : CameraMoves
     {
-        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        GlobalDataManager global = Globals();
         global.currentSaveData = new SaveData("Campagne1Player", 1);
         global.currentSaveData.SetModels(1);
         global.currentSaveData.SetLifesAndContinues(3, 3);
@@ -49,10 +49,8 @@ public static class BossScene
         parameters.SetBool("PositionRight", true);
         parameters.SetBool("controllable", true);
 
-        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        camera.SetActive(false);
+        GameObject camera = MainCamera(false);
         camera.transform.position = new Vector3(0f, 0f, -10f);
-        camera.AddComponent<Camera>();
         TCamera moves = camera.AddComponent<TCamera>();
         inspector?.Invoke(moves);
         moves.sauvageonneObj = hero;
@@ -86,16 +84,6 @@ public static class BossScene
         return player;
     }
 
-    // A prefab: kept under an inactive holder, so only its copies live.
-    public static GameObject Prefab(string name)
-    {
-        GameObject holder = new GameObject("prefabs");
-        holder.SetActive(false);
-        GameObject prefab = new GameObject(name);
-        prefab.transform.parent = holder.transform;
-        return prefab;
-    }
-
     // A thrown thing (tag "weaponThrown") that hurts the hero it reaches in his lane: its first
     // child is the lane trigger.
     public static GameObject Projectile(string name, int attack)
@@ -110,17 +98,12 @@ public static class BossScene
         return projectile;
     }
 
-    public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
-
     // One punch of the hero once he can act (a pad press), then the punch plays out.
     public static void Punch(PlayableChar hero)
     {
         RunUntil(() => hero.IsControllable && Transitions.In(hero.CharAnimator, "idle") && !hero.IsHit && !hero.IsFalling && !hero.IsFallingFromAir
             && hero.CharAnimator.GetFloat("punchRecover") <= 0f, 4f);
-        EngineHost.SetPadControl(0, "Action3", 1f);
-        EngineHost.Frame();
-        EngineHost.SetPadControl(0, "Action3", 0f);
-        for (int i = 0; i < 24; i++) EngineHost.Frame();
+        PressPad("Action3", 24);
     }
 
     // The hero walks (D-pad) up to the target until it is within reach, facing it.
@@ -136,17 +119,6 @@ public static class BossScene
         EngineHost.SetPadControl(0, "DPadRight", 0f);
         EngineHost.SetPadControl(0, "DPadLeft", 0f);
         EngineHost.Frame();
-    }
-
-    // Frames until the condition holds (at most the given seconds).
-    public static bool RunUntil(Func<bool> condition, float seconds = 20f)
-    {
-        for (int i = 0; i < seconds * 60f; i++)
-        {
-            if (condition()) return true;
-            EngineHost.Frame();
-        }
-        return condition();
     }
 
     // A boss as its prefab: wrapper (body, feet collider, EnemyWrapper, tag "enemyWrapper", layer 11)
@@ -192,59 +164,9 @@ public static class BossScene
         return image;
     }
 
-    // A trigger of a body (Body's child order), found before the prefab is active.
-    public static BoxCollider2D Part(GameObject wrapper, string name) =>
-        wrapper.transform.GetChild(Array.IndexOf(Parts, name)).GetComponent<BoxCollider2D>();
-
-    static readonly string[] Parts = { "shadow", "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger", "kickTrigger", "punchTrigger", "groundTrigger" };
-
-    // A character's body: the wrapper (Rigidbody2D, feet BoxCollider2D), "shadow", the ground and
-    // body triggers, "kickTrigger" and "punchTrigger" (off, tagged hitTag, on the side the art
-    // faces: 1 right for the hero, -1 left for bosses), "groundTrigger" (the depth lane), and the
-    // "animator" child (Animator, SpriteRenderer, Rigidbody2D, hurt box). Built inactive.
-    static GameObject Body(string name, int layer, string hitTag, float facing, out GameObject animator)
-    {
-        GameObject wrapper = new GameObject(name) { layer = layer };
-        wrapper.SetActive(false);
-        wrapper.AddComponent<Rigidbody2D>();
-        wrapper.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.1f);
-        Child(wrapper, "shadow").AddComponent<SpriteRenderer>();
-        Box(wrapper, "smallGroundTrigger", Vector2.zero, new Vector2(0.3f, 0.05f));
-        Box(wrapper, "fullGroundTrigger", Vector2.zero, new Vector2(0.4f, 0.1f));
-        Box(wrapper, "smallBodyTrigger", new Vector2(0f, 0.6f), new Vector2(0.3f, 0.8f));
-        Box(wrapper, "kickTrigger", new Vector2(0.45f * facing, 0.5f), new Vector2(0.4f, 0.2f), false, hitTag);
-        Box(wrapper, "punchTrigger", new Vector2(0.45f * facing, 0.9f), new Vector2(0.4f, 0.2f), false, hitTag);
-        Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(1.6f, 0.1f));
-        animator = Child(wrapper, "animator");
-        animator.AddComponent<Animator>();
-        animator.AddComponent<SpriteRenderer>();
-        animator.AddComponent<Rigidbody2D>();
-        BoxCollider2D hurt = animator.AddComponent<BoxCollider2D>();
-        hurt.offset = new Vector2(0f, 0.6f);
-        hurt.size = new Vector2(0.4f, 1.2f);
-        hurt.isTrigger = true;
-        return wrapper;
-    }
-
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        child.transform.localPosition = Vector3.zero;
-        return child;
-    }
-
-    public static BoxCollider2D Box(GameObject parent, string name, Vector2 offset, Vector2 size, bool enabled = true, string tag = null)
-    {
-        GameObject go = Child(parent, name);
-        if (tag != null) go.tag = tag;
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.offset = offset;
-        box.size = size;
-        box.isTrigger = true;
-        box.enabled = enabled;
-        return box;
-    }
+    // A body of this scene: its triggers stouter than EnemyScene's, a narrow lane.
+    static GameObject Body(string name, int layer, string hitTag, float facing, out GameObject animator) =>
+        SceneParts.Body(name, layer, hitTag, facing, out animator, 0.3f, new Vector2(0.4f, 0.2f), 1.6f, 0.4f);
 
     // What an attack clip's curves do: the named hit box of the wrapper is on while the state plays.
     public sealed class HitBox : StateMachineBehaviour

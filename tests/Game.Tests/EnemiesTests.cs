@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 public class EnemiesTests : EngineTest
 {
@@ -12,7 +13,7 @@ public class EnemiesTests : EngineTest
         EnemyStateMachine guard = EnemyScene.LayOutEnemy<EnemyStateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("guard_wrapper", new Vector2(1.5f, 0f));
         EnemyScene.Regular(guard);
         Assert.Same(hero, guard.AttachedPlayer);
-        Assert.Equal(1, EnemyScene.Linker.RemainingEnemies());
+        Assert.Equal(1, Linker.RemainingEnemies());
 
         EnemyScene.FightToTheEnd(hero, guard);
     }
@@ -59,7 +60,7 @@ public class EnemiesTests : EngineTest
         EnemyScene.Regular(brigand)
             .State("diveKick", new BrigandDiveKick())
             .State("jump_recover", new BrigandJumpRecover(), new EnemyStartJump(), new EnemyEndJump())
-            .On(null, "diveKick", a => a.GetBool("diveKick") && !a.GetCurrentAnimatorStateInfo(0).IsName("jump_recover"))
+            .On(null, "diveKick", a => a.GetBool("diveKick") && !Transitions.In(a, "jump_recover"))
             .On("jump_recover", "idle", a => Transitions.Time(a) > 0.2f);
         EnemyScene.FightToTheEnd(hero, brigand, () => brigand.diveKickCD > 0 && hero.IsFallingFromAir);
     }
@@ -137,9 +138,7 @@ public class EnemiesTests : EngineTest
             EngineHost.Frame();
         }
         EngineHost.SetPadControl(0, side, 0f);
-        EngineHost.SetPadControl(0, "DPadLeft", 1f);
-        EngineHost.Frame();
-        EngineHost.SetPadControl(0, "DPadLeft", 0f);
+        PressPad("DPadLeft", 0);
         EnemyScene.Punch(hero);
     }
 
@@ -152,12 +151,12 @@ public class EnemiesTests : EngineTest
         stage.gameObject.AddComponent<AudioSource>();
         stage.GetComponent<Camera>().orthographicSize = 1.57f;
         GameObject.Find("SoundManager").GetComponent<SoundManager>().splashes = new[] { new AudioClip { name = "splash" } };
-        GameObject fade = EnemyScene.Child(new GameObject("UI_fade"), "FadeBG");
+        GameObject fade = Child(new GameObject("UI_fade"), "FadeBG");
         fade.AddComponent<Image>().color = Color.clear;
         fade.AddComponent<FadeBG>();
         new GameObject("waterZoneLeft").AddComponent<BoxCollider2D>().transform.position = new Vector3(-9f, 0f, 0f);
         new GameObject("waterZoneRight").AddComponent<BoxCollider2D>().transform.position = new Vector3(9f, 0f, 0f);
-        GameObject bar = EnemyScene.Child(new GameObject("BossUI"), "BossLifeBar");
+        GameObject bar = Child(new GameObject("BossUI"), "BossLifeBar");
         bar.AddComponent<RectTransform>();
         bar.AddComponent<Image>();
         new GameObject("cutsceneEnd_01").AddComponent<SpriteRenderer>();
@@ -175,17 +174,17 @@ public class EnemiesTests : EngineTest
         wall.AddComponent<Renderer>();
         wall.AddComponent<AutoScrollX>().enabled = false;
 
-        Transform prefabs = EnemyScene.Prefab("guards").transform;
+        Transform prefabs = Prefab("guards").transform;
         EnemyStateMachine guard = EnemyScene.LayOutEnemy<EnemyStateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("guard", Vector2.zero, g =>
         {
             g.gameObject.AddComponent<EnemyCinematic>().enabled = false;
-            EnemyScene.Child(g.gameObject, "weapon").AddComponent<Weapon>().gameObject.AddComponent<SpriteRenderer>();
+            Child(g.gameObject, "weapon").AddComponent<Weapon>().gameObject.AddComponent<SpriteRenderer>();
         }, prefabs: prefabs);
         GameObject.Find("GlobalDataManager").GetComponent<EnemiesModel>().guardians1star = new GameObject[7].Append(guard.transform.parent.gameObject).ToArray();
 
         GameObject choper = new GameObject("choper");
         choper.transform.position = new Vector3(-0.8f, 3f, 0f);
-        EnemyScene.Child(choper, "explosion").SetActive(false);
+        Child(choper, "explosion").SetActive(false);
         choper.AddComponent<SpriteRenderer>().enabled = false;
         choper.AddComponent<Animator>().enabled = false;
         BoxCollider2D body = choper.AddComponent<BoxCollider2D>();

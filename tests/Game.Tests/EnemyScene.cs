@@ -1,8 +1,8 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 // A fight scene for the enemy and boss tests: the globals, a one-player campaign save, the stage
 // objects the camera finds, the main camera (CameraMoves + EnemiesToPlayersLinker) that brings in
@@ -18,7 +18,7 @@ public static class EnemyScene
     // inspector fields and lays out the stage's objects.
     public static PlayableChar LayOutStage<T>(Vector2 heroPosition, int punchDamages = 3, Action<T> stage = null) where T : CameraMoves
     {
-        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        GlobalDataManager global = Globals();
         global.currentSaveData = new SaveData("Campagne1Player", 1);
         global.currentSaveData.SetModels(1);
         global.currentSaveData.SetLifesAndContinues(3, 3);
@@ -39,7 +39,7 @@ public static class EnemyScene
         prefabs.SetActive(false);
         GameObject hero = Body("hero", 12, "playerHit", 1f, out GameObject heroAnimator);
         hero.transform.parent = prefabs.transform;
-        BoxCollider2D fist = hero.transform.GetChild(5).GetComponent<BoxCollider2D>(); // "punchTrigger": a longer reach than the enemies
+        BoxCollider2D fist = Part(hero, "punchTrigger"); // a longer reach than the enemies
         fist.offset = new Vector2(0.45f, 0.9f);
         fist.size = new Vector2(0.8f, 0.1f);
         hero.SetActive(true);
@@ -52,10 +52,8 @@ public static class EnemyScene
         heroParameters.SetBool("PositionRight", true);
         heroParameters.SetBool("controllable", true);
 
-        GameObject camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        camera.SetActive(false);
+        GameObject camera = MainCamera(false);
         camera.transform.position = new Vector3(0f, 0f, -10f);
-        camera.AddComponent<Camera>();
         T moves = camera.AddComponent<T>();
         moves.sauvageonneObj = hero;
         moves.player1pos = heroPosition;
@@ -93,8 +91,6 @@ public static class EnemyScene
         return player;
     }
 
-    public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
-
     // One punch of the hero once he can act (idle, past his punch recovery), as a pad press, then
     // the punch plays out. With a target, he first walks to it (D-pad) if it is out of reach, off
     // his lane or behind him, and stops in front of it.
@@ -117,31 +113,22 @@ public static class EnemyScene
                 EngineHost.SetPadControl(0, lane, offLane ? 1f : 0f);
                 EngineHost.Frame();
             }
-            EngineHost.SetPadControl(0, side, 1f);
-            EngineHost.Frame();
-            EngineHost.SetPadControl(0, side, 0f);
+            PressPad(side, 0);
             EngineHost.SetPadControl(0, lane, 0f);
             WaitIdle(hero);
         }
-        EngineHost.SetPadControl(0, "Action3", 1f);
-        EngineHost.Frame();
-        EngineHost.SetPadControl(0, "Action3", 0f);
-        for (int i = 0; i < 24; i++) EngineHost.Frame();
+        PressPad("Action3", 24);
     }
 
-    static void WaitIdle(PlayableChar hero)
-    {
-        for (int i = 0; i < 300 && !(hero.CharAnimator.GetCurrentAnimatorStateInfo(0).IsName("idle") && hero.IsControllable && !hero.IsHit
-            && hero.CharAnimator.GetFloat("punchRecover") <= 0f); i++)
-            EngineHost.Frame();
-    }
+    static void WaitIdle(PlayableChar hero) =>
+        RunUntil(() => Transitions.In(hero.CharAnimator, "idle") && hero.IsControllable && !hero.IsHit && hero.CharAnimator.GetFloat("punchRecover") <= 0f, 5f);
 
     // The hero punches until the enemy is gone (or maxPunches). Returns how many punches it took.
     public static int PunchUntilGone(PlayableChar hero, Character enemy, int maxPunches = 60)
     {
         int n = 0;
         for (; n < maxPunches && enemy; n++) Punch(hero, enemy);
-        for (int i = 0; i < 180 && enemy; i++) EngineHost.Frame();
+        RunUntil(() => !enemy, 3f);
         return n;
     }
 
@@ -211,7 +198,7 @@ public static class EnemyScene
     public static Transitions Fighter(EnemyStateMachine enemy) =>
         new Transitions(enemy.CharAnimator, "idle")
             .On("die", "gone", a => Transitions.Time(a) > 0.5f)
-            .On(null, "die", a => a.GetBool("die") && !a.GetCurrentAnimatorStateInfo(0).IsName("gone"))
+            .On(null, "die", a => a.GetBool("die") && !Transitions.In(a, "gone"))
             .On("hit", "fall", a => a.GetInteger("life") <= 0)
             .On(null, "fall", a => a.GetBool("fall") && !a.GetBool("die"))
             .On(null, "fallFromAir", a => a.GetBool("fallFromAir") && !a.GetBool("die"))
@@ -235,59 +222,7 @@ public static class EnemyScene
             .State("standUp", new Stand(), new EnemyStand())
             .State("die", new EnemyDie());
 
-    // A character's body: the wrapper (Rigidbody2D, feet BoxCollider2D), "shadow", the ground and
-    // body triggers, "kickTrigger" and "punchTrigger" (off, tagged hitTag, on the side the art faces:
-    // 1 right for heroes, -1 left for enemies), "groundTrigger" (the depth lane, wide), and the
-    // "animator" child (Animator, SpriteRenderer, Rigidbody2D, hurt box). Built inactive at the origin.
-    static GameObject Body(string name, int layer, string hitTag, float facing, out GameObject animator)
-    {
-        GameObject wrapper = new GameObject(name) { layer = layer };
-        wrapper.SetActive(false);
-        wrapper.AddComponent<Rigidbody2D>();
-        wrapper.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.1f);
-        Child(wrapper, "shadow").AddComponent<SpriteRenderer>();
-        Box(wrapper, "smallGroundTrigger", Vector2.zero, new Vector2(0.3f, 0.05f));
-        Box(wrapper, "fullGroundTrigger", Vector2.zero, new Vector2(0.4f, 0.1f));
-        Box(wrapper, "smallBodyTrigger", new Vector2(0f, 0.6f), new Vector2(0.1f, 0.8f));
-        Box(wrapper, "kickTrigger", new Vector2(0.45f * facing, 0.5f), new Vector2(0.3f, 0.1f), false, hitTag);
-        Box(wrapper, "punchTrigger", new Vector2(0.45f * facing, 0.9f), new Vector2(0.3f, 0.1f), false, hitTag);
-        Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(6f, 0.1f));
-        animator = Child(wrapper, "animator");
-        animator.AddComponent<Animator>();
-        animator.AddComponent<SpriteRenderer>();
-        animator.AddComponent<Rigidbody2D>();
-        BoxCollider2D hurt = animator.AddComponent<BoxCollider2D>();
-        hurt.offset = new Vector2(0f, 0.6f);
-        hurt.size = new Vector2(0.2f, 1.2f);
-        hurt.isTrigger = true;
-        return wrapper;
-    }
-
-    // A prefab the code instantiates: an object kept under an inactive holder, so only copies run.
-    public static GameObject Prefab(string name)
-    {
-        GameObject holder = new GameObject(name + "_prefab");
-        holder.SetActive(false);
-        return Child(holder, name);
-    }
-
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        child.transform.localPosition = Vector3.zero;
-        return child;
-    }
-
-    public static BoxCollider2D Box(GameObject parent, string name, Vector2 offset, Vector2 size, bool enabled = true, string tag = null)
-    {
-        GameObject go = Child(parent, name);
-        if (tag != null) go.tag = tag;
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.offset = offset;
-        box.size = size;
-        box.isTrigger = true;
-        box.enabled = enabled;
-        return box;
-    }
+    // A body of this scene: thin, short attacks, a wide lane.
+    static GameObject Body(string name, int layer, string hitTag, float facing, out GameObject animator) =>
+        SceneParts.Body(name, layer, hitTag, facing, out animator, 0.1f, new Vector2(0.3f, 0.1f), 6f, 0.2f);
 }
