@@ -200,21 +200,9 @@ static class CampaignScene
     }
 
     // One frame with the key down, then up and the menus' key lock over.
-    public static void Tap(KeyCode key)
-    {
-        EngineHost.SetKey(key, true);
-        EngineHost.Frame();
-        EngineHost.SetKey(key, false);
-        for (int i = 0; i < 20; i++) EngineHost.Frame();
-    }
+    public static void Tap(KeyCode key) => SceneParts.Press(key, 20);
 
-    public static void TapPad(string control)
-    {
-        EngineHost.SetPadControl(0, control, 1f);
-        EngineHost.Frame();
-        EngineHost.SetPadControl(0, control, 0f);
-        for (int i = 0; i < 20; i++) EngineHost.Frame();
-    }
+    public static void TapPad(string control) => SceneParts.PressPad(control, 20);
 
     // The globals, with a running 2-player campaign in German, in the active scene given.
     public static GlobalDataManager Globals(string sceneName)

@@ -13,12 +13,7 @@ public class GlobalDataManagerTests : EngineTest
         return GameObject.Find("GlobalDataManager").GetComponent<GlobalDataManager>();
     }
 
-    static void Press(KeyCode key)
-    {
-        EngineHost.SetKey(key, true);
-        EngineHost.Frame();
-        EngineHost.SetKey(key, false);
-    }
+    static void Press(KeyCode key) => SceneParts.Press(key, 0);
 
     // The title screen's video panel: its rows read player 1 through the helpers and lock after each press.
     static VideoSettingsHome LayOutVideoPanel()

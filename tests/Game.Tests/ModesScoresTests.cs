@@ -29,14 +29,7 @@ public static class ModesScene
     }
 
     // One press of a key, then the menu key lock runs out.
-    public static void Press(KeyCode key)
-    {
-        EngineHost.SetKey(key, true);
-        EngineHost.Frame();
-        EngineHost.SetKey(key, false);
-        EngineHost.Frame();
-        for (int i = 0; i < 18; i++) EngineHost.Frame();
-    }
+    public static void Press(KeyCode key) => SceneParts.Press(key, 19);
 
     // The 15 rows "<prefix>top (i)": avatar Image, name Text, score Text.
     public static void Rows(Transform parent, string prefix)

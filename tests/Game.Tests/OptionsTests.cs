@@ -95,9 +95,7 @@ public class OptionsTests : EngineTest
     {
         for (int i = 0; i < times; i++)
         {
-            EngineHost.SetKey(key, true);
-            EngineHost.Frame();
-            EngineHost.SetKey(key, false);
+            SceneParts.Press(key, 0);
             Run(0.3f);
         }
     }
@@ -107,9 +105,7 @@ public class OptionsTests : EngineTest
     {
         for (int i = 0; i < times; i++)
         {
-            EngineHost.SetPadControl(1, control, 1f);
-            EngineHost.Frame();
-            EngineHost.SetPadControl(1, control, 0f);
+            SceneParts.PressPad(control, 0, 1);
             Run(0.3f);
         }
     }

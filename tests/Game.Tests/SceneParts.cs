@@ -113,6 +113,15 @@ public static class SceneParts
         foreach (StateMachineBehaviour behaviour in behaviours) animator.AddStateBehaviour(name, behaviour);
     }
 
+    // A key down for a frame, then up for framesAfter frames.
+    public static void Press(KeyCode key, int framesAfter = 1)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.Frame();
+        EngineHost.SetKey(key, false);
+        for (int i = 0; i < framesAfter; i++) EngineHost.Frame();
+    }
+
     // A control of a pad down for a frame, then up for framesAfter frames.
     public static void PressPad(string control, int framesAfter = 1, int pad = 0)
     {

@@ -87,15 +87,6 @@ public static class StageScene
         EngineHost.Frame();
     }
 
-    // A press and release of a key, one frame each.
-    public static void Tap(KeyCode key)
-    {
-        EngineHost.SetKey(key, true);
-        EngineHost.Frame();
-        EngineHost.SetKey(key, false);
-        EngineHost.Frame();
-    }
-
     // A guard spawned by the stage's own InstantiateEnemy, placed at x, entering its idle state.
     public static EnemyStateMachine SpawnGuard(CameraMoves stage, float x, float y)
     {

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 // Item 3 and 6 of issue 11: a hero playing a CameraMoves stage, and a whole stage's progression.
 public class StageTests : EngineTest
@@ -41,7 +42,7 @@ public class StageTests : EngineTest
         }
 
         // Jump: up and back down through the jump states, landing on the ground phase again.
-        StageScene.Tap(KeyCode.D);
+        Press(KeyCode.D);
         Assert.Equal(1, hero.JumpPhase);
         StageScene.Play(hero, "jumpStartup");
         StageScene.Play(hero, "jump");
@@ -58,7 +59,7 @@ public class StageTests : EngineTest
         Assert.Equal(0, hero.JumpPhase);
 
         // Dash: a double tap of right within 0.3 s, then right held: three times the walk speed.
-        StageScene.Tap(Right);
+        Press(Right);
         Assert.Equal(0, hero.DashState);
         EngineHost.SetKey(Right, true);
         EngineHost.Frame();
@@ -86,7 +87,7 @@ public class StageTests : EngineTest
         EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
         Assert.Equal((4, 12, 1), (guard.Life, guard.Attack, stage.linker.RemainingEnemies()));
 
-        StageScene.Tap(KeyCode.A);
+        Press(KeyCode.A);
         Assert.True(hero.IsPunching);
         StageScene.Play(hero, "punchStart");
         StageScene.Play(hero, "punch");
@@ -95,7 +96,7 @@ public class StageTests : EngineTest
         Assert.True(guard.IsHit);
 
         // A kick pressed during the punch chains the combo: recover, then the kick.
-        StageScene.Tap(KeyCode.S);
+        Press(KeyCode.S);
         Assert.True(hero.CharAnimator.GetBool("kick"));
         Assert.Equal((0, 1), (hero.CharAnimator.GetInteger("hitNum0"), hero.CharAnimator.GetInteger("hitNum1")));
         StageScene.Play(hero, "punchRecover");
@@ -129,7 +130,7 @@ public class StageTests : EngineTest
         EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
 
         // Fury with fewer than 200 points: the press is ignored.
-        StageScene.Tap(KeyCode.F);
+        Press(KeyCode.F);
         Assert.False(hero.Fury);
         Assert.Null(PlayableChar.FuryLaunched);
         Assert.Equal(190f, hero.FuryPoints);
@@ -160,7 +161,7 @@ public class StageTests : EngineTest
 
         // With 200 points fury launches (costs 60), and at its end every enemy takes 10.
         EnemyStateMachine other = StageScene.SpawnGuard(stage, 1f, -0.9f);
-        StageScene.Tap(KeyCode.F);
+        Press(KeyCode.F);
         Assert.Same(hero, PlayableChar.FuryLaunched);
         Assert.Equal(140f, hero.FuryPoints);
         StageScene.Play(hero, "fury");
@@ -188,7 +189,7 @@ public class StageTests : EngineTest
         naginata.transform.position = hero.WrapperPosition;
         EngineHost.Frame();
 
-        StageScene.Tap(KeyCode.E);
+        Press(KeyCode.E);
         Assert.Equal((1, 3), (hero.WeaponCarried, hero.WeaponLife));
         Assert.True(hero.IsPickingUpWeapon);
         Assert.True(naginata == null);
@@ -198,14 +199,14 @@ public class StageTests : EngineTest
 
         // The armed attack: naginata damage 7 plus the weapon bonus 5, and the weapon wears.
         EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
-        StageScene.Tap(KeyCode.A);
+        Press(KeyCode.A);
         StageScene.Play(hero, "weaponActive");
         EngineHost.Frame();
         Assert.Equal((4 - 12, 2, 5), (guard.Life, hero.WeaponLife, hero.Score));
 
         // PickUp with nothing underfoot while armed starts the throw.
         StageScene.Play(hero, "weapon_idle");
-        StageScene.Tap(KeyCode.E);
+        Press(KeyCode.E);
         Assert.True(hero.IsThrowingWeapon);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -232,7 +233,7 @@ public class StageTests : EngineTest
         PlayableChar hero = StageScene.Player(1);
         StageScene.Play(hero, "idle");
 
-        StageScene.Tap(KeyCode.A);
+        Press(KeyCode.A);
         StageScene.Play(hero, "punchStart");
         StageScene.Play(hero, "punch");
         EngineHost.Frame();
@@ -253,7 +254,7 @@ public class StageTests : EngineTest
         EngineHost.SetKey(KeyCode.RightArrow, false);
         EngineHost.Frame();
         StageScene.Play(hero, "idle");
-        StageScene.Tap(KeyCode.E);
+        Press(KeyCode.E);
         Assert.Equal(150, hero.Life);
         Assert.True(hero.IsPickingUpPowerUp);
         Assert.True(item == null);
@@ -270,7 +271,7 @@ public class StageTests : EngineTest
         Text ko = GameObject.Find("UI/P1/KOText").GetComponent<Text>();
         Run(0.1f);
         Assert.Equal(StageScene.Global.GetComponent<LangRecords>().GetLine(91), ko.text);
-        StageScene.Tap(KeyCode.A);
+        Press(KeyCode.A);
         Assert.True(hero.IsRespawning);
         StageScene.Play(hero, "respawn");
         Assert.Equal((1, 200, 200f), (hero.Lifes, hero.Life, hero.FuryPoints));
@@ -342,9 +343,9 @@ public class StageTests : EngineTest
         Run(0.2f);
         Assert.InRange(chat.text.Length, 1, line.Length - 1);
         Assert.StartsWith(chat.text, line);
-        StageScene.Tap(KeyCode.A);
+        Press(KeyCode.A);
         Assert.Equal(line, chat.text);
-        StageScene.Tap(KeyCode.A);
+        Press(KeyCode.A);
         EngineHost.Frame();
         Assert.False(chat.enabled);
         Assert.Equal(101, stage.playPhase);
@@ -400,11 +401,11 @@ public class StageTests : EngineTest
             if (target != null && Overlap(hero.PunchTrigger.bounds, target.HurtBoxTrigger.bounds) && Overlap(hero.GroundTrigger.bounds, target.GroundTrigger.bounds))
             {
                 Hold(hero, false, false, false, false);
-                StageScene.Tap(KeyCode.A);
+                Press(KeyCode.A);
                 StageScene.Play(hero, "punchStart");
                 StageScene.Play(hero, "punch");
                 EngineHost.Frame();
-                StageScene.Tap(KeyCode.S);
+                Press(KeyCode.S);
                 StageScene.Play(hero, "punchRecover");
                 StageScene.Play(hero, "kickStart");
                 StageScene.Play(hero, "kickActive");

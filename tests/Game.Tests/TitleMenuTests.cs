@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 // The "home" scene as the title and menu classes find it (shared/notes/jobs.md J2-J5): the Main
 // Camera with CameraHome, and one canvas whose children are, in order, the main menu (0), the
@@ -114,7 +115,7 @@ public class TitleScene
     public static TitleScene OpenMenu()
     {
         TitleScene s = LayOut();
-        TitleMenuTests.Press(KeyCode.Return);
+        Press(KeyCode.Return);
         TitleMenuTests.Wait();
         return s;
     }
@@ -155,15 +156,6 @@ public class TitleScene
 
 public class TitleMenuTests : EngineTest
 {
-    // One press: down for a frame, up for a frame.
-    internal static void Press(KeyCode key)
-    {
-        EngineHost.SetKey(key, true);
-        EngineHost.Frame();
-        EngineHost.SetKey(key, false);
-        EngineHost.Frame();
-    }
-
     // Past the menus' key lock (0.25 s).
     internal static void Wait()
     {
@@ -178,10 +170,7 @@ public class TitleMenuTests : EngineTest
 
     static void PadPress(int pad, string control)
     {
-        EngineHost.SetPadControl(pad, control, 1f);
-        EngineHost.Frame();
-        EngineHost.SetPadControl(pad, control, 0f);
-        EngineHost.Frame();
+        PressPad(control, 1, pad);
         Wait();
     }
 
