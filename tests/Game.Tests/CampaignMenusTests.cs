@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 // Campaign menus: character select, chapter card, pause, controller assignment.
 public class CampaignMenusTests : EngineTest
@@ -13,7 +14,7 @@ public class CampaignMenusTests : EngineTest
         FirstScene.LayOutGlobals();
         AudioSource music = GameObject.Find("SoundManager/Musique").GetComponent<AudioSource>();
         music.Play();
-        CampaignScene.MainCamera();
+        MainCamera();
 
         GameObject card = new GameObject("Chapter");
         card.SetActive(false);
@@ -47,9 +48,9 @@ public class CampaignMenusTests : EngineTest
         CampaignScene.Talk(() => menu.gameObject.activeSelf);
         EngineHost.Frame();
         Text prompt = menu.chooseCharGO.GetComponent<Text>();
-        Assert.Equal(CampaignScene.Line(98), prompt.text);
+        Assert.Equal(Line(98), prompt.text);
         Assert.True(menu.cadreAllevikGO.activeSelf);
-        Assert.Equal(CampaignScene.Line(159), menu.cadreAllevikGO.transform.GetChild(0).GetComponent<Text>().text);
+        Assert.Equal(Line(159), menu.cadreAllevikGO.transform.GetChild(0).GetComponent<Text>().text);
 
         CampaignScene.Tap(KeyCode.RightArrow);
         Assert.True(menu.cadreFenraroGO.activeSelf);
@@ -57,7 +58,7 @@ public class CampaignMenusTests : EngineTest
         Assert.True(menu.door2GO.GetComponent<Animator>().GetBool("open"));
         Run(1.5f);
         Assert.Equal(2, global.currentSaveData.P1_model);
-        Assert.Equal(CampaignScene.Line(99), prompt.text);
+        Assert.Equal(Line(99), prompt.text);
         Assert.True(menu.cadreAllevikGO.activeSelf);
 
         CampaignScene.Tap(KeyCode.RightArrow);
@@ -93,7 +94,7 @@ public class CampaignMenusTests : EngineTest
         Assert.True(stage.player1.IsPaused && stage.player2.IsPaused && guard.IsPaused);
         Assert.True(pause.activeSelf);
         Assert.Equal(0.5f, dim.color.a);
-        Assert.Equal(CampaignScene.Line(102), CampaignScene.Pause("Menu/Return").GetComponent<Text>().text);
+        Assert.Equal(Line(102), CampaignScene.Pause("Menu/Return").GetComponent<Text>().text);
 
         CampaignScene.Tap(KeyCode.Return);
         Assert.False(EnemiesToPlayersLinker.GamePaused);
@@ -106,7 +107,7 @@ public class CampaignMenusTests : EngineTest
         CampaignScene.Tap(KeyCode.Return);
         GameObject alert = pause.transform.GetChild(7).gameObject;
         Assert.True(alert.activeSelf);
-        Assert.Equal(CampaignScene.Line(157), CampaignScene.Pause("Alert/Title").GetComponent<Text>().text);
+        Assert.Equal(Line(157), CampaignScene.Pause("Alert/Title").GetComponent<Text>().text);
         Assert.False(EngineHost.QuitRequested);
 
         CampaignScene.Tap(KeyCode.RightArrow);
@@ -164,20 +165,8 @@ public class CampaignMenusTests : EngineTest
 // The objects the campaign menus find, laid out with the game's classes.
 static class CampaignScene
 {
-    public static GameObject MainCamera()
-    {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        return cam;
-    }
-
-    public static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
+    // A child holding a T, where it is made (as New).
+    public static T Child<T>(GameObject parent, string name) where T : Component => New(name, parent.transform).AddComponent<T>();
 
     public static GameObject PauseText;
 
@@ -194,11 +183,6 @@ static class CampaignScene
         return t.gameObject;
     }
 
-    public static string Line(int n)
-    {
-        return GameObject.Find("GlobalDataManager").GetComponent<LangRecords>().GetLine(n);
-    }
-
     // One frame with the key down, then up and the menus' key lock over.
     public static void Tap(KeyCode key) => SceneParts.Press(key, 20);
 
@@ -208,7 +192,7 @@ static class CampaignScene
     public static GlobalDataManager Globals(string sceneName)
     {
         PlayerPrefs.SetInt("Language", (int)SystemLanguage.German);
-        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        GlobalDataManager global = SceneParts.Globals();
         SceneManager.LoadScene(sceneName);
         EngineHost.Frame();
         global.currentSaveData = new SaveData("Campagne2Player", 2);
@@ -221,8 +205,7 @@ static class CampaignScene
     // playable and cinematic scripts, the shadow and the triggers.
     public static GameObject Hero(string name, Transform parent)
     {
-        GameObject wrapper = new GameObject(name);
-        wrapper.SetActive(false);
+        GameObject wrapper = New(name, null, false);
         wrapper.AddComponent<Rigidbody2D>();
         wrapper.AddComponent<BoxCollider2D>();
         Animator animator = Child<Animator>(wrapper, "animator");
@@ -231,17 +214,10 @@ static class CampaignScene
         animator.gameObject.AddComponent<BoxCollider2D>();
         animator.gameObject.AddComponent<PlayableChar>();
         animator.gameObject.AddComponent<CinematicChar>().enabled = false;
-        Bodyparts(wrapper);
+        BareParts(wrapper);
         if (parent != null) wrapper.transform.parent = parent;
         wrapper.SetActive(true);
         return wrapper;
-    }
-
-    static void Bodyparts(GameObject wrapper)
-    {
-        Child<SpriteRenderer>(wrapper, "shadow");
-        foreach (string trigger in new[] { "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger", "kickTrigger", "punchTrigger", "groundTrigger" })
-            Child<BoxCollider2D>(wrapper, trigger);
     }
 
     // Prefabs are kept under an inactive holder, out of the scene's lookups.
@@ -258,19 +234,9 @@ static class CampaignScene
         return stage;
     }
 
-    static Text Label(GameObject parent, string name)
-    {
-        Text text = new GameObject(name).AddComponent<RectTransform>().gameObject.AddComponent<Text>();
-        text.transform.parent = parent.transform;
-        return text;
-    }
+    static Text Label(GameObject parent, string name) => Ui<Text>(name, parent.transform).GetComponent<Text>();
 
-    static Image Picture(GameObject parent, string name)
-    {
-        Image image = new GameObject(name).AddComponent<RectTransform>().gameObject.AddComponent<Image>();
-        image.transform.parent = parent.transform;
-        return image;
-    }
+    static Image Picture(GameObject parent, string name) => Ui<Image>(name, parent.transform).GetComponent<Image>();
 
     // Presses confirm through the dialogue until the condition holds.
     public static void Talk(System.Func<bool> done)
@@ -285,8 +251,7 @@ static class CampaignScene
 
     static GameObject Enemy(string name, Vector2 position)
     {
-        GameObject wrapper = new GameObject(name);
-        wrapper.SetActive(false);
+        GameObject wrapper = New(name, null, false);
         wrapper.transform.position = position;
         wrapper.AddComponent<Rigidbody2D>();
         wrapper.AddComponent<BoxCollider2D>();
@@ -296,16 +261,14 @@ static class CampaignScene
         animator.gameObject.AddComponent<BoxCollider2D>();
         animator.gameObject.AddComponent<EnemyStateMachine>().enabled = false;
         animator.gameObject.AddComponent<EnemyCinematic>();
-        Bodyparts(wrapper);
+        BareParts(wrapper);
         wrapper.SetActive(true);
         return wrapper;
     }
 
     static GameObject Card(GameObject menu, string name, int hero)
     {
-        GameObject card = new GameObject(name);
-        card.SetActive(false);
-        card.transform.parent = menu.transform;
+        GameObject card = New(name, menu.transform, false);
         CadreSelect select = card.AddComponent<CadreSelect>();
         select.persoNum = hero;
         select.persoDescription = Label(card, "Description").gameObject;
@@ -336,20 +299,9 @@ static class CampaignScene
         }
         Child<SpriteRenderer>(new GameObject("overlay"), "dark");
 
-        new GameObject("AvatarsChatbox").AddComponent<AvatarSpritesChatbox>().sprites = new[] { new Sprite(), new Sprite(), new Sprite() };
-        GameObject chat = new GameObject("ChatText");
-        chat.AddComponent<RectTransform>();
-        chat.AddComponent<Text>();
-        chat.AddComponent<TextShake>();
-        chat.AddComponent<ShowProgressiveText>();
-        new GameObject("TextPanel").AddComponent<Image>();
-        new GameObject("TextPanelShadow").AddComponent<Image>();
-        new GameObject("ChatAvatarLeft").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
-        new GameObject("ChatAvatarRight").AddComponent<RectTransform>().gameObject.AddComponent<Image>();
+        Chat(3);
         new GameObject("goImg").AddComponent<Image>();
-        Image fade = Child<Image>(new GameObject("UI_fade"), "FadeBG");
-        fade.color = Color.black;
-        fade.gameObject.AddComponent<FadeBG>();
+        Fade(Color.black);
 
         Hero("player3_wrapper", null).transform.position = new Vector3(1.35f, -0.6f, 0f);
         Enemy("bossGeneral_wrapper", new Vector2(-1.02f, 0f));
@@ -390,12 +342,10 @@ static class CampaignScene
         stage.player2pos = new Vector2(-2f, -1.3f);
 
         GameObject ui = new GameObject("UI");
-        new GameObject("P1").transform.parent = ui.transform;
-        new GameObject("P2").transform.parent = ui.transform;
+        New("P1", ui.transform);
+        New("P2", ui.transform);
         new GameObject("goImg").AddComponent<Image>();
-        Image fade = Child<Image>(new GameObject("UI_fade"), "FadeBG");
-        fade.color = Color.black;
-        fade.gameObject.AddComponent<FadeBG>();
+        Fade(Color.black);
         PausePanel();
         camera.SetActive(true);
     }
@@ -405,9 +355,7 @@ static class CampaignScene
     static void PausePanel()
     {
         GameObject pause = PauseText = new GameObject("PauseText");
-        GameObject menuGO = new GameObject("Menu");
-        menuGO.SetActive(false);
-        menuGO.transform.parent = pause.transform;
+        GameObject menuGO = Panel(pause, "Menu");
         MenuInGame menu = menuGO.AddComponent<MenuInGame>();
         PanelMenuInGame labels = menuGO.AddComponent<PanelMenuInGame>();
         menu.arrowGO = Label(menuGO, "Arrow").gameObject;
@@ -446,11 +394,5 @@ static class CampaignScene
         assign.keyboardP2GO = Picture(assignGO, "P2").gameObject;
     }
 
-    static GameObject Panel(GameObject pause, string name)
-    {
-        GameObject panel = new GameObject(name);
-        panel.SetActive(false);
-        panel.transform.parent = pause.transform;
-        return panel;
-    }
+    static GameObject Panel(GameObject pause, string name) => New(name, pause.transform, false);
 }

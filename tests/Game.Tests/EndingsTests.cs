@@ -2,29 +2,20 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 // The ending scenes: a main camera, a character prefab (kept under an inactive holder, as an asset
 // would be), the HUD objects CameraMoves finds and the "epilogue" overlay.
 public static class EndingScene
 {
-    static GameObject New(string name, Transform parent = null) => ModesScene.New(name, parent);
-
     public static GlobalDataManager Globals(string saveName, int players, int modelP1, int modelP2, int scoreP1)
     {
-        GlobalDataManager gdm = ModesScene.Globals();
+        GlobalDataManager gdm = SceneParts.Globals();
         gdm.currentSaveData = new SaveData(saveName, players);
         gdm.currentSaveData.SetModels(modelP1, modelP2);
         gdm.currentSaveData.P1_score_max = scoreP1;
         gdm.modeRelaxCurrentChapter = 9;
         return gdm;
-    }
-
-    public static GameObject MainCamera()
-    {
-        GameObject cam = New("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        return cam;
     }
 
     // A character: wrapper with its triggers and shadow, "animator" holding the scripts given.
@@ -33,9 +24,7 @@ public static class EndingScene
         GameObject wrapper = New(name, holder);
         wrapper.AddComponent<Rigidbody2D>();
         wrapper.AddComponent<BoxCollider2D>();
-        New("shadow", wrapper.transform).AddComponent<SpriteRenderer>();
-        foreach (string t in new[] { "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger", "kickTrigger", "punchTrigger", "groundTrigger" })
-            New(t, wrapper.transform).AddComponent<BoxCollider2D>();
+        BareParts(wrapper);
         GameObject animator = New("animator", wrapper.transform);
         animator.AddComponent<Animator>();
         animator.AddComponent<SpriteRenderer>();
@@ -78,24 +67,10 @@ public static class EndingScene
         }
     }
 
-    // The dialogue box (ShowProgressiveText on "ChatText") and the avatar sprites 0-3.
-    public static Text Chat()
-    {
-        ModesScene.New("AvatarsChatbox").AddComponent<AvatarSpritesChatbox>().sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-        GameObject chat = ModesScene.Ui<Text>("ChatText");
-        chat.AddComponent<TextShake>();
-        chat.AddComponent<ShowProgressiveText>();
-        ModesScene.New("TextPanel").AddComponent<Image>();
-        ModesScene.New("TextPanelShadow").AddComponent<Image>();
-        ModesScene.Ui<Image>("ChatAvatarLeft");
-        ModesScene.Ui<Image>("ChatAvatarRight");
-        return chat.GetComponent<Text>();
-    }
-
     // Waits for Lang line n to be typed; a punch press shows it whole, a second one goes on.
     public static void Say(Text chat, int n)
     {
-        string line = GameObject.Find("GlobalDataManager").GetComponent<LangRecords>().GetLine(n);
+        string line = Line(n);
         for (int i = 0; i < 1200 && !(chat.enabled && chat.text.Length > 0 && line.StartsWith(chat.text)); i++)
             EngineHost.Frame();
         ModesScene.Press(KeyCode.A);
@@ -112,14 +87,12 @@ public static class EndingScene
         Transform ui = New("UI").transform;    // child 1: player 2's HUD
         New("P1", ui);
         New("P2", ui);
-        ModesScene.Ui<Image>("goImg");
-        GameObject fade = New("FadeBG", New("UI_fade").transform);
-        fade.AddComponent<Image>().color = Color.black;
-        fade.AddComponent<FadeBG>();
+        Ui<Image>("goImg");
+        Fade(Color.black);
         GameObject epilogue = New("epilogue");
         epilogue.AddComponent<Image>().color = Color.black;
         epilogue.AddComponent<FadeBG>().enabled = false;
-        ModesScene.Ui<Text>("text", epilogue.transform);
+        Ui<Text>("text", epilogue.transform);
 
         GameObject cam = MainCamera();
         cam.SetActive(false);
@@ -142,10 +115,10 @@ public class EndingsTests : EngineTest
         AudioSource music = GameObject.Find("SoundManager/Musique").GetComponent<AudioSource>();
         music.clip = new AudioClip { name = "level9_3" };
         music.Play();
-        EndingScene.MainCamera();
-        GameObject epilogue = ModesScene.New("Epilogue");
+        MainCamera();
+        GameObject epilogue = New("Epilogue");
         epilogue.AddComponent<Epilogue>();
-        GameObject fade = ModesScene.New("FadeBG", epilogue.transform);
+        GameObject fade = New("FadeBG", epilogue.transform);
         fade.AddComponent<Image>().color = Color.black;
         fade.AddComponent<FadeBG>();
         Run(1.5f);
@@ -165,7 +138,7 @@ public class EndingsTests : EngineTest
     public void FenraroEndingPlaysThenRelaxHiScoreLeadsToNameEntry()
     {
         GlobalDataManager gdm = EndingScene.Globals("modeRelax", 1, 2, 0, 500000);
-        CameraEndGame_Fenraro ending = EndingScene.Ending<CameraEndGame_Fenraro>(e => e.staekarsWrapperGO = ModesScene.New("staekars"));
+        CameraEndGame_Fenraro ending = EndingScene.Ending<CameraEndGame_Fenraro>(e => e.staekarsWrapperGO = New("staekars"));
         Run(1f);
         Assert.Equal("endGameHiScore", ending.nextLevelName);
         Assert.False(GameObject.Find("UI"));
@@ -181,7 +154,7 @@ public class EndingsTests : EngineTest
     public void FenraroEndingInTwoPlayerGameLeadsToPartnerEnding()
     {
         EndingScene.Globals("modeRelax", 2, 2, 3, 0);
-        var fenraro = EndingScene.Ending<CameraEndGame_Fenraro>(e => e.staekarsWrapperGO = ModesScene.New("staekars"));
+        var fenraro = EndingScene.Ending<CameraEndGame_Fenraro>(e => e.staekarsWrapperGO = New("staekars"));
         Run(0.2f);
         Assert.Equal("cutSceneEndGameTalteria", fenraro.nextLevelName);
         Assert.Empty(EngineHost.Exceptions);
@@ -191,7 +164,7 @@ public class EndingsTests : EngineTest
     public void AllevikEndingDialogueSkippedByPressesThenHiddenEndingForCampaign()
     {
         EndingScene.Globals("Campagne1Player", 1, 1, 0, 500000);
-        Text chat = EndingScene.Chat();
+        Text chat = Chat(4);
         var ending = EndingScene.Ending<CameraEndGame_Allevik>(e => { });
         GameObject[] rastas = ending.rastasGO = new GameObject[4];   // characters need the camera
         for (int i = 0; i < 4; i++) rastas[i] = EndingScene.Rasta(i);
@@ -210,8 +183,8 @@ public class EndingsTests : EngineTest
     public void TalteriaEndingDialogueSkippedByPressesThenChampionMenu()
     {
         GlobalDataManager gdm = EndingScene.Globals("modeChampion", 1, 3, 0, 10);
-        Text chat = EndingScene.Chat();
-        Light light = ModesScene.New("FlickerLight", ModesScene.New("lights_endGameTalteria").transform).AddComponent<Light>();
+        Text chat = Chat(4);
+        Light light = New("FlickerLight", New("lights_endGameTalteria").transform).AddComponent<Light>();
         light.gameObject.AddComponent<FlickerLightCutSceneTalteria>().enabled = false;
         var ending = EndingScene.Ending<CameraEndGame_Talteria>(e => { });
         ending.talteriaGO = EndingScene.Character("talteria", null, a => EndingScene.Hero(a, false));
@@ -242,11 +215,11 @@ public class EndingsTests : EngineTest
         GlobalDataManager gdm = EndingScene.Globals("Campagne1Player", 1, 1, 0, 10);
         CameraHiddenEnding ending = EndingScene.Ending<CameraHiddenEnding>(e =>
         {
-            e.redEyesGO = ModesScene.New("redEyes");
+            e.redEyesGO = New("redEyes");
             e.redEyesGO.AddComponent<SpriteRenderer>().enabled = false;
             e.dramaClip = new AudioClip { name = "drama" };
         });
-        ModesScene.New("Directional light").AddComponent<Light>();
+        New("Directional light").AddComponent<Light>();
         Run(1f);
         Assert.Equal("theEnd", ending.nextLevelName);
         Run(51f);                               // the light dims, the camera pans down then right

@@ -2,32 +2,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 // The objects the mode menus, the score screen and the hi-score screens find, and the key presses.
 public static class ModesScene
 {
-    public static GameObject New(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.parent = parent;
-        go.SetActive(active);
-        return go;
-    }
-
-    // A UI object (RectTransform) holding a T.
-    public static GameObject Ui<T>(string name, Transform parent = null) where T : Component
-    {
-        GameObject go = New(name, parent);
-        go.AddComponent<RectTransform>();
-        if (go.GetComponent<T>() == null) go.AddComponent<T>();
-        return go;
-    }
-
-    public static GlobalDataManager Globals()
-    {
-        return FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
-    }
-
     // One press of a key, then the menu key lock runs out.
     public static void Press(KeyCode key) => SceneParts.Press(key, 19);
 
@@ -129,7 +108,7 @@ public class ModesScoresTests : EngineTest
     [Fact]
     public void RelaxModeRefusesLockedChapterThenStartsUnlockedOneWithUnsavedRelaxSave()
     {
-        GlobalDataManager gdm = ModesScene.Globals();
+        GlobalDataManager gdm = Globals();
         PlayerPrefs.SetInt("Chapter3_Unlocked", 1);
         var (menuGO, setupGO) = ModesScene.ModePanels<ModeRelaxMenu, NewRelaxModeUI>();
         var menu = menuGO.GetComponent<ModeRelaxMenu>();
@@ -185,7 +164,7 @@ public class ModesScoresTests : EngineTest
     [Fact]
     public void ChampionModeOpensChapterOnceNextIsUnlockedAndKeepsDifficultyRow()
     {
-        GlobalDataManager gdm = ModesScene.Globals();
+        GlobalDataManager gdm = Globals();
         PlayerPrefs.SetInt("Chapter3_Unlocked", 1);
         var (menuGO, setupGO) = ModesScene.ModePanels<ModeChampionMenu, NewChampionModeUI>();
         var menu = menuGO.GetComponent<ModeChampionMenu>();
@@ -227,7 +206,7 @@ public class ModesScoresTests : EngineTest
     [Fact]
     public void ScoreScreenCountsBonusesIntoScoreShowsWinnerUnlocksAndGoesToNextChapter()
     {
-        GlobalDataManager gdm = ModesScene.Globals();
+        GlobalDataManager gdm = Globals();
         var save = new SaveData("Campagne2Player", 2);
         save.SetModels(1, 3);
         save.P1_HP = 120; save.P1_fury = 30.4f; save.P1_max_combo = 7; save.P1_score = 1000; save.P1_score_max = 5000;
@@ -266,7 +245,7 @@ public class ModesScoresTests : EngineTest
     public void ScoreScreenInModesShowsDrawThenModeMenuOrHiScoreEntry()
     {
         // Relax, two players level: a draw, then back to the relax menu on the chapter played.
-        GlobalDataManager gdm = ModesScene.Globals();
+        GlobalDataManager gdm = Globals();
         var save = new SaveData("modeRelax", 2);
         save.P1_HP = 0; save.P2_HP = 0; save.P1_score_max = 1000; save.P2_score_max = 1000;
         gdm.currentSaveData = save;
@@ -283,7 +262,7 @@ public class ModesScoresTests : EngineTest
 
         // Champion, one player whose best score enters the chapter's table: the name entry.
         EngineHost.Reset();
-        gdm = ModesScene.Globals();
+        gdm = Globals();
         save = new SaveData("modeChampion", 1);
         save.P1_HP = 0; save.P1_score_max = 900000;
         gdm.currentSaveData = save;
@@ -300,7 +279,7 @@ public class ModesScoresTests : EngineTest
     [Fact]
     public void HiScoreEntryTypesNameAddsItAtItsRankInChapterTableAndKeepsItForNextStart()
     {
-        GlobalDataManager gdm = ModesScene.Globals();
+        GlobalDataManager gdm = Globals();
         gdm.currentSaveData = new SaveData("modeChampion", 1);
         gdm.currentSaveData.SetModels(3);
         gdm.currentSaveData.P1_score_max = 99999;
@@ -333,19 +312,19 @@ public class ModesScoresTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
 
         EngineHost.Reset();
-        HiScore first = ModesScene.Globals().chaptersHiScores[4].hiScoresTab[0];
+        HiScore first = Globals().chaptersHiScores[4].hiScoresTab[0];
         Assert.Equal(new object[] { "ZOE", 3, 99999 }, new object[] { first.playerName, first.avatarModel, first.score });
     }
 
     [Fact]
     public void LeaderboardsShowCampaignAndChapterTablesPageThroughThemAndGoBackHome()
     {
-        GlobalDataManager gdm = ModesScene.Globals();
-        HiScoreScreen screen = ModesScene.New("HiScoreScreen").AddComponent<HiScoreScreen>();
+        GlobalDataManager gdm = Globals();
+        HiScoreScreen screen = New("HiScoreScreen").AddComponent<HiScoreScreen>();
         foreach (string f in new[] { "cadreHiScoreGO", "cadreBtnGO", "leftArrowGO", "rightArrowGO", "hiScoresGO" }) ModesScene.Field<RectTransform>(screen, f);
         Transform tables = screen.hiScoresGO.transform;
-        ModesScene.Rows(ModesScene.New("Campaign", tables).transform, "Campaign");
-        ModesScene.Rows(ModesScene.New("Chapter3", tables).transform, "Chapter3");
+        ModesScene.Rows(New("Campaign", tables).transform, "Campaign");
+        ModesScene.Rows(New("Chapter3", tables).transform, "Chapter3");
         tables.GetChild(0).gameObject.AddComponent<HiScoresCampaign>();
         tables.GetChild(1).gameObject.AddComponent<HiScoresChapter>().currentChapter = 3;
         Run(0.1f);
@@ -378,11 +357,11 @@ public class ModesScoresTests : EngineTest
     [Fact]
     public void GameOverWaitsThenConfirmDeletesCampaignSaveForgetsGameAndQuits()
     {
-        GlobalDataManager gdm = ModesScene.Globals();
+        GlobalDataManager gdm = Globals();
         gdm.currentSaveData = new SaveData("Campagne1Player", 1);
         gdm.currentSaveData.SaveCurrentState();
         gdm.shouldSaveData = true;
-        GameOver gameOver = ModesScene.New("GameOver").AddComponent<GameOver>();
+        GameOver gameOver = New("GameOver").AddComponent<GameOver>();
         gameOver.music = new AudioClip { name = "gameOver" };
         Run(0.1f);
         Assert.Same(gameOver.music, GameObject.Find("SoundManager/Musique").GetComponent<AudioSource>().clip);

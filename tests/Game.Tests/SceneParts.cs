@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 // The generic pieces the test scenes are laid out and played with: objects and children, trigger
 // boxes, prefabs, characters' bodies, the globals and the main camera, key and pad presses, frames
@@ -14,6 +15,15 @@ public static class SceneParts
         var go = new GameObject(name);
         if (parent != null) go.transform.parent = parent;
         go.SetActive(active);
+        return go;
+    }
+
+    // A UI object (RectTransform) holding a T.
+    public static GameObject Ui<T>(string name, Transform parent = null) where T : Component
+    {
+        GameObject go = New(name, parent);
+        go.AddComponent<RectTransform>();
+        if (go.GetComponent<T>() == null) go.AddComponent<T>();
         return go;
     }
 
@@ -60,6 +70,8 @@ public static class SceneParts
     // The globals of the first scene.
     public static GlobalDataManager Globals() => FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
 
+    public static string Line(int n) => GameObject.Find("GlobalDataManager").GetComponent<LangRecords>().GetLine(n);
+
     // "Main Camera" (tagged, with its Camera), active or not yet.
     public static GameObject MainCamera(bool active = true)
     {
@@ -71,8 +83,44 @@ public static class SceneParts
 
     public static EnemiesToPlayersLinker Linker => Camera.main.GetComponent<EnemiesToPlayersLinker>();
 
+    // The fade as the stages find it: "UI_fade/FadeBG", its Image (a RectTransform's if rect) of the
+    // color given, and FadeBG.
+    public static Image Fade(Color color, bool rect = false)
+    {
+        GameObject fade = New("FadeBG", New("UI_fade").transform);
+        if (rect) fade.AddComponent<RectTransform>();
+        Image image = fade.AddComponent<Image>();
+        image.color = color;
+        fade.AddComponent<FadeBG>();
+        return image;
+    }
+
+    // The dialogue box (ShowProgressiveText on "ChatText", its panels and avatars) and the avatar
+    // sprites 0 to avatars - 1.
+    public static Text Chat(int avatars)
+    {
+        AvatarSpritesChatbox avatarSprites = New("AvatarsChatbox").AddComponent<AvatarSpritesChatbox>();
+        avatarSprites.sprites = new Sprite[avatars];
+        for (int i = 0; i < avatars; i++) avatarSprites.sprites[i] = new Sprite();
+        GameObject chat = Ui<Text>("ChatText");
+        chat.AddComponent<TextShake>();
+        chat.AddComponent<ShowProgressiveText>();
+        New("TextPanel").AddComponent<Image>();
+        New("TextPanelShadow").AddComponent<Image>();
+        Ui<Image>("ChatAvatarLeft");
+        Ui<Image>("ChatAvatarRight");
+        return chat.GetComponent<Text>();
+    }
+
     // The children of a character's wrapper that Character finds, in this order.
     public static readonly string[] Parts = { "shadow", "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger", "kickTrigger", "punchTrigger", "groundTrigger" };
+
+    // The parts with nothing set: "shadow" (a sprite) and the triggers (a default box each).
+    public static void BareParts(GameObject wrapper)
+    {
+        New(Parts[0], wrapper.transform).AddComponent<SpriteRenderer>();
+        for (int i = 1; i < Parts.Length; i++) New(Parts[i], wrapper.transform).AddComponent<BoxCollider2D>();
+    }
 
     // A part of a body (Parts' order), found before the prefab is active.
     public static BoxCollider2D Part(GameObject wrapper, string name) =>
