@@ -1,22 +1,9 @@
 using UnityEngine;
 using Xunit;
+using static SceneParts;
 
 public class AnimatedTreeTests : EngineTest
 {
-    static BoxCollider2D Box(GameObject parent, string name, Vector2 offset, Vector2 size, bool trigger = true)
-    {
-        GameObject go = name == null ? parent : new GameObject(name);
-        if (go != parent)
-        {
-            go.transform.parent = parent.transform;
-        }
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.offset = offset;
-        box.size = size;
-        box.isTrigger = trigger;
-        return box;
-    }
-
     // Player 1 as the hero's prefab holds it: the wrapper (body) with its named triggers, and the
     // "animator" child with the PlayableChar, whose kick state turns the kick trigger on.
     // The PlayableChar is disabled: its Update needs the level's CameraMoves, which a tree does not.
@@ -25,19 +12,18 @@ public class AnimatedTreeTests : EngineTest
         GameObject wrapper = new GameObject("player1_wrapper");
         wrapper.SetActive(false);
         wrapper.AddComponent<Rigidbody2D>();
-        Box(wrapper, null, Vector2.zero, new Vector2(0.5f, 0.2f), false);
+        Box(wrapper, Vector2.zero, new Vector2(0.5f, 0.2f), false);
         new GameObject("shadow").AddComponent<SpriteRenderer>().transform.parent = wrapper.transform;
         Box(wrapper, "smallGroundTrigger", Vector2.zero, new Vector2(0.4f, 0.1f));
         Box(wrapper, "fullGroundTrigger", Vector2.zero, new Vector2(0.6f, 0.2f));
         Box(wrapper, "smallBodyTrigger", new Vector2(0f, 1f), new Vector2(0.3f, 1f));
-        Box(wrapper, "kickTrigger", new Vector2(0.8f, 1f), new Vector2(0.6f, 0.4f)).enabled = false;
-        Box(wrapper, "punchTrigger", new Vector2(0.6f, 1.3f), new Vector2(0.4f, 0.3f)).enabled = false;
+        Box(wrapper, "kickTrigger", new Vector2(0.8f, 1f), new Vector2(0.6f, 0.4f), false);
+        Box(wrapper, "punchTrigger", new Vector2(0.6f, 1.3f), new Vector2(0.4f, 0.3f), false);
         Box(wrapper, "groundTrigger", Vector2.zero, new Vector2(1f, 0.2f));
-        GameObject body = new GameObject("animator");
-        body.transform.parent = wrapper.transform;
+        GameObject body = New("animator", wrapper.transform);
         Animator animator = body.AddComponent<Animator>();
         body.AddComponent<SpriteRenderer>();
-        Box(body, null, new Vector2(0f, 1f), new Vector2(0.5f, 1.5f));
+        Box(body, new Vector2(0f, 1f), new Vector2(0.5f, 1.5f), true);
         body.AddComponent<PlayableChar>().enabled = false;
         animator.AddStateBehaviour("Kick", new KickActive());
         wrapper.SetActive(true);
@@ -50,8 +36,8 @@ public class AnimatedTreeTests : EngineTest
         GameObject tree = new GameObject("animatedTree");
         tree.SetActive(false);
         tree.transform.position = new Vector3(1.2f, 0f, 0f);
-        Box(tree, null, new Vector2(0f, 1f), new Vector2(1f, 2f));
-        Box(tree, "groundTrigger", Vector2.zero, new Vector2(2f, 0.2f));
+        Box(tree, new Vector2(0f, 1f), new Vector2(1f, 2f), true);
+        Box(New("groundTrigger", tree.transform), Vector2.zero, new Vector2(2f, 0.2f), true);   // where it is made, at the world's origin
         tree.AddComponent<Animator>();
         AnimatedTree animatedTree = tree.AddComponent<AnimatedTree>();
         tree.SetActive(true);
@@ -70,9 +56,7 @@ public class AnimatedTreeTests : EngineTest
     public void EachKickInTheTreesLaneTakesOneLifeAndTheTreeFallsAtZero()
     {
         FirstScene.LayOutGlobals();
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        MainCamera();
         Animator player = LayOutPlayer1();
         AnimatedTree tree = LayOutTree();
         Animator treeAnimator = tree.GetComponent<Animator>();

@@ -151,9 +151,7 @@ public class EnemiesTests : EngineTest
         stage.gameObject.AddComponent<AudioSource>();
         stage.GetComponent<Camera>().orthographicSize = 1.57f;
         GameObject.Find("SoundManager").GetComponent<SoundManager>().splashes = new[] { new AudioClip { name = "splash" } };
-        GameObject fade = Child(new GameObject("UI_fade"), "FadeBG");
-        fade.AddComponent<Image>().color = Color.clear;
-        fade.AddComponent<FadeBG>();
+        Fade(Color.clear);
         new GameObject("waterZoneLeft").AddComponent<BoxCollider2D>().transform.position = new Vector3(-9f, 0f, 0f);
         new GameObject("waterZoneRight").AddComponent<BoxCollider2D>().transform.position = new Vector3(9f, 0f, 0f);
         GameObject bar = Child(new GameObject("BossUI"), "BossLifeBar");

@@ -4,15 +4,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 public class GlobalDataManagerTests : EngineTest
 {
-    static GlobalDataManager Globals()
-    {
-        FirstScene.LayOutGlobals();
-        return GameObject.Find("GlobalDataManager").GetComponent<GlobalDataManager>();
-    }
-
     static void Press(KeyCode key) => SceneParts.Press(key, 0);
 
     // The title screen's video panel: its rows read player 1 through the helpers and lock after each press.
@@ -21,21 +16,7 @@ public class GlobalDataManagerTests : EngineTest
         GameObject panel = new GameObject("videoSettings");
         panel.SetActive(false);
         VideoSettingsHome video = panel.AddComponent<VideoSettingsHome>();
-        GameObject Child(string name, bool image)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = panel.transform;
-            if (image)
-            {
-                go.AddComponent<RectTransform>();
-                go.AddComponent<Image>();
-            }
-            else
-            {
-                go.AddComponent<Text>();
-            }
-            return go;
-        }
+        GameObject Child(string name, bool image) => image ? Ui<Image>(name, panel.transform) : New(name, panel.transform).AddComponent<Text>().gameObject;
         video.configSettingsGO = Child("config", false);
         video.languageGO = Child("language", false);
         video.resolutionGO = Child("resolution", false);

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneParts;
 
 // The option screens' scenes: the title's canvas and the pause panel, with the siblings the code
 // finds by index.
@@ -41,7 +42,7 @@ public static class OptionsScene
     // and bars, a Text otherwise.
     static T Panel<T>(GameObject parent, bool active) where T : MonoBehaviour
     {
-        GameObject go = Child(parent, typeof(T).Name);
+        GameObject go = Ui<RectTransform>(typeof(T).Name, parent.transform);
         go.SetActive(false);
         T panel = go.AddComponent<T>();
         foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -50,7 +51,7 @@ public static class OptionsScene
             {
                 continue;
             }
-            GameObject ui = Child(go, field.Name);
+            GameObject ui = Ui<RectTransform>(field.Name, go.transform);
             if (field.Name.StartsWith("checkBox") || field.Name.StartsWith("cadre") || field.Name.Contains("Bar"))
             {
                 ui.AddComponent<Image>();
@@ -70,21 +71,13 @@ public static class OptionsScene
     {
         foreach (string name in new[] { "KeyListener", "Alert" })
         {
-            GameObject overlay = Child(parent, name);
+            GameObject overlay = Ui<RectTransform>(name, parent.transform);
             for (int i = 0; i < 3; i++)
             {
-                Child(overlay, "text" + i).AddComponent<Text>();
+                Ui<Text>("text" + i, overlay.transform);
             }
             overlay.SetActive(false);
         }
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        go.transform.parent = parent.transform;
-        return go;
     }
 }
 
@@ -171,7 +164,7 @@ public class OptionsTests : EngineTest
     [Fact]
     public void TitleVideoStepsResolutionGoesWindowedAndAFrenchApplyReloadsHomeInFrench()
     {
-        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        GlobalDataManager global = Globals();
         GameObject canvas = OptionsScene.Home();
         Run(0.1f);
         Press(KeyCode.DownArrow, 4);
@@ -214,7 +207,7 @@ public class OptionsTests : EngineTest
     [Fact]
     public void PauseGamepadPageOfPlayer2ListensRefusesADuplicateAndAppliesToPlayer2()
     {
-        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        GlobalDataManager global = Globals();
         EngineHost.ConnectPad(0, "Pad A");
         EngineHost.ConnectPad(1, "Pad B");
         EngineHost.Frame();
@@ -268,7 +261,7 @@ public class OptionsTests : EngineTest
     [Fact]
     public void TitleKeyboardPageRefusesPlayer2sKeyAndADuplicateThenAppliesANewPunchKey()
     {
-        GlobalDataManager global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        GlobalDataManager global = Globals();
         GameObject canvas = OptionsScene.Home();
         Run(0.1f);
         Press(KeyCode.DownArrow, 4);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneParts;
 
 // A level scene as the stage scenes hold it (shared/notes/jobs.md J9, J23 and section 4): the
 // globals, the save, the hero and enemy prefabs (kept under an inactive holder, as assets are
@@ -19,12 +20,11 @@ public static class StageScene
     // The stage: T on the Main Camera with its inspector values; the heroes spawn from the save.
     public static T LayOut<T>(SaveData save, Vector2 player1pos, float limitRight) where T : CameraMoves
     {
-        Global = FirstScene.LayOutGlobals().GetComponent<GlobalDataManager>();
+        Global = Globals();
         Global.currentSaveData = save;
 
         new GameObject("GuardianSoundFXManager").AddComponent<SoundFXManager>().audioSwishes = new[] { new AudioClip { name = "swish" } };
-        Prefabs = new GameObject("prefabs").transform;
-        Prefabs.gameObject.SetActive(false);
+        Prefabs = New("prefabs", null, false).transform;
         Impact = Sprite("impact", Prefabs);
         Guard = Enemy<EnemyStateMachine>("guard", 4);
         EnemiesModel model = Global.GetComponent<EnemiesModel>();
@@ -32,11 +32,9 @@ public static class StageScene
         model.cuisiniers1star = new[] { Guard, Guard };
 
         GameObject ui = new GameObject("UI");
-        UIObject<Text>("KOText", Child("P1", ui.transform).transform).gameObject.AddComponent<KOText>().playerName = "player1";
-        Child("P2", ui.transform);
-        Image fade = UIObject<Image>("FadeBG", Child("UI_fade", null).transform);
-        fade.color = Color.black;
-        fade.gameObject.AddComponent<FadeBG>();
+        Ui<Text>("KOText", New("P1", ui.transform).transform).AddComponent<KOText>().playerName = "player1";
+        New("P2", ui.transform);
+        Fade(Color.black, true);
         UIObject<Image>("goImg", null).enabled = false;
         foreach (string name in new[] { "TextPanel", "TextPanelShadow", "ChatAvatarLeft", "ChatAvatarRight" })
             UIObject<Image>(name, null).enabled = false;
@@ -50,10 +48,9 @@ public static class StageScene
         GameObject models = new GameObject("weaponsModels");
         Weapon(models.transform, 1).gameObject.SetActive(false);
 
-        GameObject cam = new GameObject("Main Camera") { tag = "MainCamera" };
-        cam.SetActive(false);
+        GameObject cam = MainCamera(false);
         cam.transform.position = new Vector3(0f, -0.5f, -10f);
-        cam.AddComponent<Camera>().orthographicSize = 1.57f;
+        cam.GetComponent<Camera>().orthographicSize = 1.57f;
         T stage = cam.AddComponent<T>();
         stage.nextLevelName = NextLevel;
         stage.LimitCameraLeft = 0f;
@@ -101,13 +98,13 @@ public static class StageScene
     // pickup box, child 1 the ground box, child 2 the box switched on at landing.
     public static WeaponOnTheGround Weapon(Transform parent, int type)
     {
-        GameObject root = Box(Child("naginata", parent), Vector2.zero, new Vector2(0.6f, 0.1f), true).gameObject;
+        GameObject root = Box(New("naginata", parent), Vector2.zero, new Vector2(0.6f, 0.1f), true).gameObject;
         root.tag = "weapon";
-        GameObject sprite = Child("sprite", root.transform);
+        GameObject sprite = New("sprite", root.transform);
         sprite.AddComponent<SpriteRenderer>();
         Box(sprite, Vector2.zero, new Vector2(0.6f, 0.1f), true);
-        Box(Child("groundTrigger", root.transform), Vector2.zero, new Vector2(0.6f, 0.1f), true);
-        Box(Child("hitGround", root.transform), Vector2.zero, new Vector2(0.6f, 0.1f), true);
+        Box(New("groundTrigger", root.transform), Vector2.zero, new Vector2(0.6f, 0.1f), true);
+        Box(New("hitGround", root.transform), Vector2.zero, new Vector2(0.6f, 0.1f), true);
         WeaponOnTheGround weapon = root.AddComponent<WeaponOnTheGround>();
         weapon.WeaponType = type;
         weapon.WeaponLife = 3;
@@ -117,14 +114,14 @@ public static class StageScene
     // The hero prefab: wrapper (body, feet box, PlayableWrapper) and the children Character finds.
     static GameObject Hero(string name)
     {
-        GameObject wrapper = Child(name, Prefabs);
+        GameObject wrapper = New(name, Prefabs);
         wrapper.layer = 12;
         wrapper.AddComponent<Rigidbody2D>();
         Box(wrapper, Vector2.zero, new Vector2(0.3f, 0.1f), false);
         wrapper.AddComponent<PlayableWrapper>();
         GameObject anim = Body(wrapper, 1f, "Untagged");
-        Child("light", wrapper.transform).AddComponent<Light>().enabled = false;
-        GameObject weapon = Child("weapon", anim.transform);
+        New("light", wrapper.transform).AddComponent<Light>().enabled = false;
+        GameObject weapon = New("weapon", anim.transform);
         weapon.transform.localPosition = new Vector3(0.3f, 0.4f, 0f);
         weapon.AddComponent<Weapon>();
         weapon.AddComponent<SpriteRenderer>();
@@ -173,7 +170,7 @@ public static class StageScene
     // its punch combo, and its life is given (the guard's is one punch and a kick).
     public static GameObject Enemy<T>(string name, int life) where T : EnemyStateMachine
     {
-        GameObject wrapper = Child(name, Prefabs);
+        GameObject wrapper = New(name, Prefabs);
         wrapper.tag = "enemyWrapper";
         wrapper.layer = 11;
         wrapper.AddComponent<Rigidbody2D>();
@@ -181,7 +178,7 @@ public static class StageScene
         wrapper.AddComponent<EnemyWrapper>();
         GameObject anim = Body(wrapper, -1f, "enemyHit");
         anim.tag = "enemy";
-        GameObject detection = Child("detectionTrigger", wrapper.transform);
+        GameObject detection = New("detectionTrigger", wrapper.transform);
         Box(detection, new Vector2(0f, 0.4f), new Vector2(1f, 0.8f), true);
         detection.AddComponent<EnemyDetectionHandler>();
         T guard = anim.AddComponent<T>();
@@ -210,57 +207,30 @@ public static class StageScene
     // off until an attack state turns them on.
     static GameObject Body(GameObject wrapper, float front, string attackTag)
     {
-        GameObject anim = Child("animator", wrapper.transform);
+        GameObject anim = New("animator", wrapper.transform);
         anim.AddComponent<Animator>();
         anim.AddComponent<SpriteRenderer>();
         anim.AddComponent<Rigidbody2D>();
         Box(anim, new Vector2(0f, 0.4f), new Vector2(0.3f, 0.8f), true);
-        Child("shadow", wrapper.transform).AddComponent<SpriteRenderer>();
+        New("shadow", wrapper.transform).AddComponent<SpriteRenderer>();
         foreach (string name in new[] { "smallGroundTrigger", "fullGroundTrigger", "smallBodyTrigger" })
-            Box(Child(name, wrapper.transform), Vector2.zero, new Vector2(0.3f, 0.1f), true);
+            Box(New(name, wrapper.transform), Vector2.zero, new Vector2(0.3f, 0.1f), true);
         foreach (string name in new[] { "kickTrigger", "punchTrigger" })
         {
-            GameObject attack = Child(name, wrapper.transform);
+            GameObject attack = New(name, wrapper.transform);
             attack.tag = attackTag;
             Box(attack, new Vector2(0.35f * front, 0.45f), new Vector2(0.35f, 0.2f), true).enabled = false;
         }
-        Box(Child("groundTrigger", wrapper.transform), Vector2.zero, new Vector2(0.8f, 0.12f), true);
+        Box(New("groundTrigger", wrapper.transform), Vector2.zero, new Vector2(0.8f, 0.12f), true);
         return anim;
-    }
-
-    static void State(Animator animator, string name, params StateMachineBehaviour[] behaviours)
-    {
-        foreach (StateMachineBehaviour behaviour in behaviours)
-            animator.AddStateBehaviour(name, behaviour);
     }
 
     static GameObject Sprite(string name, Transform parent)
     {
-        GameObject go = Child(name, parent);
+        GameObject go = New(name, parent);
         go.AddComponent<SpriteRenderer>();
         return go;
     }
 
-    static T UIObject<T>(string name, Transform parent) where T : Component
-    {
-        GameObject go = Child(name, parent);
-        go.AddComponent<RectTransform>();
-        return go.AddComponent<T>();
-    }
-
-    public static GameObject Child(string name, Transform parent)
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent;
-        return go;
-    }
-
-    public static BoxCollider2D Box(GameObject go, Vector2 offset, Vector2 size, bool trigger)
-    {
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.offset = offset;
-        box.size = size;
-        box.isTrigger = trigger;
-        return box;
-    }
+    static T UIObject<T>(string name, Transform parent) where T : Component => Ui<T>(name, parent).GetComponent<T>();
 }

@@ -215,15 +215,15 @@ public class StageTests : EngineTest
     public void ABrokenCrateDropsALifePowerUpThatThePickUpTakes()
     {
         StageScene.LayOut<CameraMoves>(StageScene.Save(1, 100, 0f, 0, 3, 1), new Vector2(-1f, -0.7f), 6f);
-        GameObject life = StageScene.Box(StageScene.Child("lifeItem", StageScene.Prefabs), Vector2.zero, new Vector2(0.2f, 0.2f), true).gameObject;
+        GameObject life = Box(New("lifeItem", StageScene.Prefabs), Vector2.zero, new Vector2(0.2f, 0.2f), true).gameObject;
         life.tag = "powerUpLife";
         life.AddComponent<SpriteRenderer>();
         life.GetComponent<BoxCollider2D>().enabled = false;
         life.AddComponent<PowerUpLife>().LifeModifier = 50;
         GameObject crate = new GameObject("caisse_wrapper");
         crate.SetActive(false);
-        StageScene.Box(crate, new Vector2(0f, 0.25f), new Vector2(0.4f, 0.5f), true);
-        StageScene.Box(StageScene.Child("groundTrigger", crate.transform), Vector2.zero, new Vector2(0.5f, 0.12f), true);
+        Box(crate, new Vector2(0f, 0.25f), new Vector2(0.4f, 0.5f), true);
+        Box(New("groundTrigger", crate.transform), Vector2.zero, new Vector2(0.5f, 0.12f), true);
         crate.transform.position = new Vector3(-0.5f, -0.7f, -0.7f);
         Animator animator = crate.AddComponent<Animator>();
         CaissePowerUp caisse = crate.AddComponent<CaissePowerUp>();

@@ -32,9 +32,7 @@ public class TitleScene
         s.Global = global.GetComponent<GlobalDataManager>();
         s.Lang = global.GetComponent<LangRecords>();
 
-        GameObject cam = Inactive("Main Camera", null);
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
+        GameObject cam = MainCamera(false);
         s.Home = cam.AddComponent<CameraHome>();
         s.Ground2 = new GameObject("ground2");
         s.Ground2.AddComponent<ScrollVerticalMainMenu>().scrollSpeedY = -2f;   // the menu scrolls up, 2 units/s
@@ -48,7 +46,7 @@ public class TitleScene
 
         Transform canvas = new GameObject("Canvas").transform;
 
-        s.Menu = Inactive("HomeMainMenu", canvas);
+        s.Menu = New("HomeMainMenu", canvas, false);
         HomeMainMenu menu = s.Menu.AddComponent<HomeMainMenu>();
         s.Labels = new Text[9];
         for (int i = 0; i < 9; i++)
@@ -68,18 +66,18 @@ public class TitleScene
         menu.exit = s.Labels[8].gameObject;
         menu.arcadeModeSelect = s.ArcadeSelect.gameObject;
         menu.credits = credits.gameObject;
-        menu.helpBox = Inactive("helpBox", s.Menu.transform);
-        menu.arcadeHelp = Inactive("arcadeHelp", s.Menu.transform);
-        menu.relaxHelp = Inactive("relaxHelp", s.Menu.transform);
-        menu.championHelp = Inactive("championHelp", s.Menu.transform);
+        menu.helpBox = New("helpBox", s.Menu.transform, false);
+        menu.arcadeHelp = New("arcadeHelp", s.Menu.transform, false);
+        menu.relaxHelp = New("relaxHelp", s.Menu.transform, false);
+        menu.championHelp = New("championHelp", s.Menu.transform, false);
         s.Rows = new[] { s.ArcadeSelect, s.Labels[1], s.Labels[2], s.Labels[3], s.Labels[5], s.Labels[6], s.Labels[7], s.Labels[8], credits };
 
         for (int i = 1; i <= 6; i++)
         {
-            Inactive("panel" + i, canvas);
+            New("panel" + i, canvas, false);
         }
 
-        s.NewGame = Inactive("NewGameUI", canvas);
+        s.NewGame = New("NewGameUI", canvas, false);
         NewGameUI newGame = s.NewGame.AddComponent<NewGameUI>();
         Transform n = s.NewGame.transform;
         newGame.titleGO = NewText(n, "").gameObject;
@@ -94,7 +92,7 @@ public class TitleScene
         newGame.cadreInput = Cadre(n).gameObject;
         newGame.cadreBtn = Cadre(n).gameObject;
 
-        s.Alert = Inactive("AlerteEraseGame", canvas);
+        s.Alert = New("AlerteEraseGame", canvas, false);
         AlerteEraseGame alert = s.Alert.AddComponent<AlerteEraseGame>();
         s.AlertText = NewText(s.Alert.transform, "");
         alert.txtGO = s.AlertText.gameObject;
@@ -103,7 +101,7 @@ public class TitleScene
         s.AlertFocus = Cadre(s.Alert.transform);
         alert.cadreBtn = s.AlertFocus.gameObject;
 
-        s.PressStart = Inactive("PressStart", canvas);
+        s.PressStart = New("PressStart", canvas, false);
         s.PressStartText = s.PressStart.AddComponent<Text>();
         s.PressStart.AddComponent<PressStartAutoTranslation>();
         s.PressStart.AddComponent<HomePressStart>();
@@ -126,32 +124,15 @@ public class TitleScene
         return System.Array.FindIndex(Rows, t => t.color != Color.white);
     }
 
-    static GameObject Inactive(string name, Transform parent)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        go.transform.parent = parent;
-        return go;
-    }
-
     static Text NewText(Transform parent, string text)
     {
-        var go = new GameObject("text");
-        go.transform.parent = parent;
-        Text t = go.AddComponent<Text>();
+        Text t = New("text", parent).AddComponent<Text>();
         t.text = text;
         t.color = Color.white;
         return t;
     }
 
-    static RectTransform Cadre(Transform parent)
-    {
-        var go = new GameObject("cadre");
-        RectTransform rect = go.AddComponent<RectTransform>();
-        go.AddComponent<Image>();
-        go.transform.parent = parent;
-        return rect;
-    }
+    static RectTransform Cadre(Transform parent) => Ui<Image>("cadre", parent).GetComponent<RectTransform>();
 }
 
 public class TitleMenuTests : EngineTest
