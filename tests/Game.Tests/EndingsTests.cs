@@ -71,8 +71,7 @@ public static class EndingScene
     public static void Say(Text chat, int n)
     {
         string line = Line(n);
-        for (int i = 0; i < 1200 && !(chat.enabled && chat.text.Length > 0 && line.StartsWith(chat.text)); i++)
-            EngineHost.Frame();
+        RunUntil(() => chat.enabled && chat.text.Length > 0 && line.StartsWith(chat.text));
         ModesScene.Press(KeyCode.A);
         Assert.Equal(line, chat.text);
         ModesScene.Press(KeyCode.A);

@@ -33,7 +33,7 @@ public class EnemiesTests : EngineTest
         EngineHost.Frame();
         EngineHost.SetPadControl(0, "DPadRight", 1f);
         EngineHost.SetPadControl(0, "Action1", 1f);
-        for (int i = 0; i < 60 && !hero.IsFalling; i++) EngineHost.Frame();
+        RunUntil(() => hero.IsFalling, 1f);
         Assert.True(hero.IsFalling);
         Assert.Equal(100 - prisoner._uppercutDamages, hero.Life);
         Assert.Empty(EngineHost.Exceptions);
@@ -83,13 +83,13 @@ public class EnemiesTests : EngineTest
         PlayableChar hero = EnemyScene.LayOutStage<CameraStage_3_2>(new Vector2(0f, -0.7f), 20, stage => choper = Raft(stage));
         CameraStage_3_2 stage = Camera.main.GetComponent<CameraStage_3_2>();
         Image lifeBar = GameObject.Find("BossLifeBar").GetComponent<Image>();
-        for (int i = 0; i < 600 && stage.playPhase < 7; i++) EngineHost.Frame();
+        RunUntil(() => stage.playPhase >= 7, 10f);
         Assert.Equal(7, stage.playPhase);
         Assert.True(choper.GetComponent<SpriteRenderer>().enabled);
 
-        for (int i = 0; i < 600 && GameObject.Find("enemy3_wrapper") == null; i++) EngineHost.Frame();
+        RunUntil(() => GameObject.Find("enemy3_wrapper") != null, 10f);
         EnemyStateMachine guard = GameObject.Find("enemy3_wrapper/animator").GetComponent<EnemyStateMachine>();
-        for (int i = 0; i < 600 && !guard.enabled; i++) EngineHost.Frame();
+        RunUntil(() => guard.enabled, 10f);
         Assert.Same(stage.movingGround.transform, guard.Wrapper.transform.parent);
         Assert.Same(hero, guard.AttachedPlayer);
 
@@ -109,7 +109,7 @@ public class EnemiesTests : EngineTest
         // At life 0 it flies up off screen, explodes and is gone 5 s later, with its rotor sound
         // and the music; the guards left have no life.
         GameObject explosion = choper.GetChild(0).gameObject;
-        for (int i = 0; i < 600 && !explosion.activeSelf; i++) EngineHost.Frame();
+        RunUntil(() => explosion.activeSelf, 10f);
         Assert.True(choper.position.y - 1.5f >= stage.CameraXMax);
         Assert.False(stage.audioSource.isPlaying);
         Assert.False(stage.soundManager.musiqueAudioSource.isPlaying);
@@ -122,7 +122,7 @@ public class EnemiesTests : EngineTest
 
         // One blow each ends the last fight; the stage then fades out.
         foreach (EnemyStateMachine g in left) EnemyScene.PunchUntilGone(hero, g);
-        for (int i = 0; i < 600 && stage.playPhase < 121; i++) EngineHost.Frame();
+        RunUntil(() => stage.playPhase >= 121, 10f);
         Assert.Equal(121, stage.playPhase);
         Assert.Empty(EngineHost.Exceptions);
     }

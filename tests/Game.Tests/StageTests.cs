@@ -297,16 +297,14 @@ public class StageTests : EngineTest
         PlayableChar hero = StageScene.Player(1);
         StageScene.Play(hero, "idle");
         EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
-        for (int i = 0; i < 120 && !guard.CharAnimator.GetBool("punch"); i++)
-            EngineHost.Frame();
+        RunUntil(() => guard.CharAnimator.GetBool("punch"), 2f);
         Assert.Equal(EnemyStateMachine.Etat.Attack, guard.currentState);
         StageScene.Play(guard, "punch");
         EngineHost.Frame();
         Assert.True(hero.IsFallingFromAir);
         Assert.Equal(10 - 12, hero.Life);
         StageScene.Play(hero, "fallFromAir");
-        for (int i = 0; i < 300 && !hero.IsDying; i++)
-            EngineHost.Frame();
+        RunUntil(() => hero.IsDying, 5f);
         StageScene.Play(hero, "die");
         Assert.True(hero.IsDead);
         StageScene.Play(hero, "dead");
@@ -331,8 +329,7 @@ public class StageTests : EngineTest
         Run(0.5f);
         Assert.Equal(0, stage.playPhase);
         Assert.False(hero.enabled);
-        for (int i = 0; i < 60 * 5 && stage.playPhase == 0; i++)
-            EngineHost.Frame();
+        RunUntil(() => stage.playPhase != 0, 5f);
         Assert.Equal(1, stage.playPhase);
         Assert.Equal((0.5f, -0.7f), (hero.WrapperPosition.x, hero.WrapperPosition.y));
         Assert.Equal(0f, wallLeft.transform.localPosition.z);
@@ -367,13 +364,11 @@ public class StageTests : EngineTest
         Assert.True(score >= 30 * 10);
 
         // The exit walk, the fade to black, the save, and the next level's scene.
-        for (int i = 0; i < 60 * 15 && stage.playPhase < 30; i++)
-            EngineHost.Frame();
+        RunUntil(() => stage.playPhase >= 30, 15f);
         Assert.Equal(43f, hero.WrapperPosition.x);
         Image fade = GameObject.Find("UI_fade/FadeBG").GetComponent<Image>();
         Assert.True(fade.color.a < 1f);
-        for (int i = 0; i < 60 * 3 && SceneManager.GetActiveScene().name == "level1_2"; i++)
-            EngineHost.Frame();
+        RunUntil(() => SceneManager.GetActiveScene().name != "level1_2", 3f);
         Assert.Equal(StageScene.NextLevel, SceneManager.GetActiveScene().name);
         SaveData saved = JsonUtility.FromJson<SaveData>(PlayerPrefs.GetString("Campagne1Player"));
         Assert.Equal((score, 3, 1), (saved.P1_score, saved.P1_lifes, saved.P1_continues));
