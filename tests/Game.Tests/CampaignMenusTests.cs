@@ -223,8 +223,7 @@ static class CampaignScene
     // Prefabs are kept under an inactive holder, out of the scene's lookups.
     public static CameraMoves StageCamera<T>(GameObject camera) where T : CameraMoves
     {
-        GameObject prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
+        GameObject prefabs = New("prefabs", null, false);
         camera.SetActive(false);
         T stage = camera.AddComponent<T>();
         stage.sauvageonneObj = Hero("allevik", prefabs.transform);

@@ -80,8 +80,7 @@ public static class EndingScene
     // Lays out an ending around camera script T (added inactive; setFields runs before Awake).
     public static T Ending<T>(System.Action<T> setFields) where T : CameraMoves
     {
-        Transform holder = New("prefabs").transform;
-        holder.gameObject.SetActive(false);
+        Transform holder = New("prefabs", null, false).transform;
         GameObject player = Character("player", holder, a => Hero(a, true));
         Transform ui = New("UI").transform;    // child 1: player 2's HUD
         New("P1", ui);

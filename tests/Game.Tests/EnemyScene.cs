@@ -35,8 +35,7 @@ public static class EnemyScene
         swishes.audioSwishes = new[] { new AudioClip { name = "swish" } };
         swishes.audioNormalHurts = swishes.audioSwishes;
 
-        GameObject prefabs = new GameObject("prefabs");
-        prefabs.SetActive(false);
+        GameObject prefabs = New("prefabs", null, false);
         GameObject hero = Body("hero", 12, "playerHit", 1f, out GameObject heroAnimator);
         hero.transform.parent = prefabs.transform;
         BoxCollider2D fist = Part(hero, "punchTrigger"); // a longer reach than the enemies
