@@ -166,50 +166,35 @@ public class GlobalDataManager : MonoBehaviour {
 	/// the keyboard settings refuse a key that the other player's set already uses.
 	/// </summary>
 	private static BeatemUpActionSet InitiateDefaultKeyboardP1ActionSet () {
-		BeatemUpActionSet actionSet = new BeatemUpActionSet ();
-		actionSet.Name = "keyboardP1";
-
-		AddKeyBinding (actionSet.PA_Punch, KeyCode.A);
-		AddKeyBinding (actionSet.PA_Kick, KeyCode.S);
-		AddKeyBinding (actionSet.PA_Jump, KeyCode.D);
-		AddKeyBinding (actionSet.PA_Fury, KeyCode.F);
-		AddKeyBinding (actionSet.PA_PickUp, KeyCode.E);
-		AddKeyBinding (actionSet.PA_Enter, KeyCode.Return);
-		AddKeyBinding (actionSet.PA_Left, KeyCode.LeftArrow);
-		AddKeyBinding (actionSet.PA_Right, KeyCode.RightArrow);
-		AddKeyBinding (actionSet.PA_Up, KeyCode.UpArrow);
-		AddKeyBinding (actionSet.PA_Down, KeyCode.DownArrow);
-
-		return actionSet;
+		return KeyboardActionSet ("keyboardP1", KeyCode.A, KeyCode.S, KeyCode.D, KeyCode.F, KeyCode.E, KeyCode.Return,
+			KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.UpArrow, KeyCode.DownArrow);
 	}
 
 	/// <summary>
 	/// Player 2: I J K L for directions, G H Space B N, and P for Enter.
 	/// </summary>
 	private static BeatemUpActionSet InitiateDefaultKeyboardP2ActionSet () {
-		BeatemUpActionSet actionSet = new BeatemUpActionSet ();
-		actionSet.Name = "keyboardP2";
+		return KeyboardActionSet ("keyboardP2", KeyCode.G, KeyCode.H, KeyCode.Space, KeyCode.B, KeyCode.N, KeyCode.P,
+			KeyCode.J, KeyCode.L, KeyCode.I, KeyCode.K);
+	}
 
-		AddKeyBinding (actionSet.PA_Punch, KeyCode.G);
-		AddKeyBinding (actionSet.PA_Kick, KeyCode.H);
-		AddKeyBinding (actionSet.PA_Jump, KeyCode.Space);
-		AddKeyBinding (actionSet.PA_Fury, KeyCode.B);
-		AddKeyBinding (actionSet.PA_PickUp, KeyCode.N);
-		AddKeyBinding (actionSet.PA_Enter, KeyCode.P);
-		AddKeyBinding (actionSet.PA_Left, KeyCode.J);
-		AddKeyBinding (actionSet.PA_Right, KeyCode.L);
-		AddKeyBinding (actionSet.PA_Up, KeyCode.I);
-		AddKeyBinding (actionSet.PA_Down, KeyCode.K);
+	/// <summary>
+	/// A keyboard set with one key for each action, in the order the set creates its actions
+	/// (Punch, Kick, Jump, Fury, PickUp, Enter, Left, Right, Up, Down).
+	/// </summary>
+	private static BeatemUpActionSet KeyboardActionSet (string name, params KeyCode[] keys) {
+		BeatemUpActionSet actionSet = new BeatemUpActionSet ();
+		actionSet.Name = name;
+
+		for (int i = 0; i < keys.Length; i++) {
+			actionSet.Actions [i].AddDefaultBinding (new KeyBindingSource (keys [i]));
+		}
 
 		return actionSet;
 	}
 
 	private static void AddPadBinding (PlayerAction action, string control) {
 		action.AddDefaultBinding (new DeviceBindingSource (control));
-	}
-
-	private static void AddKeyBinding (PlayerAction action, KeyCode key) {
-		action.AddDefaultBinding (new KeyBindingSource (key));
 	}
 
 	/// <summary>
