@@ -201,9 +201,10 @@ static class CampaignScene
         return global;
     }
 
-    // A hero as the code finds it: the wrapper with its body and collider, "animator" with the
-    // playable and cinematic scripts, the shadow and the triggers.
-    public static GameObject Hero(string name, Transform parent)
+    // A character as the code finds it, inactive: the wrapper with its body and collider,
+    // "animator" with the playing script P and the cinematic script C (only one of them on), the
+    // shadow and the triggers.
+    static GameObject Character<P, C>(string name, bool cinematic) where P : MonoBehaviour where C : MonoBehaviour
     {
         GameObject wrapper = New(name, null, false);
         wrapper.AddComponent<Rigidbody2D>();
@@ -212,9 +213,15 @@ static class CampaignScene
         animator.gameObject.AddComponent<SpriteRenderer>();
         animator.gameObject.AddComponent<Rigidbody2D>();
         animator.gameObject.AddComponent<BoxCollider2D>();
-        animator.gameObject.AddComponent<PlayableChar>();
-        animator.gameObject.AddComponent<CinematicChar>().enabled = false;
+        animator.gameObject.AddComponent<P>().enabled = !cinematic;
+        animator.gameObject.AddComponent<C>().enabled = cinematic;
         BareParts(wrapper);
+        return wrapper;
+    }
+
+    public static GameObject Hero(string name, Transform parent)
+    {
+        GameObject wrapper = Character<PlayableChar, CinematicChar>(name, false);
         if (parent != null) wrapper.transform.parent = parent;
         wrapper.SetActive(true);
         return wrapper;
@@ -250,17 +257,8 @@ static class CampaignScene
 
     static GameObject Enemy(string name, Vector2 position)
     {
-        GameObject wrapper = New(name, null, false);
+        GameObject wrapper = Character<EnemyStateMachine, EnemyCinematic>(name, true);
         wrapper.transform.position = position;
-        wrapper.AddComponent<Rigidbody2D>();
-        wrapper.AddComponent<BoxCollider2D>();
-        Animator animator = Child<Animator>(wrapper, "animator");
-        animator.gameObject.AddComponent<SpriteRenderer>();
-        animator.gameObject.AddComponent<Rigidbody2D>();
-        animator.gameObject.AddComponent<BoxCollider2D>();
-        animator.gameObject.AddComponent<EnemyStateMachine>().enabled = false;
-        animator.gameObject.AddComponent<EnemyCinematic>();
-        BareParts(wrapper);
         wrapper.SetActive(true);
         return wrapper;
     }
