@@ -124,8 +124,8 @@ public class MenuInGame : MonoBehaviour
                 case 3 :
                     OpenVideoSettingsWindow();
                     break;
-                // Row 4 has no action on confirm.
                 case 4 :
+                    OpenBackToMainMenuWindow();
                     break;
                 case 5 :
                     OpenExitWindow();

@@ -22,11 +22,11 @@ public class PanelMenuInGame : MonoBehaviour
         langRecords = globalDataManager.GetComponent<LangRecords>();
 
         // The Return label reuses line 102, the same line as Back on the new-game screen.
-        // mainMenuGO is not assigned a label here.
         returnGO.GetComponent<Text>().text = langRecords.GetLine(102);
         controlSettingsGO.GetComponent<Text>().text = langRecords.GetLine(105);
         audioSettingsGO.GetComponent<Text>().text = langRecords.GetLine(106);
         videoSettingsGO.GetComponent<Text>().text = langRecords.GetLine(107);
+        mainMenuGO.GetComponent<Text>().text = langRecords.GetLine(108);
         exitGO.GetComponent<Text>().text = langRecords.GetLine(109);
     }
     

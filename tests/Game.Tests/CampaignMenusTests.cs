@@ -116,6 +116,20 @@ public class CampaignMenusTests : EngineTest
         SaveData saved = JsonUtility.FromJson<SaveData>(PlayerPrefs.GetString("Campagne2Player"));
         Assert.Equal("level7_2", saved.CurrentSceneName);
         Assert.Equal(3, saved.P2_lifes);
+
+        CampaignScene.Tap(KeyCode.LeftArrow);
+        CampaignScene.Tap(KeyCode.Return);
+        Assert.Equal(Line(108), CampaignScene.Pause("Menu/MainMenu").GetComponent<Text>().text);
+        CampaignScene.Tap(KeyCode.UpArrow);
+        CampaignScene.Tap(KeyCode.UpArrow);
+        CampaignScene.Tap(KeyCode.Return);
+        Assert.True(alert.activeSelf);
+        CampaignScene.Tap(KeyCode.RightArrow);
+        CampaignScene.Tap(KeyCode.Return);
+        GlobalDataManager global = GameObject.Find("GlobalDataManager").GetComponent<GlobalDataManager>();
+        Assert.Null(global.currentSaveData);
+        Assert.Equal("level7_2", JsonUtility.FromJson<SaveData>(PlayerPrefs.GetString("Campagne2Player")).CurrentSceneName);
+        Assert.Equal("home", SceneManager.GetActiveScene().name);
         Assert.Empty(EngineHost.Exceptions);
     }
 
