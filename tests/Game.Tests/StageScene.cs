@@ -163,6 +163,7 @@ public static class StageScene
         State(animator, "pickUpWeapon", new PickUpWeapon());
         State(animator, "pickUpPowerUp", new PickUpPowerUp());
         State(animator, "weaponActive", new WeaponActive());
+        State(animator, "weaponThrow", new ThrowWeapon());
         return wrapper;
     }
 

@@ -204,10 +204,27 @@ public class StageTests : EngineTest
         EngineHost.Frame();
         Assert.Equal((4 - 12, 2, 5), (guard.Life, hero.WeaponLife, hero.Score));
 
-        // PickUp with nothing underfoot while armed starts the throw.
+        // PickUp with nothing underfoot while armed throws the weapon at the next guard in the lane:
+        // it takes the weapon's Attack off and falls, and the weapon lands to be picked up again.
+        GameObject.Find("weaponsModels").transform.GetChild(0).GetComponent<WeaponOnTheGround>().Attack = 2;
+        EnemyStateMachine next = StageScene.SpawnGuard(stage, 0.2f, -0.7f);
         StageScene.Play(hero, "weapon_idle");
         Press(KeyCode.E);
         Assert.True(hero.IsThrowingWeapon);
+        StageScene.Play(hero, "weaponThrow");
+        Assert.Equal(0, hero.WeaponCarried);
+        StageScene.Play(hero, "idle");
+        Assert.False(hero.IsThrowingWeapon);
+        WeaponOnTheGround thrown = GameObject.Find("weaponsGround").GetComponentInChildren<WeaponOnTheGround>();
+        Assert.True(RunUntil(() => next.IsFalling, 1f));
+        Assert.Equal(4 - 2, next.Life);
+        Assert.True(RunUntil(() => !thrown.isThrown, 1f));
+        Assert.Equal("Untagged", thrown.transform.GetChild(0).tag);
+        Assert.True(thrown.transform.position.x > 0.2f);
+        hero.Wrapper.transform.position = thrown.transform.position;
+        EngineHost.Frame();
+        Press(KeyCode.E);
+        Assert.Equal((1, 1), (hero.WeaponCarried, hero.WeaponLife));
         Assert.Empty(EngineHost.Exceptions);
     }
 
