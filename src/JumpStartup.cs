@@ -18,7 +18,7 @@ public class JumpStartup : StateMachineBehaviour
 		{
 			PlayableChar player = character.GetComponent<PlayableChar>();
 
-			if (player.globalDataManager.keyLeftIsPressed(player.playerActionSet))
+			if (player.enabled && player.globalDataManager.keyLeftIsPressed(player.playerActionSet))
 			{
 				// vitesseX here is only a direction sign of -1, 0 or 1. The actual speed is
 				// applied later by the jump states.
@@ -26,7 +26,7 @@ public class JumpStartup : StateMachineBehaviour
 				animator.SetBool("PositionRight", false);
 
 			}
-			else if (player.globalDataManager.keyRightIsPressed(player.playerActionSet))
+			else if (player.enabled && player.globalDataManager.keyRightIsPressed(player.playerActionSet))
 			{
 				animator.SetFloat("vitesseX", 1);
 				animator.SetBool("PositionRight", true);
@@ -42,7 +42,7 @@ public class JumpStartup : StateMachineBehaviour
 			// controllable parameter is true.
 			if (animator.GetBool("controllable"))
 			{
-				if (player.globalDataManager.keyKickWasPressed(player.playerActionSet) || player.globalDataManager.keyPunchWasPressed(player.playerActionSet))
+				if (player.enabled && (player.globalDataManager.keyKickWasPressed(player.playerActionSet) || player.globalDataManager.keyPunchWasPressed(player.playerActionSet)))
 				{
 					animator.SetBool("kick", true);
 				}

@@ -61,12 +61,13 @@ public class NewGameUI : MonoBehaviour
         lifesTxt = lifesInputGO.GetComponent<Text>();
         continuesTxt = continuesInputGO.GetComponent<Text>();
         
-        // Focus opens on Start with 5 lives and 3 continues. The value texts are not rewritten
-        // here, so the labels must show those same numbers in the scene.
+        // Focus opens on Start with 5 lives and 3 continues.
         arrowPos = 2;
 
         lifes = 5;
         continues = 3;
+        lifesTxt.text = "< " + lifes + " >";
+        continuesTxt.text =  "< " + continues + " >";
 
         updateFocus(arrowPos);
         Debug.Log("enable");

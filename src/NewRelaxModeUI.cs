@@ -96,7 +96,7 @@ public class NewRelaxModeUI : MonoBehaviour
 
 
         // The title is the translated prefix followed by the chapter number.
-        titleTxt.text = langRecords.GetLine(94) + globalDataManager.modeRelaxCurrentChapter;
+        titleTxt.text = langRecords.GetLine(94) + " " + globalDataManager.modeRelaxCurrentChapter;
         nbLifesTxt.text = langRecords.GetLine(96);
     }
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SceneParts;
 
-// Campaign menus: character select, chapter card, pause, controller assignment.
+// Campaign menus: character select, chapter card, opening cutscene, pause, controller assignment.
 public class CampaignMenusTests : EngineTest
 {
     [Fact]
@@ -37,6 +37,63 @@ public class CampaignMenusTests : EngineTest
         Assert.Equal("", SceneManager.GetActiveScene().name);
         Run(1.5f);
         Assert.Equal("level3_1", SceneManager.GetActiveScene().name);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void OpeningCutsceneSpawnsTheThreeHeroesTalksOnPressesAndActivatesTheFirstLevel()
+    {
+        EndingScene.Globals("Campagne2Player", 2, 1, 2, 0);
+        MainCamera();
+        Transform holder = New("prefabs", null, false).transform;
+        GameObject group = New("groupe_persos_1");
+        group.transform.position = new Vector3(-3f, 0f, 0f);
+        group.AddComponent<GroupePersos>();
+        New("camera", group.transform).AddComponent<CinematicCamera>();
+        EndingScene.Extra("enemy_wrapper");
+        EndingScene.Extra("enemy2_wrapper");
+        EndingScene.Character("cuisinier_wrapper", null, a => EndingScene.Hero(a, false));
+        Transform table = New("table").transform;
+        for (int i = 1; i <= 6; i++) New("prisonnierAnime" + i, table).AddComponent<Animator>();
+        New("alarme1").AddComponent<Animator>();
+        for (int i = 3; i <= 8; i++)   // a bowl's clip keys animationEnded at its end
+            State(New("patee" + i).AddComponent<Animator>(), "patee", new Clip(null, null, a => a.SetBool("animationEnded", Transitions.Time(a) >= 1f)));
+
+        GameObject cutsceneGO = New("cutscene", null, false);
+        var cutscene = cutsceneGO.AddComponent<CutScene_level1_1_biginning>();
+        cutscene.playersParent = group.transform;
+        cutscene.sauvageonneObj = EndingScene.Character("sauvageonne", holder, a => EndingScene.Hero(a, true));
+        cutscene.vikingObj = EndingScene.Character("viking", holder, a => EndingScene.Hero(a, true));
+        cutscene.perso3Obj = EndingScene.Character("perso3", holder, a => EndingScene.Hero(a, true));
+        cutscene.player1pos = new Vector2(0f, -0.5f);
+        cutscene.player2pos = new Vector2(0.6f, -0.5f);
+        cutscene.player3pos = new Vector2(1.2f, -0.5f);
+        cutscene.musique1 = new AudioClip { name = "prison" };
+        cutsceneGO.SetActive(true);
+        Text chat = Chat(8);
+        EngineHost.Frame();
+
+        for (int i = 1; i <= 3; i++)   // the hero controller's jump
+        {
+            GameObject hero = GameObject.Find("player" + i + "_wrapper/animator");
+            Assert.Same(group.transform, hero.transform.parent.parent);
+            new Transitions(hero.GetComponent<Animator>(), "idle")
+                .State("jumpStartup", new JumpStartup())
+                .State("jump", new Jump())
+                .State("jump_recover", new JumpRecover())
+                .On("idle", "jumpStartup", a => a.GetInteger("jumpPhase") == 1)
+                .On("jumpStartup", "jump", a => Transitions.Time(a) >= 0.2f)
+                .On("jump_recover", "idle", a => Transitions.Time(a) >= 0.2f);
+        }
+        for (int n = 0; n <= 5; n++)   // each line stays until a press
+        {
+            string line = Line(n);
+            Assert.True(RunUntil(() => chat.text == line));
+            Run(0.5f);
+            Assert.Equal(line, chat.text);
+            ModesScene.Press(KeyCode.A);
+        }
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "level1_1"));
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -137,6 +137,7 @@ public class ModesScoresTests : EngineTest
         Press(KeyCode.Return);
         Assert.True(setupGO.activeSelf);
         Assert.False(menuGO.activeSelf);
+        Assert.Equal(Line(94) + " 3", setupGO.GetComponent<NewRelaxModeUI>().titleGO.GetComponent<Text>().text);
 
         Press(KeyCode.RightArrow);     // 2 players
         Press(KeyCode.DownArrow);
@@ -376,6 +377,39 @@ public class ModesScoresTests : EngineTest
         Assert.Null(gdm.currentSaveData);
         Assert.False(gdm.shouldSaveData);
         Assert.True(EngineHost.QuitRequested);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void DemoScreenMakesADemoSaveForTheChosenPlayersAndActivatesTheLevel()
+    {
+        GlobalDataManager gdm = Globals();
+        CameraDemo camera = MainCamera(false).AddComponent<CameraDemo>();
+        camera.ground2 = New("ground2");
+        camera.nextLevelName = "level1_2";
+        camera.homeMusic = new AudioClip { name = "home" };
+        camera.spotOff = new AudioClip { name = "spotOff", length = 1f };
+        camera.charaSelectMusic = new AudioClip { name = "charaSelect" };
+        camera.scrollingGameObjects = new[] { New("titleBG") };
+        camera.scrollingGameObjects[0].AddComponent<ScrollVerticalMainMenu>();
+        DemoUI demo = New("DemoUI").AddComponent<DemoUI>();
+        Text p1 = ModesScene.Field<Text>(demo, "p1txtGO");
+        Text p2 = ModesScene.Field<Text>(demo, "p2txtGO");
+        RectTransform arrow = ModesScene.Field<Text>(demo, "arrowGO").GetComponent<RectTransform>();
+        p1.color = Color.red;
+        camera.gameObject.SetActive(true);
+        Run(0.2f);
+        Press(KeyCode.UpArrow);
+        Assert.Equal(("demo", 1), (gdm.currentSaveData.Name, gdm.currentSaveData.Nb_players));
+        Assert.Equal((Color.red, Color.white, 0f), (p1.color, p2.color, arrow.localPosition.x));
+        Press(KeyCode.RightArrow);
+        Assert.Equal((Color.white, Color.red, 500f), (p1.color, p2.color, arrow.localPosition.x));
+        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Press(KeyCode.Return);
+
+        SaveData save = gdm.currentSaveData;
+        Assert.Equal(("demo", 2, 1, 2), (save.Name, save.Nb_players, save.P1_model, save.P2_model));
+        Assert.Equal("level1_2", SceneManager.GetActiveScene().name);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

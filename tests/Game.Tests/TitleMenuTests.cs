@@ -307,6 +307,11 @@ public class TitleMenuTests : EngineTest
         Tap(KeyCode.RightArrow);
         Assert.Equal(s.Lang.GetLine(89), s.ArcadeSelect.text);
         Tap(KeyCode.Return);
+        Tap(KeyCode.UpArrow);
+        Tap(KeyCode.UpArrow);
+        Tap(KeyCode.LeftArrow);
+        Tap(KeyCode.DownArrow);
+        Tap(KeyCode.DownArrow);
         Tap(KeyCode.Return);
         Assert.False(s.NewGame.activeSelf);
         Assert.True(s.Alert.activeSelf);
@@ -320,6 +325,7 @@ public class TitleMenuTests : EngineTest
 
         Tap(KeyCode.Return);
         Assert.True(s.NewGame.activeSelf);
+        Assert.Equal("< 5 >", s.Lives.text);
         Tap(KeyCode.Return);
         Assert.True(s.Alert.activeSelf);
         Tap(KeyCode.RightArrow);
