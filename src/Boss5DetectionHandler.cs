@@ -89,14 +89,19 @@ public class Boss5DetectionHandler : MonoBehaviour {
 		else { // aucun player n'a déjà été trouvé
 			// vérification du collider
 			if (globalDataManager.currentSaveData.Nb_players == 2) {
-				// With no attached player and a single player, nothing is tested, so
-				// playerColliding stays false and no attack starts.
+				// With no attached player and two players, player 2 is tested before player 1.
 				playerColliding = CheckCollisionWithPlayer(player2, other);
 				if(!playerColliding) {
 					playerColliding = CheckCollisionWithPlayer(player1, other);
 					if(playerColliding) {
 						boss5.AttachedPlayer = player1;
 					}
+				}
+			}
+			else {
+				playerColliding = CheckCollisionWithPlayer(player1, other);
+				if(playerColliding) {
+					boss5.AttachedPlayer = player1;
 				}
 			}
 		}
