@@ -122,11 +122,12 @@ public class Boss6Fall : StateMachineBehaviour
         if (character.FallForce < 0 && character.Hauteur <= 0)
         {
             var groundHit = GameObject.Find(character.Wrapper.name + "/audio/groundHit");
-            // ended makes the ground-hit sound play only once; it is also set before the impact
-            // check below.
-            if (groundHit != null && !ended)
+            // ended makes the ground-hit sound and the impact happen only once, on the first
+            // landing frame.
+            bool firstLanding = !ended;
+            ended = true;
+            if (groundHit != null && firstLanding)
             {
-                ended = true;
                 groundHit.GetComponent<AudioSource>().Play();
             }
 
@@ -139,9 +140,9 @@ public class Boss6Fall : StateMachineBehaviour
                 character.InvokeEndOfFall(0.5f);
             }
 
-            // ended has just been set when the sound exists, so the impact only spawns here when
-            // no groundHit sound was found.
-            if (!ended && impactGround != null)
+            // The impact only spawns on the first landing frame, whether or not a groundHit sound
+            // was found.
+            if (firstLanding && impactGround != null)
             {
                 FallFromAir.InstantiateImpactGround(character, impactGround);
             }
