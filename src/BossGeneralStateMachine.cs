@@ -210,6 +210,8 @@ public class BossGeneralStateMachine : EnemyStateMachine {
                     glissadeTimer = glissadeCD;
                     currentState = Etat.Wait;
                     CharAnimator.Play("standUp");
+                    PositionFrozen = false;
+                    phase = 0;
                 }
             }
         }
