@@ -248,7 +248,10 @@ public class BossGeneralTriggerHandler : MonoBehaviour
                         if (player.JumpPhase != 0) //attaque du vol
                         {
                             MakeItFallFromAir();
-                            soundFXManager.PlayKnockDownHurts(0);
+                            if (soundFXManager != null)
+                            {
+                                soundFXManager.PlayKnockDownHurts(0);
+                            }
                         }
                         else if (player.IsAttackingToss) //attaque dos retourne (on attend la frame de l'atterrissage)
                         {
@@ -261,7 +264,10 @@ public class BossGeneralTriggerHandler : MonoBehaviour
                             }
                             busy = true;
                             Invoke("MakeItFall", 0.1f);
-                            soundFXManager.PlayKnockDownHurts(0);
+                            if (soundFXManager != null)
+                            {
+                                soundFXManager.PlayKnockDownHurts(0);
+                            }
                             bossGeneral.ForceHitSprite();
                             if (headSpriteManager != null)
                             {
@@ -277,7 +283,10 @@ public class BossGeneralTriggerHandler : MonoBehaviour
                                 bossGeneral.WeaponTrigger.gameObject.GetComponent<SpriteRenderer>().enabled = false;
                             }
                             busy = true;
-                            soundFXManager.PlayKnockDownHurts(0);
+                            if (soundFXManager != null)
+                            {
+                                soundFXManager.PlayKnockDownHurts(0);
+                            }
                             Invoke("MakeItFallFromAir", 0.1f);
                             bossGeneral.ForceHitSprite();
                             if (headSpriteManager != null)
