@@ -16,7 +16,7 @@ public class BidonPowerUp : PowerUp {
                 // attacks from another depth lane miss.
                 if (player1.GroundTrigger.IsTouching(groundTrigger))
                 {
-                    hauteur = this.transform.position.y + thisTrigger.size.y;
+                    hauteur = thisTrigger.size.y;
                     BidonHit(player1);
                     return;
                 }
@@ -28,7 +28,7 @@ public class BidonPowerUp : PowerUp {
             {
                 if (player2.GroundTrigger.IsTouching(groundTrigger))
                 {
-                    hauteur = this.transform.position.y + thisTrigger.size.y;
+                    hauteur = thisTrigger.size.y;
                     BidonHit(player2);
                 }
             }
@@ -66,7 +66,7 @@ public class BidonPowerUp : PowerUp {
         {
             newYPos = transform.position.y + hauteur + 0.35f;
         }
-        // Z ends at y plus the offset, e.g. y 2, hauteur 2.5: newYPos 4.7, z 2.2.
+        // Z ends at y plus the offset, e.g. y 2, hauteur 0.5: newYPos 2.7, z 2.2.
         newItemPosition = new Vector3(transform.position.x, newYPos, newYPos-hauteur);
     }
     

@@ -10,7 +10,7 @@ public class CaissePowerUp : PowerUp {
         {
             if (player1.GroundTrigger.IsTouching(groundTrigger))
             {
-                hauteur = this.transform.position.y + thisTrigger.size.y;
+                hauteur = thisTrigger.size.y;
                 BidonHit(player1);
                 return;
             }
@@ -22,7 +22,7 @@ public class CaissePowerUp : PowerUp {
             {
                 if (player2.GroundTrigger.IsTouching(groundTrigger))
                 {
-                    hauteur = this.transform.position.y + thisTrigger.size.y;
+                    hauteur = thisTrigger.size.y;
                     BidonHit(player2);
                 }
             }
@@ -40,7 +40,7 @@ public class CaissePowerUp : PowerUp {
     protected override void SetNewItemPosition()
     {
         float newYPos = transform.position.y + hauteur + 0.15f;
-        // E.g. y 2, hauteur 2.5: newYPos 4.65, z 2.15, so z is always y plus 0.15.
+        // E.g. y 2, hauteur 0.5: newYPos 2.65, z 2.15, so z is always y plus 0.15.
         newItemPosition = new Vector3(transform.position.x, newYPos, newYPos - hauteur);
     }
 }

@@ -61,8 +61,8 @@ public class PowerUp : MonoBehaviour {
         {
             if (player1.GroundTrigger.IsTouching(groundTrigger))
             {
-                // E.g. y 2 and collider height 0.5 give hauteur 2.5, the distance the item falls.
-                hauteur = this.transform.position.y + thisTrigger.size.y;
+                // E.g. a collider height of 0.5 gives hauteur 0.5, the distance the item falls.
+                hauteur = thisTrigger.size.y;
                 Hit();
                 return;
             }
@@ -73,7 +73,7 @@ public class PowerUp : MonoBehaviour {
             {
                 if (player2.GroundTrigger.IsTouching(groundTrigger))
                 {
-                    hauteur = this.transform.position.y + thisTrigger.size.y;
+                    hauteur = thisTrigger.size.y;
                     Hit();
                 }
             }

@@ -260,9 +260,10 @@ public class StageTests : EngineTest
 
         // The crate's destruct animation lets the item go (an animated field of PowerUp).
         caisse.itemDrop = true;
-        Run(0.5f);
+        Run(1f);
         GameObject item = GameObject.Find("lifeItem(Clone)");
         Assert.True(item.GetComponent<BoxCollider2D>().enabled);
+        Assert.InRange(item.transform.position.y, -0.6f, -0.5f);   // it lands just above the crate's foot (y -0.7)
 
         EngineHost.SetKey(KeyCode.RightArrow, true);
         EngineHost.Frame();
