@@ -433,6 +433,8 @@ public class CameraMoves : MonoBehaviour
 
     private void OpenPauseMenu(BeatemUpActionSet actionSet)
     {
+        if(pauseText == null)
+            return;
         // Every character is paused before the flag is set, and Update and LateUpdate return early
         // while it is set.
         Camera.main.GetComponent<EnemiesToPlayersLinker>().PauseAll();
@@ -743,7 +745,17 @@ public class CameraMoves : MonoBehaviour
 
     public virtual GameObject InstantiateEnemy(GameObject enemyGO, float posY, bool popRight = true, int layerNb = 0, bool bonusEnemyAllowed = true, bool activateEnemyBonus = true)
     {
-        return InstantiateEnemyXtremMode(enemyGO, posY, popRight, layerNb, bonusEnemyAllowed, activateEnemyBonus);
+        switch(difficulty)
+        {
+            case 0:
+                return InstantiateEnemyNormalMode(enemyGO, posY, popRight, layerNb);
+            case 1:
+                return InstantiateEnemyHardMode(enemyGO, posY, popRight, layerNb, bonusEnemyAllowed, activateEnemyBonus);
+            case 2:
+                return InstantiateEnemyXtremMode(enemyGO, posY, popRight, layerNb, bonusEnemyAllowed, activateEnemyBonus);
+            default:
+                return InstantiateEnemyChampionMode(enemyGO, posY, popRight, layerNb, bonusEnemyAllowed, activateEnemyBonus);
+        }
     }
 
     public virtual GameObject InstantiateEnemyNormalMode(GameObject enemyGO, float posY, bool popRight = true, int layerNb = 0)

@@ -85,7 +85,7 @@ public class StageTests : EngineTest
         PlayableChar hero = StageScene.Player(1);
         StageScene.Play(hero, "idle");
         EnemyStateMachine guard = StageScene.SpawnGuard(stage, -0.5f, -0.7f);
-        Assert.Equal((4, 12, 1), (guard.Life, guard.Attack, stage.linker.RemainingEnemies()));
+        Assert.Equal((4, 4, 1), (guard.Life, guard.Attack, stage.linker.RemainingEnemies()));
 
         Press(KeyCode.A);
         Assert.True(hero.IsPunching);
@@ -285,7 +285,7 @@ public class StageTests : EngineTest
     [Fact]
     public void AtLifeZeroTheKOTextShowsAPressRespawnsWithALifeLessAndWithNoneLeftTheGameIsOver()
     {
-        PlayableChar hero = KnockedOutByAGuard(StageScene.Save(1, 10, 0f, 0, 2, 0));
+        PlayableChar hero = KnockedOutByAGuard(StageScene.Save(1, 3, 0f, 0, 2, 0));
         Text ko = GameObject.Find("UI/P1/KOText").GetComponent<Text>();
         Run(0.1f);
         Assert.Equal(StageScene.Global.GetComponent<LangRecords>().GetLine(91), ko.text);
@@ -299,7 +299,7 @@ public class StageTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
 
         EngineHost.Reset();
-        hero = KnockedOutByAGuard(StageScene.Save(1, 10, 0f, 0, 0, 0));
+        hero = KnockedOutByAGuard(StageScene.Save(1, 3, 0f, 0, 0, 0));
         EngineHost.Frame();
         Assert.True(hero == null);
         Assert.Equal("gameOver", SceneManager.GetActiveScene().name);
@@ -320,7 +320,7 @@ public class StageTests : EngineTest
         StageScene.Play(guard, "punch");
         EngineHost.Frame();
         Assert.True(hero.IsFallingFromAir);
-        Assert.Equal(10 - 12, hero.Life);
+        Assert.Equal(3 - 4, hero.Life);
         StageScene.Play(hero, "fallFromAir");
         RunUntil(() => hero.IsDying, 5f);
         StageScene.Play(hero, "die");
