@@ -505,9 +505,9 @@ public class CameraStage_1_1 : CameraMoves
                 }
             }
 
-            if((!p2ok) && (perso2.JumpPhase != 0))
+            if((nbJoueursActifs == 2) && (perso2.JumpPhase != 0))
             {
-                if(perso2.JumpPhase == 2)
+                if(perso2.JumpPhase == 2 && !p2ok)
                 {
                     p2ok = true;
                     perso2.Hauteur += 0.4f;
