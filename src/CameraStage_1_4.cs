@@ -264,9 +264,9 @@ public class CameraStage_1_4 : CameraMoves
                 break;
 
             case 34:
-                // Case 34 never changes playPhase, so StartFadeIn is started again on every frame
-                // while the phase stays 34.
+                // Case 34 starts StartFadeIn once and then moves playPhase on to 35.
                 StartCoroutine(GameObject.Find("UI_fade/FadeBG").GetComponent<FadeBG>().StartFadeIn());
+                playPhase = 35;
                 break;
         }
     }
