@@ -204,7 +204,7 @@ public class CameraStage_2_1 : CameraMoves
                     brigand3cinematic.ForcedProfondeur = 0f;
                 }
 
-                if (brigand1cinematic.WalkToPoint(brigand1cinematic.TargetPosition, 1f, 1f, true, true))
+                if (brigand1cinematic.WalkToPoint(brigand1cinematic.TargetPosition, 1f, 1f, true, true) && !brigand3cinematic.enabled)
                 {
                     brigand1.JumpPhase = 1;
                     playPhase = 205;
