@@ -212,9 +212,8 @@ public class CameraStage_3_1 : CameraMoves
 		case 7:
 			if (PlayersWalkToPoints(0.8f, 0.8f, false)) {
 				player1.PositionRight = false;
-				// The array always builds five prisoners, but only the first three (one player) or
-				// five (two players) are walked in phase 8; with one player the last two stay
-				// where they spawned.
+				// Only the first three (one player) or five (two players) prisoners of the array
+				// are spawned here and walked in phase 8.
 				tailleVaguePrisonniers = 3;
 				if (nbJoueursActifs == 2) {
 					player2.PositionRight = false;
@@ -225,7 +224,7 @@ public class CameraStage_3_1 : CameraMoves
 				};
 		
 				float offsetX = -0.1f;
-				for (int i = 0; i < prisonniersToInstantiate.Length; i++)
+				for (int i = 0; i < tailleVaguePrisonniers; i++)
 				{
 					// Each prisoner starts 0.2 further left than the previous: -0.3, -0.5, -0.7,
 					// -0.9, -1.1.
