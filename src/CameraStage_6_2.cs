@@ -144,7 +144,7 @@ public class CameraStage_6_2 : CameraMoves
 
                 // Phase 5 starts after 0.3 s through the pending NextPhase call, and the case runs
                 // only once because it then sets phase 6, which waits one second for 7.
-                playPhase = 5;
+                playPhase = 4;
                 break;
             case 5:
                 GoImgBlink();
