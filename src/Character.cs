@@ -71,6 +71,7 @@ public abstract class Character : MonoBehaviour
 
     // ENABLE OR DISABLE ALL FUNCTIONALITIES
     private bool pause; // character is in pause
+    private Coroutine pendingPause; // pause requested but not yet applied
     //player sprites
     public Sprite airFall;
     public Sprite groundFall;
@@ -852,11 +853,11 @@ public abstract class Character : MonoBehaviour
 
     public void Pause()
     {
-        // The flag changes only one frame later, so two Pause calls within the same frame both
-        // start a coroutine and the second one overwrites the saved state with the paused values.
-        if (!pause)
+        // The flag changes only one frame later, so a pause already requested this frame is not
+        // started a second time.
+        if (!pause && pendingPause == null)
         {
-            StartCoroutine(StartPause());
+            pendingPause = StartCoroutine(StartPause());
         }
     }
 
@@ -867,6 +868,7 @@ public abstract class Character : MonoBehaviour
         // The wait of one frame lets this frame's animator and physics updates finish before
         // everything is frozen.
         yield return null;
+        pendingPause = null;
         Debug.Log(transform.parent.name + " is paused");
         pause = true;
         //Animator
@@ -891,7 +893,12 @@ public abstract class Character : MonoBehaviour
     /// </summary>
     public void PauseEnd(bool forceControllable=false, float forceAnimSpeed = -1f)
     {
-        if (pause)
+        if (pendingPause != null)
+        {
+            StopCoroutine(pendingPause);
+            pendingPause = null;
+        }
+        else if (pause)
         {
             StartCoroutine(StopPause( forceControllable, forceAnimSpeed));
         }
