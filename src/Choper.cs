@@ -101,8 +101,8 @@ public class Choper : MonoBehaviour {
     public bool IsOutOfScreen() {
         bool isOut = false;
 
-        // The Y position is compared with CameraXMax.
-        if (transform.position.y - 1.5f >= cameraMoves.CameraXMax) {
+        // The Y position is compared with the top edge of the camera view.
+        if (transform.position.y - 1.5f >= cameraMoves.transform.position.y + Camera.main.orthographicSize) {
 
            
             isOut = true;

@@ -110,7 +110,7 @@ public class EnemiesTests : EngineTest
         // and the music; the guards left have no life.
         GameObject explosion = choper.GetChild(0).gameObject;
         RunUntil(() => explosion.activeSelf, 10f);
-        Assert.True(choper.position.y - 1.5f >= stage.CameraXMax);
+        Assert.True(choper.position.y - 1.5f >= stage.transform.position.y + Camera.main.orthographicSize);
         Assert.False(stage.audioSource.isPlaying);
         Assert.False(stage.soundManager.musiqueAudioSource.isPlaying);
         Run(5f);
