@@ -25,7 +25,7 @@ public class CuisinierLariatTriggerAdjustement : StateMachineBehaviour
         {
             return;
         }
-        enemy.PunchTrigger.offset = new Vector2(-0.33f, 0.82f);
+        enemy.PunchTrigger.offset = new Vector2(enemy.PositionRight ? 0.33f : -0.33f, 0.82f);
         enemy.PunchTrigger.transform.rotation =
             (!enemy.PositionRight) ? Quaternion.Euler(0, 0, -22) : Quaternion.Euler(0, 0, 22);
     }
