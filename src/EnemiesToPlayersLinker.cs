@@ -214,16 +214,16 @@ public class EnemiesToPlayersLinker : MonoBehaviour
         // handled as player2.
         if (enemy.AttachedPlayer.Wrapper.name == player1.Wrapper.name)
         {
-            enemiesFocusP1.ForEach(delegate (EnemyStateMachine enemyFocusP1)
+            new List<EnemyStateMachine>(enemiesFocusP1).ForEach(delegate (EnemyStateMachine enemyFocusP1)
             {
-                if (enemyFocusP1.TypePosPassif == 4)
+                if (enemyFocusP1.TypePosPassif == 4 && enemy.IsActif)
                 {
                     enemy.IsActif = false;
                     enemiesAttackP1.RemoveAll(x => x.Wrapper.name == enemy.Wrapper.name);
                     enemiesFocusP1.Add(enemy);
 
                     enemyFocusP1.IsActif = true;
-                    enemiesFocusP1.RemoveAll(x => x.Wrapper.name == enemy.Wrapper.name);
+                    enemiesFocusP1.RemoveAll(x => x.Wrapper.name == enemyFocusP1.Wrapper.name);
                     enemiesAttackP1.Add(enemyFocusP1);
                 }
             }
@@ -231,16 +231,16 @@ public class EnemiesToPlayersLinker : MonoBehaviour
         }
         else
         {
-            enemiesFocusP2.ForEach(delegate (EnemyStateMachine enemyFocusP2)
+            new List<EnemyStateMachine>(enemiesFocusP2).ForEach(delegate (EnemyStateMachine enemyFocusP2)
             {
-                if (enemyFocusP2.TypePosPassif == 4)
+                if (enemyFocusP2.TypePosPassif == 4 && enemy.IsActif)
                 {
                     enemy.IsActif = false;
                     enemiesAttackP2.RemoveAll(x => x.Wrapper.name == enemy.Wrapper.name);
                     enemiesFocusP2.Add(enemy);
 
                     enemyFocusP2.IsActif = true;
-                    enemiesFocusP2.RemoveAll(x => x.Wrapper.name == enemy.Wrapper.name);
+                    enemiesFocusP2.RemoveAll(x => x.Wrapper.name == enemyFocusP2.Wrapper.name);
                     enemiesAttackP2.Add(enemyFocusP2);
                 }
             }
@@ -789,12 +789,12 @@ public class EnemiesToPlayersLinker : MonoBehaviour
                 }
                 if (enemiesAttackP2.Count < 2)
                 {
-                    LinkEnemyToPlayer1(enemy);
+                    LinkEnemyToPlayer2(enemy);
                     return;
                 }
                 if (enemiesAttackP1.Count < 2)
                 {
-                    LinkEnemyToPlayer2(enemy);
+                    LinkEnemyToPlayer1(enemy);
                     return;
                 }
                 if (enemiesFocusP2.Count <= enemiesFocusP1.Count)

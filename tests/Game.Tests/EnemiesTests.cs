@@ -53,6 +53,24 @@ public class EnemiesTests : EngineTest
     }
 
     [Fact]
+    public void APunchedCookTradesPlacesWithTheGuardWaitingInPosition4()
+    {
+        PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f));
+        CuisinierStateMachine cook = EnemyScene.LayOutEnemy<CuisinierStateMachine, CuisinierTriggerHandler, EnemyDetectionHandler>("cuisinier_wrapper", new Vector2(-1.3f, 0f));
+        EnemyScene.Regular(cook);
+        EnemyStateMachine[] guards = new[] { 2.5f, 3f }.Select(x => EnemyScene.LayOutEnemy<EnemyStateMachine, EnemyTriggerHandler, EnemyDetectionHandler>("guard" + x + "_wrapper", new Vector2(x, 0f))).ToArray();
+        foreach (EnemyStateMachine guard in guards) EnemyScene.Regular(guard);
+        guards[1].TypePosPassif = 4;
+        EngineHost.Frame();
+        Assert.True(cook.IsActif && guards[0].IsActif && !guards[1].IsActif);
+
+        for (int i = 0; i < 10 && cook.IsActif; i++) EnemyScene.Punch(hero, cook);
+        Assert.False(cook.IsActif);
+        Assert.True(guards[1].IsActif);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void BrigandDiveKicksTheHeroDownAndDiesUnderHisPunches()
     {
         PlayableChar hero = EnemyScene.LayOutStage(new Vector2(-2f, 0f));
