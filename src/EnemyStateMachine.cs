@@ -82,6 +82,8 @@ public class EnemyStateMachine : Character
     protected int signe;
     protected bool timerEnded;
     private int oldEtat;
+    private int dodgeType; // choix de l'esquive en cours
+    private float dodgeDistance; // longueur de l'esquive en cours
 
     /// <summary>
     /// Permet de récupérer le combo des attaques de l'ia dans son prochain enchaînement
@@ -287,7 +289,7 @@ public class EnemyStateMachine : Character
     public virtual void Start()
     {
         // Start expects a child named "detectionTrigger" under the wrapper.
-        DetectionCollider = GameObject.Find(Wrapper.name + "/detectionTrigger").GetComponent<BoxCollider2D>();
+        DetectionCollider = Wrapper.transform.Find("detectionTrigger").GetComponent<BoxCollider2D>();
         SetNextAttackRandomly();
         if (_attachedPlayer != null)
             playerLocalPositionX = _attachedPlayer.transform.localPosition.x;
@@ -461,10 +463,10 @@ public class EnemyStateMachine : Character
         // for each state change.
         if (currentState != previousState) // premier appel de l'état en question
         {
-            ReinitPhase();
             // désactivation de la translation de la camera vers la droite pour tous les ennemis
             if (previousState == Etat.TurnAroundPlayer)
                 AnEnemyTurningAround = false;
+            ReinitPhase();
         }
         if (currentState != Etat.Busy && currentState != Etat.SpecialMove)
         {
@@ -952,6 +954,7 @@ public class EnemyStateMachine : Character
             if (_forcedDirection == 0)
             {
                 Vector2 direction = new Vector2();
+                targetPosition = Vector2.zero;
                 Vector2 playerPosition = DefineWhereToMove();
                 // The dodge axis depends on where the collider is: above or below gives a
                 // horizontal side step, beside gives a vertical one. If the two boxes overlap, the
@@ -1137,11 +1140,16 @@ public class EnemyStateMachine : Character
         }
         SpeedMultiplier = 1.5f;
 
-        // A new length is drawn every frame, so each dodge phase can use a different length.
-        float distance = Random.Range(0.3f, 0.8f); // longueur de l'esquive
+        // A new length and type are drawn only while no dodge has started, so a dodge keeps them.
+        if (phase == 0)
+        {
+            dodgeDistance = Random.Range(0.3f, 0.8f); // longueur de l'esquive
+            dodgeType = Random.Range(0, 4);
+        }
+        float distance = dodgeDistance;
         // The int overload returns 0 to 3. Cases 0 and 2 do nothing and case 4 is never picked, so
         // on those frames the state stays Dodge and is rolled again next frame.
-        switch (Random.Range(0, 4)) // choix de l'esquive
+        switch (dodgeType) // choix de l'esquive
         {
             case 1:
                 if (PerformDodgeBackForward(distance))
@@ -1608,7 +1616,12 @@ public class EnemyStateMachine : Character
         if (goingDuration > 0)
         {
             goingDuration -= Time.deltaTime;
-            return GoToPoint(arrivee, speedX, speedY);
+            if (GoToPoint(arrivee, speedX, speedY))
+            {
+                goingDuration = -10;
+                return true;
+            }
+            return false;
         }
 
         // When time runs out the move counts as finished even if the point was not reached, and

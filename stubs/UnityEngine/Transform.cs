@@ -47,6 +47,7 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) => children[index];
+        public Transform Find(string name) => children.Find(c => c.gameObject.name == name);
 
         // Space.Self: along the object's own axes (rotation only, as the engine's TransformDirection).
         public void Translate(Vector3 translation) => position += rotation.Rotate(translation);
