@@ -146,7 +146,10 @@ public class Fury : StateMachineBehaviour
         if(soundManager.musiqueAudioSource.pitch > 0.5f){
             soundManager.musiqueAudioSource.pitch -= Time.deltaTime * 0.1f;
         }
-        cameraMoves.LimitCameraLeft = Camera.main.transform.position.x;
+        if (cameraMoves != null)
+        {
+            cameraMoves.LimitCameraLeft = Camera.main.transform.position.x;
+        }
         Lib.Config.allowGoingBack = false;
         if (player.enabled)
         {
