@@ -10,8 +10,9 @@ namespace Lib
 			float sin = Mathf.Sin(degrees * Mathf.Deg2Rad);
 			float cos = Mathf.Cos(degrees * Mathf.Deg2Rad);
 
-			v.x = (cos * v.x) - (sin * v.y);
-			v.y = -(sin * v.x) + (cos * v.y);
+			float tx = v.x;
+			v.x = (cos * tx) - (sin * v.y);
+			v.y = (sin * tx) + (cos * v.y);
 
 			return v;
 		}
