@@ -32,7 +32,7 @@ public class LoadScreen : MonoBehaviour
 		// handled.
 		if (activatingScene != null) 
 		{
-			if (activatingScene != SceneManager.GetActiveScene ().name) 
+			if (activatingScene != SceneManager.GetActiveScene ().name && SceneManager.GetSceneByName (activatingScene).isLoaded) 
 			{
 				SceneManager.SetActiveScene (SceneManager.GetSceneByName(activatingScene));
 				Debug.Log (activatingScene);
@@ -55,8 +55,6 @@ public class LoadScreen : MonoBehaviour
 			{
 				// Starts the unload. Following frames wait on unloadOp.isDone.
 				RemoveScene (oldScene); 
-				unloadOp = null;
-				SceneManager.LoadScene (activatingScene);
 			}
 		}
 	}

@@ -36,12 +36,13 @@ namespace UnityEngine.SceneManagement
     {
         internal Scene(string name) { this.name = name; }
         public string name { get; }
+        public bool isLoaded => name != null && SceneManager.loaded.Contains(name);
     }
 
     public static class SceneManager
     {
         internal const string DontDestroyScene = "DontDestroyOnLoad";
-        static readonly List<string> loaded = new List<string> { "" };
+        internal static readonly List<string> loaded = new List<string> { "" };
         static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
         internal static string ActiveName { get; private set; } = "";
 
