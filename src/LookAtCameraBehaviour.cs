@@ -11,13 +11,13 @@ public class LookAtCameraBehaviour : MonoBehaviour
     void Update()
     {
         // Do nothing if we don't have an active camera.
-        if (Camera.current == null)
+        if (Camera.main == null)
         {
-            // Camera.current is only set while a camera renders, so in Update it can be null.
+            // Camera.main is null when no enabled camera is tagged MainCamera.
             return;
         }
 
         // Make sure that we're only looking at the camera on the x-z plane.
-        transform.LookAt(new Vector3(Camera.current.transform.position.x, transform.position.y, Camera.current.transform.position.z));
+        transform.LookAt(new Vector3(Camera.main.transform.position.x, transform.position.y, Camera.main.transform.position.z));
     }
 }
