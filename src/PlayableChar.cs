@@ -1211,10 +1211,10 @@ public class PlayableChar : Character {
 		if (flip) {
 			dirFlip = -1;
 		}
-		// The horizontal mirror multiplies the whole world X by -1, so with flip true the effect
-		// lands at the negated position. For example, an enemy at x 3 with offset 0.5 and scale 1
-		// gives 3.5, or -3.5 when flipped.
-		float coordX = (enemyTransform.position.x + other.offset.x * enemyTransform.localScale.x) * dirFlip;
+		// The horizontal mirror flips only the collider offset, so with flip true the effect
+		// lands on the other side of the enemy. For example, an enemy at x 3 with offset 0.5 and scale 1
+		// gives 3.5, or 2.5 when flipped.
+		float coordX = enemyTransform.position.x + other.offset.x * enemyTransform.localScale.x * dirFlip;
 
 		float coordY =  enemyTransform.position.y + other.offset.y * enemyTransform.localScale.y;
 		
@@ -1238,7 +1238,7 @@ public class PlayableChar : Character {
 		if (flip) {
 			dirFlip = -1;
 		}
-		float coordX = (enemyTransform.position.x + other.offset.x * enemyTransform.localScale.x) * dirFlip;
+		float coordX = enemyTransform.position.x + other.offset.x * enemyTransform.localScale.x * dirFlip;
 		float coordY =  enemyTransform.position.y + other.offset.y * enemyTransform.localScale.y;
 		
 		GameObject impactHitInstance = Instantiate (impactHit, new Vector3(coordX , coordY , enemyTransform.position.z - 0.2f), new Quaternion());
