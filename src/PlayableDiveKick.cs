@@ -129,5 +129,6 @@ public class PlayableDiveKick : StateMachineBehaviour {
     // OnStateExit is called before OnStateExit is called on any state inside this state machine
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
           this.player.IsAttackingKnockDown = false;
+          this.player.KickTrigger.enabled = false;
     }
 }
