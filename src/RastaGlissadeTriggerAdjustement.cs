@@ -64,6 +64,7 @@ public class RastaGlissadeTriggerAdjustement : StateMachineBehaviour
             enemy.IsPerformingGlissade = false;
             enemy.AddCDToGlissade();
             enemy.currentState = EnemyStateMachine.Etat.MoveForward;
+            enemy.ReinitPhase();
         }
     }
 }

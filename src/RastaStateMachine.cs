@@ -96,6 +96,7 @@ public class RastaStateMachine : EnemyStateMachine
                     IsPerformingGlissade = false;
                     AddCDToGlissade();
                     currentState = Etat.MoveForward;
+                    phase = 0;
                 }
             }
 
