@@ -19,6 +19,7 @@ public class ResolutionManager : MonoBehaviour {
 			// On met la résolution max
 			Resolution maxRes = Screen.resolutions [Screen.resolutions.Length -1];
 			Screen.SetResolution (maxRes.width, maxRes.height, true);
+			ratio = ((float)maxRes.width) / maxRes.height;
 
 		}
 	}
