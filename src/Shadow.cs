@@ -71,11 +71,11 @@ public class Shadow : MonoBehaviour
 			// A character lying down gets a taller shadow, raised by 0.12, using a Y scale of 0.7
 			// instead of 0.1.
 			transform.localPosition = new Vector3(transform.localPosition.x, startY + 0.12f, transform.localPosition.z);
-			transform.localScale = new Vector3(1f, 0.7f, 1f);
+			transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x), 0.7f, 1f);
 		}
 		else
 		{
-			transform.localScale = new Vector3(1f, 0.1f, 1f);
+			transform.localScale = new Vector3(Mathf.Sign(transform.localScale.x), 0.1f, 1f);
 		}
 	}
 }
