@@ -89,6 +89,10 @@ public class ShowProgressiveText : MonoBehaviour {
 				p1k.PA_Punch, p1k.PA_Kick, p1k.PA_Jump, p1k.PA_PickUp, p1k.PA_Enter, 
 				p2k.PA_Punch, p2k.PA_Jump, p2k.PA_PickUp, p2k.PA_Enter, p2k.PA_Kick
 				};
+			} else {
+				actions = new PlayerAction[]{
+				p1.PA_Punch, p1.PA_Kick, p1.PA_Jump, p1.PA_PickUp, p1.PA_Enter,
+				p1k.PA_Punch, p1k.PA_Kick, p1k.PA_Jump, p1k.PA_PickUp, p1k.PA_Enter};
 			}
 		}
 	}
