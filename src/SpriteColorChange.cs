@@ -36,6 +36,7 @@ public class SpriteColorChange : MonoBehaviour
 		}
 		else
 		{
+			if (colors.Length == 0) return;
 			currentColor = targetColor;
 			indexTarget++;
 			// The index wraps to 0 after the last colour, so the colours cycle forever.
