@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using InControl;
@@ -232,8 +233,8 @@ public class VideoSettings : MonoBehaviour
 
 	/* update function for input languages */
 	void UpdateLanguage(){
-		// Right or confirm steps forward through French, English and Turkish. German is not in
-		// this cycle, so a German label stays unchanged until the panel is re-enabled.
+		// Right or confirm steps forward through French, English, Turkish and German. Left steps
+		// backward through the same cycle.
 		if(currentActionSet.PA_Enter.WasPressed || currentActionSet.PA_Right.Value >= 0.4f)
 		{
             if (globalDataManager.canPressKey)
@@ -250,6 +251,10 @@ public class VideoSettings : MonoBehaviour
                 }
                 else if (languageInputText.text == "< TURKISH >")
                 {
+                    languageInputText.text = "< GERMAN >";
+                }
+                else if (languageInputText.text == "< GERMAN >")
+                {
                     languageInputText.text = "< FRENCH >";
                 }
             }
@@ -259,11 +264,13 @@ public class VideoSettings : MonoBehaviour
             globalDataManager.lockKeyPress(0.25f);
             soundManager.PlayMenuSelect();
             if (languageInputText.text == "< FRENCH >") {
-                languageInputText.text = "< TURKISH >";
+                languageInputText.text = "< GERMAN >";
             } else if (languageInputText.text == "< ENGLISH >") {
                 languageInputText.text = "< FRENCH >";
             } else if (languageInputText.text == "< TURKISH >") {
                 languageInputText.text = "< ENGLISH >";
+            } else if (languageInputText.text == "< GERMAN >") {
+                languageInputText.text = "< TURKISH >";
             }
 		}
 	}
@@ -273,8 +280,7 @@ public class VideoSettings : MonoBehaviour
         // Guards the lists below, which would otherwise be empty when indexed.
         if (Screen.resolutions.Length == 0) return;
 		// The list is rebuilt on each press, so monitor changes are picked up. A resolution is
-		// skipped only when both its width and its height have already appeared, not necessarily
-		// as the same pair. Example: 1280x720 and 1280x1024 are both kept because 1024 is new.
+		// skipped only when the same width and height pair has already appeared.
 		if(currentActionSet.PA_Enter.WasPressed || currentActionSet.PA_Left.Value >= 0.4f || currentActionSet.PA_Right.Value >= 0.4f)
 		{
             if (globalDataManager.canPressKey)
@@ -286,7 +292,7 @@ public class VideoSettings : MonoBehaviour
                 for (; i < Screen.resolutions.Length; i++)
                 {
 
-                    if (screenWidthList.IndexOf(Screen.resolutions[i].width) == -1 || screenHeightList.IndexOf(Screen.resolutions[i].height) == -1)
+                    if (!screenWidthList.Where((w, j) => w == Screen.resolutions[i].width && screenHeightList[j] == Screen.resolutions[i].height).Any())
                     {
                         screenWidthList.Add(Screen.resolutions[i].width);
                         screenHeightList.Add(Screen.resolutions[i].height);
