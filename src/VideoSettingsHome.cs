@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using InControl;
@@ -263,9 +264,8 @@ public class VideoSettingsHome : MonoBehaviour
             for (; i < Screen.resolutions.Length; i++)
             {
 
-                // Same deduplication as VideoSettings. An entry is skipped only when both its
-                // width and its height were already seen, not necessarily as the same pair.
-                if (screenWidthList.IndexOf(Screen.resolutions[i].width) == -1 || screenHeightList.IndexOf(Screen.resolutions[i].height) == -1)
+                // An entry is skipped only when the same width and height pair was already seen.
+                if (!screenWidthList.Where((w, j) => w == Screen.resolutions[i].width && screenHeightList[j] == Screen.resolutions[i].height).Any())
                 {
                     screenWidthList.Add(Screen.resolutions[i].width);
                     screenHeightList.Add(Screen.resolutions[i].height);
