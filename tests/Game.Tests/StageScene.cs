@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using static SceneParts;
 
-// A level scene as the stage scenes hold it (shared/notes/jobs.md J9, J23 and section 4): the
+// A level scene as the stage scenes hold it: the
 // globals, the save, the hero and enemy prefabs (kept under an inactive holder, as assets are
 // outside the scene), the stage's UI and the Main Camera with the stage script. Animator
 // controllers are assets: the hero's and the guard's state behaviours are attached to the states

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SceneParts;
 
-// Item 3 and 6 of issue 11: a hero playing a CameraMoves stage, and a whole stage's progression.
+// A hero playing a CameraMoves stage, and a whole stage's progression.
 public class StageTests : EngineTest
 {
     const KeyCode Left = KeyCode.LeftArrow, Right = KeyCode.RightArrow, Up = KeyCode.UpArrow, Down = KeyCode.DownArrow;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static SceneParts;
 
-// The "home" scene as the title and menu classes find it (shared/notes/jobs.md J2-J5): the Main
+// The "home" scene as the title and menu classes find it: the Main
 // Camera with CameraHome, and one canvas whose children are, in order, the main menu (0), the
 // option panels (1-6, not used here), NewGameUI (7), AlerteEraseGame (8) and the press-start text.
 public class TitleScene
