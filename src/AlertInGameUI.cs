@@ -98,16 +98,16 @@ public class AlertInGameUI : MonoBehaviour
 
     void UpdateFocus(int position)
     {
-        float y = 65f;
+        float posX = 65f;
         if(arrowPos == 0)
         {
-            y = 65f;
+            posX = 65f;
         }
         else
         {
-            y = 272f;
+            posX = 272f;
         }
-        cadreBtn.GetComponent<RectTransform>().localPosition = new Vector3(y, cadreBtn.GetComponent<RectTransform>().localPosition.y,cadreBtn.GetComponent<RectTransform>().localPosition.z);
+        cadreBtn.GetComponent<RectTransform>().localPosition = new Vector3(posX, cadreBtn.GetComponent<RectTransform>().localPosition.y,cadreBtn.GetComponent<RectTransform>().localPosition.z);
     }
 
     void UpdateYes()

@@ -84,18 +84,18 @@ public class AlerteEraseGame : MonoBehaviour
 
     void UpdateFocus(int position)
     {
-        // Despite its name, y is the frame's x coordinate: 65 sits under No, 272 under Yes.
-        float y = 65f;
+        // 65 sits under No, 272 under Yes.
+        float posX = 65f;
         if(arrowPos == 0)
         {
-            y = 65f;
+            posX = 65f;
         }
         else
         {
-            y = 272f;
+            posX = 272f;
         }
 
-        cadreBtn.GetComponent<RectTransform>().localPosition = new Vector3(y, cadreBtn.GetComponent<RectTransform>().localPosition.y,cadreBtn.GetComponent<RectTransform>().localPosition.z);
+        cadreBtn.GetComponent<RectTransform>().localPosition = new Vector3(posX, cadreBtn.GetComponent<RectTransform>().localPosition.y,cadreBtn.GetComponent<RectTransform>().localPosition.z);
     }
 
     void UpdateYes()

@@ -206,18 +206,17 @@ public class AudioSettings : MonoBehaviour
         {
             cadreInput.GetComponent<Image>().enabled = true;
             cadreBtn.GetComponent<Image>().enabled = false;
-            // Despite its name, x is the frame's y coordinate for the row.
-            float x = 122;
+            float posY = 122;
             switch(arrowPos)
             {
-                case 0: x=122;
+                case 0: posY=122;
                 break;
-                case 1: x=85;
+                case 1: posY=85;
                 break;
-                case 2: x=27;
+                case 2: posY=27;
                 break;
             }
-            cadreInput.GetComponent<RectTransform>().localPosition = new Vector3(cadreInput.GetComponent<RectTransform>().localPosition.x, x,cadreInput.GetComponent<RectTransform>().localPosition.z);
+            cadreInput.GetComponent<RectTransform>().localPosition = new Vector3(cadreInput.GetComponent<RectTransform>().localPosition.x, posY,cadreInput.GetComponent<RectTransform>().localPosition.z);
         }
         else
         {
