@@ -204,9 +204,9 @@ public class CameraCharSelectScreen : CameraMoves
                 // The fade step is taken on every overlay sprite, and the phase moves on as soon
                 // as any one of them reaches zero alpha. At 0.4 per second, a sprite starting
                 // fully opaque takes 2.5 seconds.
-                foreach (SpriteRenderer byer in overlay.GetComponentsInChildren<SpriteRenderer>())
+                foreach (SpriteRenderer overlaySprite in overlay.GetComponentsInChildren<SpriteRenderer>())
                 {
-                    Color newColor = byer.color;
+                    Color newColor = overlaySprite.color;
                     newColor.a -= 0.4f * Time.deltaTime;
                     if (newColor.a <= 0)
                     {
@@ -215,7 +215,7 @@ public class CameraCharSelectScreen : CameraMoves
                         // more opaque than the first to reach zero stay partly visible.
                         playPhase = 3;
                     }
-                    byer.color = newColor;
+                    overlaySprite.color = newColor;
                 }
                 
                 break;

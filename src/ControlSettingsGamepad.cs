@@ -481,23 +481,23 @@ public class ControlSettingsGamepad : MonoBehaviour
             }
 
             // check duplicate bindings
-            List<string> duplicates = new List<string>();
+            List<string> labels = new List<string>();
 
             foreach(Text txt in inputTxtManette)
             {
-                duplicates.Add(txt.text);
+                labels.Add(txt.text);
             }
 
             // Collects each name that appears more than once. For example, labels A, B, A, C, D
             // give [A], so the save is refused.
-            List<string> HasDuplicates = duplicates.GroupBy(x => x)
+            List<string> duplicates = labels.GroupBy(x => x)
                                 .Where(g => g.Count() > 1)
                                 .Select(y => y.Key)
                                 .ToList();
 
-            if (HasDuplicates.Count != 0) 
+            if (duplicates.Count != 0) 
             {
-                foreach (string item in HasDuplicates)
+                foreach (string item in duplicates)
                 {
                     Debug.Log(item);
                 }

@@ -443,14 +443,14 @@ public class ControlSettingsKeyboard : MonoBehaviour
                     inputList.Add(input.text);
                 }
 
-                List<string> costWords = inputList
+                List<string> duplicates = inputList
                     .GroupBy(x => x)
                     .Where(g => g.Count() > 1)
                     .Select(y => y.Key)
                     .ToList();
 
-                if(costWords.Count != 0) {
-                    foreach (string t in costWords) {
+                if(duplicates.Count != 0) {
+                    foreach (string t in duplicates) {
                         Debug.Log(t);
                     }
 

@@ -20,9 +20,9 @@ public class EnemyWrapper : MonoBehaviour
         // The collider size times the scale gives the world box. topAngle is the half-angle from
         // up to a corner, in degrees (57.29578 per radian), so a contact within it is on the top
         // face.
-        Vector2 puissssize = GetComponent<BoxCollider2D>().size;
-        puissssize = Vector2.Scale(puissssize, (Vector2)transform.localScale);
-        topAngle = Mathf.Atan(puissssize.x / puissssize.y) * 57.29578f;
+        Vector2 scaledSize = GetComponent<BoxCollider2D>().size;
+        scaledSize = Vector2.Scale(scaledSize, (Vector2)transform.localScale);
+        topAngle = Mathf.Atan(scaledSize.x / scaledSize.y) * 57.29578f;
         sideAngle = 90 - topAngle;
 
     }
@@ -196,12 +196,12 @@ public class EnemyWrapper : MonoBehaviour
         // A cook hitting something during a lariat stops it and goes back to walking forward.
         if ( thisStateMachine.GetType() == typeof(CuisinierStateMachine) )
         {
-            CuisinierStateMachine storock = (CuisinierStateMachine)thisStateMachine;
-            if (storock.IsPerformingLariat)
+            CuisinierStateMachine cuisinier = (CuisinierStateMachine)thisStateMachine;
+            if (cuisinier.IsPerformingLariat)
             {
-                storock.IsPerformingLariat = false;
-                storock.currentState = EnemyStateMachine.Etat.MoveForward;
-                storock.CharAnimator.Play("idle");
+                cuisinier.IsPerformingLariat = false;
+                cuisinier.currentState = EnemyStateMachine.Etat.MoveForward;
+                cuisinier.CharAnimator.Play("idle");
             }
         }
     }
