@@ -256,8 +256,8 @@ public class BossGeneralStateMachine : EnemyStateMachine {
       else if (phase == 1) {
           VitesseX = 0;
           VitesseY = 0;
-          bool hitTheGround = GoToPoint(targetPosition, VitessePos * _glissadeSpeedMultiplier);
-          if (hitTheGround || IsOutOfScreen()) {
+          bool glissadeFinie = GoToPoint(targetPosition, VitessePos * _glissadeSpeedMultiplier);
+          if (glissadeFinie || IsOutOfScreen()) {
               Glissade = false;
               glissadeTimer = glissadeCD;
               currentState = Etat.Wait;

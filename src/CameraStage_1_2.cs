@@ -34,12 +34,11 @@ public class CameraStage_1_2 : CameraMoves
                 // phase de marche pendant quelques secondes
                 if (PlayersWalkToPoints(0.8f, 0.8f, false))
                 {
-                    // The variable is named cageRight but the object found is "murGauche"; its
-                    // local z is set to 0 once the walk-in ends.
-                    GameObject cageRight = GameObject.Find("murGauche");
-                    cageRight.transform.localPosition = new Vector3(
-                        cageRight.transform.localPosition.x,
-                        cageRight.transform.localPosition.y,
+                    // The left wall's local z is set to 0 once the walk-in ends.
+                    GameObject cageLeft = GameObject.Find("murGauche");
+                    cageLeft.transform.localPosition = new Vector3(
+                        cageLeft.transform.localPosition.x,
+                        cageLeft.transform.localPosition.y,
                         0);
                     // le dialogue
                     ProgressiveText txt = new ProgressiveText(avatarsChatbox.sprites[0], langRecords.GetLine(6), 0.06f, 0.5f, false, 0.25f, 24, false);
@@ -362,10 +361,10 @@ public class CameraStage_1_2 : CameraMoves
                     cinematicPlayer1.TargetPosition = new Vector2(41f, -0.7f);
                     // The right wall's local z is pushed to -3 so the players can walk out past
                     // the last corridor.
-                    GameObject cageRight = GameObject.Find("murDroite");
-                    cageRight.transform.localPosition = new Vector3(
-                        cageRight.transform.localPosition.x,
-                        cageRight.transform.localPosition.y,
+                    GameObject cageLeft = GameObject.Find("murDroite");
+                    cageLeft.transform.localPosition = new Vector3(
+                        cageLeft.transform.localPosition.x,
+                        cageLeft.transform.localPosition.y,
                         -3);
                     if (nbJoueursActifs==2)
                     {

@@ -859,17 +859,17 @@ public class PlayableChar : Character {
 			return;//on sort immédiatement du trigger colider si le PlayableChar est déjà au sol
 		}
 		
-		GameObject charRenderer;
+		GameObject enemyWrapper;
 		EnemyStateMachine enemyScript;
 		
 		if (other.tag == "enemyHit")
 		{
-			charRenderer = other.transform.parent.gameObject;
-			enemyScript = GameObject.Find(charRenderer.name+"/animator").GetComponent<EnemyStateMachine>();
+			enemyWrapper = other.transform.parent.gameObject;
+			enemyScript = GameObject.Find(enemyWrapper.name+"/animator").GetComponent<EnemyStateMachine>();
 		}
 		else if (other.tag == "EnemyWeapon")
 		{
-			charRenderer = other.transform.parent.parent.gameObject;
+			enemyWrapper = other.transform.parent.parent.gameObject;
 			enemyScript = other.transform.parent.GetComponent<EnemyStateMachine>();
 		}
 		else if (other.tag == "weaponThrown")
@@ -982,8 +982,8 @@ public class PlayableChar : Character {
 			
 		if (enemyScript.GetType() == typeof(BossGeneralStateMachine))
 		{
-			BossGeneralStateMachine game = (BossGeneralStateMachine)enemyScript;
-			if ( game.IsPunching && game.PunchLoop != 0) {
+			BossGeneralStateMachine bossGeneral = (BossGeneralStateMachine)enemyScript;
+			if ( bossGeneral.IsPunching && bossGeneral.PunchLoop != 0) {
 								// A boss punch loop locks the player in block stun. Update then
 								// drags the player beside the boss until its weapon trigger turns
 								// off.
@@ -991,7 +991,7 @@ public class PlayableChar : Character {
 								IsControllable = false;
 								ForceHitSprite();
 
-								PositionRight = game.WrapperPosition.x > this.WrapperPosition.x;
+								PositionRight = bossGeneral.WrapperPosition.x > this.WrapperPosition.x;
 								
 								IsDashKicking = false;
 								
@@ -1017,7 +1017,7 @@ public class PlayableChar : Character {
 		}
 		
 		
-		Collider2D enemyGroundTrigger = GameObject.Find(charRenderer.name+"/groundTrigger").GetComponent<Collider2D>();
+		Collider2D enemyGroundTrigger = GameObject.Find(enemyWrapper.name+"/groundTrigger").GetComponent<Collider2D>();
 		Collider2D SonGroundTrigger = GameObject.Find(Wrapper.name+"/groundTrigger").GetComponent<Collider2D>();
 		//ENNEMI TOUCHE PERSO
 		if (enemyGroundTrigger.IsTouching(SonGroundTrigger))

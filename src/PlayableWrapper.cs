@@ -132,8 +132,8 @@ public class PlayableWrapper : MonoBehaviour {
                 return targetedCollider;
             }
         }
-        GameObject[] powerUpsFuryOnTheGround = GameObject.FindGameObjectsWithTag("powerUpLife");
-        foreach (GameObject powerUpLifeOnTheGround in powerUpsFuryOnTheGround)
+        GameObject[] powerUpsLifeOnTheGround = GameObject.FindGameObjectsWithTag("powerUpLife");
+        foreach (GameObject powerUpLifeOnTheGround in powerUpsLifeOnTheGround)
         {
             Collider2D targetedCollider = powerUpLifeOnTheGround.GetComponent<Collider2D>();
             if (gameObjectTouching.IsTouching(targetedCollider.GetComponent<Collider2D>()))
@@ -142,8 +142,8 @@ public class PlayableWrapper : MonoBehaviour {
                 return targetedCollider;
             }
         }
-        GameObject[] powerUpsLifeOnTheGround = GameObject.FindGameObjectsWithTag("powerUpFury");
-        foreach (GameObject powerUpFuryOnTheGround in powerUpsLifeOnTheGround)
+        GameObject[] powerUpsFuryOnTheGround = GameObject.FindGameObjectsWithTag("powerUpFury");
+        foreach (GameObject powerUpFuryOnTheGround in powerUpsFuryOnTheGround)
         {
             Collider2D targetedCollider = powerUpFuryOnTheGround.GetComponent<Collider2D>();
             if (gameObjectTouching.IsTouching(targetedCollider.GetComponent<Collider2D>()))
