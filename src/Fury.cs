@@ -197,7 +197,7 @@ public class Fury : StateMachineBehaviour
             {
                 effectInstantiated = true;
 
-                bool isP1 = ((Object)player.Wrapper).name == "player1_wrapper";
+                bool isP1 = player.Wrapper.name == "player1_wrapper";
                 int persoId = isP1 ? player.globalDataManager.currentSaveData.P1_model : player.globalDataManager.currentSaveData.P2_model;
                 Vector3 furyPos = Camera.main.transform.position;
                 furyPos.z = 0;

@@ -50,7 +50,7 @@ public class ModeRelaxMenu : MonoBehaviour {
         // The music source is taken as the first child of the sound manager. The clip is only
         // reassigned when it differs, so a home tune that is already playing does not restart when
         // the menu opens.
-        musiqueAudioSource = (AudioSource)soundManager.transform.GetChild(0).GetComponent<AudioSource>();
+        musiqueAudioSource = soundManager.transform.GetChild(0).GetComponent<AudioSource>();
         if (musiqueAudioSource.clip != homeMusic)
         {
             musiqueAudioSource.clip = homeMusic;
@@ -244,7 +244,7 @@ public class ModeRelaxMenu : MonoBehaviour {
         chapterTitleTxt.text = langRecords.GetLine(94) + " " + currentChapter;
 
         //Image
-        chapterIMG.sprite = (Sprite)Resources.Load<Sprite>("ChapterScreens/chapter" + currentChapter + "screen");
+        chapterIMG.sprite = Resources.Load<Sprite>("ChapterScreens/chapter" + currentChapter + "screen");
     }
 
     void UpdateReturnBtn()

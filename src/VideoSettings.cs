@@ -71,10 +71,10 @@ public class VideoSettings : MonoBehaviour
         // bindings.
         currentActionSet = transform.parent.GetChild(0).GetComponent<MenuInGame>().currentActionSet;
 
-        checkBoxOffImage = checkBoxOffGO.GetComponent<Image>() as Image;
-        checkBoxOnImage = checkBoxOnGO.GetComponent<Image>() as Image;
+        checkBoxOffImage = checkBoxOffGO.GetComponent<Image>();
+        checkBoxOnImage = checkBoxOnGO.GetComponent<Image>();
 
-        languageInputText = languageInputGO.GetComponent<Text>() as Text;
+        languageInputText = languageInputGO.GetComponent<Text>();
 
         globalDataManager = GameObject.Find("GlobalDataManager").GetComponent<GlobalDataManager>();
 
@@ -82,7 +82,7 @@ public class VideoSettings : MonoBehaviour
         screenWidth = globalDataManager.ScreenWidth;
         screenHeight = globalDataManager.ScreenHeight;
 
-        resolutionInputText = resolutionInputGO.GetComponent<Text>() as Text;
+        resolutionInputText = resolutionInputGO.GetComponent<Text>();
 
         resolutionInputText.text = "< "+screenWidth+"x"+screenHeight+" >";
 

@@ -61,10 +61,10 @@ public class VideoSettingsHome : MonoBehaviour
 
         indexResolution = -1;
 
-        checkBoxOffImage = checkBoxOffGO.GetComponent<Image>() as Image;
-        checkBoxOnImage = checkBoxOnGO.GetComponent<Image>() as Image;
+        checkBoxOffImage = checkBoxOffGO.GetComponent<Image>();
+        checkBoxOnImage = checkBoxOnGO.GetComponent<Image>();
 
-        languageInputText = languageInputGO.GetComponent<Text>() as Text;
+        languageInputText = languageInputGO.GetComponent<Text>();
 
         globalDataManager = GameObject.Find("GlobalDataManager").GetComponent<GlobalDataManager>();
 
@@ -72,7 +72,7 @@ public class VideoSettingsHome : MonoBehaviour
         screenWidth = globalDataManager.ScreenWidth;
         screenHeight = globalDataManager.ScreenHeight;
 
-        resolutionInputText = resolutionInputGO.GetComponent<Text>() as Text;
+        resolutionInputText = resolutionInputGO.GetComponent<Text>();
 
         resolutionInputText.text = "< "+screenWidth+"x"+screenHeight+" >";
 
