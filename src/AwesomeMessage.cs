@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,8 +22,7 @@ public class AwesomeMessage : MonoBehaviour
         // Replays the yellow animation from its first frame each time another script changes the
         // text.
         if(oldTxt != awesomeTxt.text) {
-            String animatorTrigger = "awesomeTextYellow";
-            animator.Play(animatorTrigger, 0, 0);
+            animator.Play("awesomeTextYellow", 0, 0);
         }
       
         oldTxt = awesomeTxt.text;

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -95,8 +94,7 @@ public class AwesomeMessage2 : MonoBehaviour
                     player.Score += 10000;
 					break;				
 			}
-            String animatorTrigger = "awesomeTextRed";
-            animator.Play(animatorTrigger, 0, 0);
+            animator.Play("awesomeTextRed", 0, 0);
 		}
 		oldKillingSerie = killingSerie;
 	}
@@ -141,8 +139,7 @@ public class AwesomeMessage2 : MonoBehaviour
                     player.Score += 15000;
 					break;				
 			}
-            String animatorTrigger = "awesomeTextRed";
-            animator.Play(animatorTrigger, 0, 0);
+            animator.Play("awesomeTextRed", 0, 0);
 		}
 		oldKillingSerie = killingSerie;
 	}
@@ -186,8 +183,7 @@ public class AwesomeMessage2 : MonoBehaviour
                     player.Score += 20000;
 					break;
 			}
-            String animatorTrigger = "awesomeTextRed";
-            animator.Play(animatorTrigger, 0, 0);
+            animator.Play("awesomeTextRed", 0, 0);
 		}
 		oldKillingSerie = killingSerie;
 	}
@@ -232,8 +228,7 @@ public class AwesomeMessage2 : MonoBehaviour
                     player.Score += 25000;
 					break;
 			}
-            String animatorTrigger = "awesomeTextRed";
-            animator.Play(animatorTrigger, 0, 0);
+            animator.Play("awesomeTextRed", 0, 0);
 		}
 		oldKillingSerie = killingSerie;
 	}

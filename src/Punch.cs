@@ -16,8 +16,7 @@ public class Punch : StateMachineBehaviour
     {
         this.player = animator.GetComponent<PlayableChar>();
         this.player.PunchTrigger.enabled = true;
-        Vector2 v = player.defaultPunchTriggerOffset;
-        this.player.PunchTrigger.offset = v;
+        this.player.PunchTrigger.offset = player.defaultPunchTriggerOffset;
         this.player.PunchTrigger.size = player.defaultPunchTriggerSize;
         // Under fury the animator speed is multiplied here and reset to 1 on exit.
         if (player.FuryActivated)
