@@ -361,10 +361,10 @@ public class CameraStage_1_2 : CameraMoves
                     cinematicPlayer1.TargetPosition = new Vector2(41f, -0.7f);
                     // The right wall's local z is pushed to -3 so the players can walk out past
                     // the last corridor.
-                    GameObject cageLeft = GameObject.Find("murDroite");
-                    cageLeft.transform.localPosition = new Vector3(
-                        cageLeft.transform.localPosition.x,
-                        cageLeft.transform.localPosition.y,
+                    GameObject cageRight = GameObject.Find("murDroite");
+                    cageRight.transform.localPosition = new Vector3(
+                        cageRight.transform.localPosition.x,
+                        cageRight.transform.localPosition.y,
                         -3);
                     if (nbJoueursActifs==2)
                     {
