@@ -72,28 +72,24 @@ public class ShowProgressiveText : MonoBehaviour {
 		BeatemUpActionSet p1 = GameObject.Find ("GlobalDataManager").GetComponent<GlobalDataManager> ().player1Actions;
 		BeatemUpActionSet p1k = GameObject.Find ("GlobalDataManager").GetComponent<GlobalDataManager> ().player1ActionsKeyboard;
 
-		if (globalDataManager.currentSaveData.Nb_players == 1) {
+		GameObject dj2 = null;
+		if (globalDataManager.currentSaveData.Nb_players != 1) {
+			dj2 = GameObject.Find("player2_wrapper/animator");
+		}
+		if (dj2 == null) {
 			actions = new PlayerAction[]{
 				p1.PA_Punch, p1.PA_Kick, p1.PA_Jump, p1.PA_PickUp, p1.PA_Enter,
 				p1k.PA_Punch, p1k.PA_Kick, p1k.PA_Jump, p1k.PA_PickUp, p1k.PA_Enter};
 		} else {
-			GameObject dj2 = GameObject.Find("player2_wrapper/animator");
+			BeatemUpActionSet p2 = GameObject.Find ("GlobalDataManager").GetComponent<GlobalDataManager> ().player2Actions;
+			BeatemUpActionSet p2k = GameObject.Find ("GlobalDataManager").GetComponent<GlobalDataManager> ().player2ActionsKeyboard;
 
-			if (dj2 != null) {	
-				BeatemUpActionSet p2 = GameObject.Find ("GlobalDataManager").GetComponent<GlobalDataManager> ().player2Actions;
-				BeatemUpActionSet p2k = GameObject.Find ("GlobalDataManager").GetComponent<GlobalDataManager> ().player2ActionsKeyboard;
-
-				actions = new PlayerAction[]{
-				p1.PA_Punch, p1.PA_Kick, p1.PA_Jump, p1.PA_PickUp, p1.PA_Enter, 
-				p2.PA_Punch, p2.PA_Jump, p2.PA_PickUp, p2.PA_Enter, p2.PA_Kick,
-				p1k.PA_Punch, p1k.PA_Kick, p1k.PA_Jump, p1k.PA_PickUp, p1k.PA_Enter, 
-				p2k.PA_Punch, p2k.PA_Jump, p2k.PA_PickUp, p2k.PA_Enter, p2k.PA_Kick
-				};
-			} else {
-				actions = new PlayerAction[]{
-				p1.PA_Punch, p1.PA_Kick, p1.PA_Jump, p1.PA_PickUp, p1.PA_Enter,
-				p1k.PA_Punch, p1k.PA_Kick, p1k.PA_Jump, p1k.PA_PickUp, p1k.PA_Enter};
-			}
+			actions = new PlayerAction[]{
+			p1.PA_Punch, p1.PA_Kick, p1.PA_Jump, p1.PA_PickUp, p1.PA_Enter, 
+			p2.PA_Punch, p2.PA_Jump, p2.PA_PickUp, p2.PA_Enter, p2.PA_Kick,
+			p1k.PA_Punch, p1k.PA_Kick, p1k.PA_Jump, p1k.PA_PickUp, p1k.PA_Enter, 
+			p2k.PA_Punch, p2k.PA_Jump, p2k.PA_PickUp, p2k.PA_Enter, p2k.PA_Kick
+			};
 		}
 	}
 	
