@@ -103,8 +103,8 @@ public class Boss4StateMachine : EnemyStateMachine
     }
 
     /// <summary>
-    /// Each call schedules another Invoke. Because LaunchRockCDEnd cancels all pending ones, the
-    /// earliest one wins.
+    /// Each call schedules another Invoke. LaunchRockCDEnd ends the cooldown only when none is
+    /// left pending, so the latest one wins.
     /// </summary>
     public void AddCDtoLaunchRock(float duration = 0)
     {
@@ -158,7 +158,8 @@ public class Boss4StateMachine : EnemyStateMachine
 
     void LaunchRockCDEnd()
     {
-        CancelInvoke("LaunchRockCDEnd");
+        if (IsInvoking("LaunchRockCDEnd"))
+            return;
         Debug.Log("cd end");
         isLaunchRockInCD = false;
     }

@@ -30,6 +30,7 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             EngineHost.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
+        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
 

@@ -278,6 +278,9 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour mb, string method) =>
             invokes.RemoveAll(i => ReferenceEquals(i.target, mb) && i.method == method);
 
+        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
+            invokes.Exists(i => ReferenceEquals(i.target, mb) && i.method == method);
+
         static void RunInvokes()
         {
             var due = invokes.Where(i => i.due <= now + Epsilon).OrderBy(i => i.due).ThenBy(i => i.seq).ToList();

@@ -543,6 +543,22 @@ public class BossFightTests : EngineTest
     }
 
     [Fact]
+    public void YetiThrowsNoRockWithin1Point5SecondsOfItsLastPunch()
+    {
+        PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
+        Boss4StateMachine boss = Yeti(new Vector2(0.5f, 0f));
+        float lastPunch = -1f;
+        Assert.True(RunUntil(() =>
+        {
+            if (boss.currentState == EnemyStateMachine.Etat.Attack) lastPunch = Time.time;
+            return boss.IsLaunchingRock;
+        }));
+        Assert.True(lastPunch > 0f, "the yeti never punched");
+        Assert.True(Time.time - lastPunch > 1.45f, "the rock came " + (Time.time - lastPunch) + " s after a punch");
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void Boss5SlashesTheHeroAndDiesUnderHisPunches()
     {
         PlayableChar hero = BossScene.LayOutStage(new Vector2(-1.5f, 0f));
