@@ -254,7 +254,6 @@ public class CameraStage_7_4 : CameraMoves {
 
 			case 18:
 				//	on laisse le temps au 1 de bien saisir, mais on fait sortir le local dans la foulée
-                cinematicPlayer2.ForceSaut = player2.ForceSaut = 10f;
                 cinematicPlayer2.JumpPhase = 1;
                 playPhase = 19;
 				break;
@@ -276,6 +275,7 @@ public class CameraStage_7_4 : CameraMoves {
 			case 21:
                 if (cinematicPlayer2.WalkToPoint(cinematicPlayer2.TargetPosition, 0.8f, 0.6f, true, true)) {
                     cinematicPlayer2.HauteurSaut = 2f;
+                    cinematicPlayer2.ForceSaut = player2.ForceSaut = 10f;
                     cinematicPlayer2.JumpPhase = 1;
                     playPhase = 22;
 				}

@@ -393,6 +393,42 @@ public class StageTests : EngineTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // Stage 7_4's way out once the boss is beaten (where its phase 10 leaves it): each hero hops up,
+    // walks onto the ledge and leaps out, player 2 once player 1 has leapt. The controller starts
+    // the jump on jumpPhase 1.
+    [Fact]
+    public void Stage7_4ExitPlayer2HopsAndLeapsOutAsPlayer1Does()
+    {
+        var save = new SaveData("Campagne2Player", 2);
+        save.SetLifesAndContinues(3, 3);
+        save.SetModels(1, 2);
+        CameraStage_7_4 stage = StageScene.LayOut<CameraStage_7_4>(save, new Vector2(3f, -0.5f), 8f);
+        stage.gameObject.AddComponent<AudioSource>();
+        EngineHost.Frame();
+        PlayableChar[] heroes = { StageScene.Player(1), StageScene.Player(2) };
+        foreach (PlayableChar hero in heroes)
+            new Transitions(hero.CharAnimator, "idle")
+                .On("idle", "walk", a => a.GetBool("walk"))
+                .On("walk", "idle", a => !a.GetBool("walk"))
+                .On("idle", "jump", a => a.GetInteger("jumpPhase") == 1)
+                .On("walk", "jump", a => a.GetInteger("jumpPhase") == 1)
+                .On("jump_recover", "idle", a => Transitions.Time(a) > 0.1f);
+        stage.SwapToCinematicMode();
+        stage.cinematicPlayer1.TargetPosition = new Vector2(4f, -0.4f);
+        stage.cinematicPlayer2.TargetPosition = new Vector2(4f, -0.6f);
+        stage.playPhase = 13;
+
+        float[,] top = new float[2, 25];
+        Assert.True(RunUntil(() =>
+        {
+            for (int n = 0; n < 2; n++) top[n, stage.playPhase] = Mathf.Max(top[n, stage.playPhase], heroes[n].Hauteur);
+            return stage.playPhase >= 23;
+        }));
+        Assert.Equal(top[0, 14], top[1, 19], 3);   // the hop
+        Assert.Equal(top[0, 17], top[1, 22], 3);   // the leap out
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     // A player beating the enemies on screen (walking to the nearest, facing it, punch then kick),
     // or walking on when there are none, until done; the guards' states follow their parameters.
     static void Fight(CameraMoves stage, PlayableChar hero, System.Func<bool> done)
