@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using InControl;
 
 /// <summary>
-/// Stores controller entries and prints them as text shaped like JSON.
+/// Stores controller entries and prints them as JSON.
 /// </summary>
 public class Controllers {
 	public List<Controller> listOfController;
@@ -16,7 +16,7 @@ public class Controllers {
 		string jsonStr = "{\"controllers\":[";
 		foreach (Controller controller in this.listOfController) {
 			jsonStr += "{\"controller\" : ";
-			jsonStr += controller.ToString();
+			jsonStr += JsonUtility.ToJson(controller);
 			jsonStr += "}, ";
 		}
 		// Removes the trailing ", " after the last entry. An empty list stays as "[]".

@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Text.Json;
 using InControl;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -295,5 +296,18 @@ public class OptionsTests : EngineTest
         EngineHost.Frame();
         Assert.True(global.player1KeyPunchWasPressed());
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ControllersPrintAsJsonWithEachControllersDevicePlayerAndBindings()
+    {
+        BeatemUpActionSet set = new BeatemUpActionSet();
+        Controllers controllers = new Controllers();
+        controllers.listOfController.Add(new Controller { deviceName = "Pad B", attachedPlayer = 2, ActionSet = set });
+        using JsonDocument json = JsonDocument.Parse(controllers.ToString());
+        JsonElement controller = json.RootElement.GetProperty("controllers")[0].GetProperty("controller");
+        Assert.Equal("Pad B", controller.GetProperty("deviceName").GetString());
+        Assert.Equal(2, controller.GetProperty("attachedPlayer").GetInt32());
+        Assert.Equal(set.Save(), controller.GetProperty("actionSetStr").GetString());
     }
 }
